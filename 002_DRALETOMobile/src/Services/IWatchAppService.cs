@@ -1,0 +1,8 @@
+namespace DRALETO.Mobile.Services
+{
+    public interface IWatchAppService
+    {
+        void InitializeSession();
+        void UpdateKickSession();
+    }
+}

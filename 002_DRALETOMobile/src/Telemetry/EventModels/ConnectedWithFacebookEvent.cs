@@ -1,0 +1,11 @@
+using DRALETO.Mobile.Telemetry;
+
+namespace DRALETO.Mobile.Telemetry.EventModels
+{
+    /// <summary>
+    /// Has no properties, so it reports only its title with empty metadata.
+    /// </summary>
+    public class ConnectedWithFacebookEvent : TelemetryEvent
+    {
+    }
+}

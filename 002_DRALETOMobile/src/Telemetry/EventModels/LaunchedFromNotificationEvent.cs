@@ -1,0 +1,9 @@
+namespace DRALETO.Mobile.Telemetry.EventModels
+{
+    /// <summary>
+    /// Has no properties, so it reports only its title with empty metadata.
+    /// </summary>
+    public class LaunchedFromNotificationEvent : TelemetryEvent
+    {
+    }
+}

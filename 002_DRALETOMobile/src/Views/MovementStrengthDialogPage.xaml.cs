@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DRALETO.Mobile.Views
+{
+    [XamlFilePath("Views\\Dialogs\\MovementStrengthDialogPage.xaml")]
+    public partial class MovementStrengthDialogPage : ContentPage
+    {
+        /// <summary>
+        /// No BindingContext here; the XAML's Prism AutowireViewModel attaches the view model.
+        /// </summary>
+        public MovementStrengthDialogPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Android.Content;
+using Xamarin.Forms.Platform.Android;
+
+namespace DRALETO.Mobile.Droid.CustomRenderers
+{
+    /// <summary>
+    /// Uses the standard scroll view behaviour unchanged.
+    /// </summary>
+    public class GenericScrollViewRenderer : ScrollViewRenderer
+    {
+        public GenericScrollViewRenderer(Context context) : base(context)
+        {
+        }
+    }
+}
