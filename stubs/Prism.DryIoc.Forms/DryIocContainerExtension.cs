@@ -13,6 +13,23 @@ namespace DryIoc
     /// </summary>
     public interface IContainer
     {
+        object Resolve(Type type);
+    }
+
+    public static class ContainerExtensions
+    {
+        public static T Resolve<T>(this IContainer container) => (T)container.Resolve(typeof(T));
+    }
+}
+
+namespace Prism.Ioc
+{
+    public static class ContainerRegistryExtensions
+    {
+        /// <summary>
+        /// The container behind the registry, as the application keeps it.
+        /// </summary>
+        public static global::DryIoc.IContainer GetContainer(this IContainerRegistry registry) => (global::DryIoc.IContainer)registry;
     }
 }
 

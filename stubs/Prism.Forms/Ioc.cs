@@ -83,6 +83,9 @@ namespace Prism.Ioc
         /// Makes the view a dialog under the name (by default its class name). A view that is a page is
         /// shown as it is.
         /// </summary>
+        public static IContainerRegistry RegisterDialog<TView>(this IContainerRegistry registry, string name = null) where TView : VisualElement
+            => registry.RegisterForNavigation<TView>(name);
+
         public static IContainerRegistry RegisterDialog<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : VisualElement where TViewModel : IDialogAware
         {
             ViewModelLocator.ViewModelTypes[typeof(TView)] = typeof(TViewModel);
