@@ -3,7 +3,7 @@ using Prism.DryIoc;
 using Prism.Ioc;
 using System;
 using DRALETO.Mobile.Application;
-using DRALETO.Mobile.Application.Settings;
+using static DRALETO.Mobile.Application.Settings;
 using DRALETO.Mobile.Config;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.Utilities;

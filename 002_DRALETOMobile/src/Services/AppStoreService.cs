@@ -1,4 +1,4 @@
-using DRALETO.Mobile.Application.Settings;
+using static DRALETO.Mobile.Application.Settings;
 using Plugin.StoreReview;
 using Prism.Services.Dialogs;
 using System;
@@ -46,7 +46,7 @@ namespace DRALETO.Mobile.Services
 
             if (Device.RuntimePlatform == Device.Android)
             {
-                CrossStoreReview.Current.OpenStoreReviewPage("YOUR_ANDROID_PACKAGE_NAME");
+                CrossStoreReview.Current.OpenStoreReviewPage("org.norvavo.countthekicks");
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {

@@ -348,6 +348,7 @@ namespace DRALETO.Mobile.Services
         {
             //Token
             Settings.Authentication.Token = JsonConvert.SerializeObject(data.UserToken);
+            Settings.Authentication.TokenExpirationDate = data.UserToken.ExpirationDate;
             Settings.Authentication.CurrentUserId = data.UserId;
 
             await _userService.GetRecentData();

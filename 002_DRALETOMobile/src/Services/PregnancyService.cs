@@ -129,7 +129,8 @@ namespace DRALETO.Mobile.Services
                 if (pregnancy.FinishedDateUtc == null)
                 {
                     var pregnancyStatsDto = await GetPregnancyStats(pregnancy.Id);
-                    pregnancyStats.Add(pregnancyStatsDto.Data);
+                    if (pregnancyStatsDto.Data != null)
+                        pregnancyStats.Add(pregnancyStatsDto.Data);
                 }
             }
 

@@ -69,6 +69,7 @@ namespace DRALETO.Mobile.Services
             if (!buildHistory.ContainsKey(AppInfo.VersionString) || buildHistory[AppInfo.VersionString] != AppInfo.BuildString)
             {
                 buildHistory[AppInfo.VersionString] = AppInfo.BuildString;
+                Application.Settings.AppVersion.BuildHistory = buildHistory;
                 return true;
             }
             else

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DRALETO.Mobile.Application.Settings;
+using static DRALETO.Mobile.Application.Settings;
 using DRALETO.Mobile.Database.Objects;
 
 namespace DRALETO.Mobile.Database.Repositories
