@@ -51,11 +51,6 @@ namespace DRALETO.Mobile.ViewModels.Pregnancies
     internal static class NamespaceMarker { }
 }
 
-namespace DRALETO.Mobile.ViewModels.SideMenu
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace DRALETO.Mobile.Views.Authorization
 {
     internal static class NamespaceMarker { }
