@@ -11,11 +11,6 @@ namespace DRALETO.DTO.Helpers
     internal static class NamespaceMarker { }
 }
 
-namespace DRALETO.Resources
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace DRALETO.Mobile.Logic
 {
     internal static class NamespaceMarker { }
