@@ -63,6 +63,7 @@ namespace DRALETO.Mobile
             containerRegistry.RegisterDialog<DailyMessagePage>();
             containerRegistry.RegisterDialog<ImageDialogPage>();
             containerRegistry.RegisterDialog<MessageDialogPage>();
+            containerRegistry.RegisterDialog<MovementStrengthDialogPage>();
             containerRegistry.RegisterDialog<PromptDialogPage>();
             containerRegistry.RegisterDialog<SelectPregnancyPage>();
             containerRegistry.RegisterDialog<UpdateAvailableDialogPage>();

@@ -11,6 +11,11 @@ namespace DRALETO.DTO.Helpers
     internal static class NamespaceMarker { }
 }
 
+namespace DRALETO.Mobile.CommonControls
+{
+    internal static class NamespaceMarker { }
+}
+
 namespace DRALETO.Mobile.Logic
 {
     internal static class NamespaceMarker { }

@@ -15,19 +15,17 @@ namespace DRALETO.Mobile.Services
     public class DataSyncService
     {
         private readonly SyncApiCalls _syncApiCalls;
-        private readonly UserApiCalls _userApiCalls;
         private readonly TelemetryService _telemetryService;
         private readonly DailyMessageRepository _dailyMessageRepo;
         private readonly ReminderMessageRepository _reminderMessageRepo;
         private readonly UserDailyMessageHistoryRepository _userDailyMessageHistoryRepo;
         private readonly UserProfileRepository _userProfileRepo;
 
-        public DataSyncService(SyncApiCalls syncApiCalls, UserApiCalls userApiCalls, TelemetryService telemetryService,
+        public DataSyncService(SyncApiCalls syncApiCalls, TelemetryService telemetryService,
             DailyMessageRepository dailyMessageRepo, ReminderMessageRepository reminderMessageRepo,
             UserDailyMessageHistoryRepository userDailyMessageHistoryRepo, UserProfileRepository userProfileRepo)
         {
             _syncApiCalls = syncApiCalls;
-            _userApiCalls = userApiCalls;
             _telemetryService = telemetryService;
             _dailyMessageRepo = dailyMessageRepo;
             _reminderMessageRepo = reminderMessageRepo;
@@ -61,7 +59,7 @@ namespace DRALETO.Mobile.Services
                     if (savedHistories.WasSuccessful)
                         await _userDailyMessageHistoryRepo.SaveUserDailyMessageHistories(savedHistories.Data);
 
-                    var profile = await _userApiCalls.GetUserProfile();
+                    var profile = await _syncApiCalls.GetUserProfile();
                     if (profile.WasSuccessful)
                         await _userProfileRepo.SaveUserProfile(profile.Data);
                 }
