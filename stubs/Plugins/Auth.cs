@@ -7,6 +7,11 @@ using Xamarin.Forms;
 
 namespace Xamarin.Auth
 {
+    /// <summary>
+    /// Reads the user name from the account's properties once sign-in completes.
+    /// </summary>
+    public delegate System.Threading.Tasks.Task<string> GetUsernameAsyncFunc(System.Collections.Generic.IDictionary<string, string> accountProperties);
+
     public class Account
     {
         public Account(string username, IDictionary<string, string> properties)
@@ -86,7 +91,7 @@ namespace Xamarin.Auth
         public OAuth2Authenticator(string clientId, string scope, Uri authorizeUrl, Uri redirectUrl)
             => _authorizeUrl = authorizeUrl;
 
-        public OAuth2Authenticator(string clientId, string clientSecret, string scope, Uri authorizeUrl, Uri redirectUrl, Uri accessTokenUrl)
+        public OAuth2Authenticator(string clientId, string clientSecret, string scope, Uri authorizeUrl, Uri redirectUrl, Uri accessTokenUrl, GetUsernameAsyncFunc getUsernameAsync = null, bool isUsingNativeUI = false)
             => _authorizeUrl = authorizeUrl;
 
         internal override Uri SignInUrl => _authorizeUrl;
