@@ -1,4 +1,3 @@
-using DRALETO.Mobile.CommonControls;
 using DRALETO.Mobile.Constants;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.DTO;
