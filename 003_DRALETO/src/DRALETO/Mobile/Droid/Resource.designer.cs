@@ -55,6 +55,41 @@ namespace DRALETO.Mobile.Droid {
             private Color() {
             }
         }
+        
+        public partial class Drawable {
+            
+            // aapt resource value: 0x7f080000
+            public const int ic_stat_clock_solid = 2131230720;
+            
+            // aapt resource value: 0x7f080001
+            public const int itembgsel = 2131230721;
+            
+            // aapt resource value: 0x7f080002
+            public const int splashsmall = 2131230722;
+            
+            static Drawable() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Drawable() {
+            }
+        }
+        
+        public partial class Layout {
+            
+            // aapt resource value: 0x7f0b0000
+            public const int Tabbar = 2131427328;
+            
+            // aapt resource value: 0x7f0b0001
+            public const int Toolbar = 2131427329;
+            
+            static Layout() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Layout() {
+            }
+        }
     }
 }
 #pragma warning restore 1591

@@ -140,7 +140,7 @@ namespace DRALETO.Mobile.Droid
 
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions,
-            [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
+            [GeneratedEnum] global::Android.Content.PM.Permission[] grantResults)
             {
                 // Xamarin.Essentials needs the answers to complete its own permission requests.
                 Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);

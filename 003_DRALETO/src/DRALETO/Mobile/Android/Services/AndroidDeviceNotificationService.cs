@@ -9,11 +9,11 @@ using DRALETO.Mobile.Services;
 using System;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using Application = Android.App.Application;
 using Resource = DRALETO.Mobile.Droid.Resource;
 
 namespace DRALETO.Mobile.Android.Services
 {
+    using Application = global::Android.App.Application;
     /// <summary>
     /// Schedules reminders through AlarmManager; NotificationReceiver builds and posts them when
     /// the alarm fires.

@@ -2,6 +2,8 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Button), typeof(DRALETO.Mobile.Droid.CustomRenderers.GenericButtonRenderer))]
+
 namespace DRALETO.Mobile.Droid.CustomRenderers
 {
     /// <summary>

@@ -1,6 +1,8 @@
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(DRALETO.Mobile.Droid.CustomRenderers.GenericScrollViewRenderer))]
+
 namespace DRALETO.Mobile.Droid.CustomRenderers
 {
     /// <summary>

@@ -3,6 +3,8 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ViewCell), typeof(DRALETO.Mobile.Droid.CustomRenderers.GenericViewCellRenderer))]
+
 namespace DRALETO.Mobile.Droid.CustomRenderers
 {
     public class GenericViewCellRenderer : ViewCellRenderer

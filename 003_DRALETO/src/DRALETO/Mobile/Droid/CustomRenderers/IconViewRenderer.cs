@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AImageView = global::Android.Widget.ImageView;
 
+[assembly: ExportRenderer(typeof(IconView), typeof(DRALETO.Mobile.Droid.CustomRenderers.IconViewRenderer))]
+
 namespace DRALETO.Mobile.Droid.CustomRenderers
 {
     /// <summary>
