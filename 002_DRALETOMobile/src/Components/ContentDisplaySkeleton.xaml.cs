@@ -1,3 +1,4 @@
+using DRALETO.Mobile.CommonControls;
 using DRALETO.Mobile.Constants;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.DTO;
