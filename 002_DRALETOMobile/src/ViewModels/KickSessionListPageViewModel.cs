@@ -82,7 +82,8 @@ namespace DRALETO.Mobile.ViewModels
                         IsKickHistory = true
                     };
 
-                    await _dialogService.ShowDialogAsync(nameof(Views.SelectPregnancyPage), parameters.GetDialogParameters());
+                    var result = await _dialogService.ShowDialogAsync(nameof(Views.SelectPregnancyPage), parameters.GetDialogParameters());
+                    _pregnancyId = result.Parameters.GetValue<Guid>("PregnancyId");
                 }
             }
 
@@ -149,7 +150,7 @@ namespace DRALETO.Mobile.ViewModels
             };
             // The scheme makes this an absolute Prism navigation, which rebuilds the stack as
             // master-detail with the count page.
-            await _navigationService.NavigateAsync("DraletoApp://DraletoMasterDetailPage/DraletoNavigationPage/CountPage", parameters.GetNavigationParameters());
+            await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountPage", parameters.GetNavigationParameters());
         }
 
         private async void OpenSelectedKickSession(KickSessionViewModel kickSession)

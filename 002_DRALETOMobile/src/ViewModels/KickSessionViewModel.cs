@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DRALETO.DTOs.DatabaseDtos;
 using DRALETO.Mobile.Controls;
 using DRALETO.Mobile.Models;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.Utilities;
+using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
 
@@ -74,7 +76,7 @@ namespace DRALETO.Mobile.ViewModels
             Date = session.SessionTime.ToLocalTime().ToShortDateString() + ", " + session.SessionTime.ToLocalTime().ToShortTimeString();
             // A session is complete only when every baby has at least 10 kicks. A session with no
             // baby entries also counts as complete.
-            IsComplete = session.BabyKicks.All(x => x.KickTimesJson.Count() >= 10);
+            IsComplete = session.BabyKicks.All(x => JsonConvert.DeserializeObject<List<DateTime>>(x.KickTimesJson).Count >= 10);
             HasNotes = !string.IsNullOrEmpty(session.Notes);
         }
 

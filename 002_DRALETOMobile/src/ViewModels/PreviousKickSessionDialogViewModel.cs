@@ -30,25 +30,28 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// The route depends on how many pregnancies are active. One goes to the count page with
-        /// its id, several go to pregnancy selection, and none goes to the number-of-babies page.
+        /// Drops the unfinished session. The route depends on how many pregnancies are active. One
+        /// goes to the count page with its id, several go to pregnancy selection, and none goes to
+        /// the number-of-babies page.
         /// </summary>
         public async void NewSession()
         {
+            Application.Settings.KickData.CurrentKickSession = null;
             var pregnancies = await _pregnancyService.GetActivePregnancies();
             if (pregnancies.Count() == 1)
             {
                 var param = new CountPageViewModel.Parameters { PregnancyId = pregnancies.FirstOrDefault().PregnancyId };
-                await _navigationService.NavigateAsync("DraletoMasterDetailPage/DraletoNavigationPage/CountPage", param.GetNavigationParameters());
+                await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountPage", param.GetNavigationParameters());
             }
             else if (pregnancies.Count() > 0)
             {
-                await _navigationService.NavigateAsync("DraletoMasterDetailPage/DraletoNavigationPage/SelectPregnancyPage");
+                Close();
+                ShowDialog("SelectPregnancyPage", new SelectPregnancyPageViewModel.Parameters { PregnancyStats = pregnancies, IsKickHistory = false }.GetDialogParameters());
             }
             else
             {
                 var param = new NavigationParameters();
-                await _navigationService.NavigateAsync("DraletoMasterDetailPage/DraletoNavigationPage/NumberOfBabiesPage", param);
+                await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/NumberOfBabiesPage", param);
             }
         }
 
@@ -58,12 +61,12 @@ namespace DRALETO.Mobile.ViewModels
             var param = new CountPageViewModel.Parameters { ContinueCounting = true };
             // The navigation task is discarded, so this method returns before navigation finishes
             // and any failure there is not observed here.
-            _ = _navigationService.NavigateAsync("DraletoMasterDetailPage/DraletoNavigationPage/CountPage", param.GetNavigationParameters());
+            _ = _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountPage", param.GetNavigationParameters());
         }
 
         public void Cancel()
         {
-
+            Close();
         }
     }
 }

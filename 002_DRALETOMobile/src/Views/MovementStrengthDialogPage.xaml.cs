@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DRALETO.Mobile.Views
 {
-    [XamlFilePath("Views\\Dialogs\\MovementStrengthDialogPage.xaml")]
     public partial class MovementStrengthDialogPage : ContentPage
     {
         /// <summary>

@@ -4,7 +4,6 @@ using DRALETO.Mobile.Application;
 
 namespace DRALETO.Mobile.Views
 {
-    [XamlFilePath("Views\\Dialogs\\PromptDialogPage.xaml")]
     public partial class PromptDialogPage : Grid
     {
         /// <summary>
