@@ -11,7 +11,7 @@ namespace DRALETO.DTO.Helpers
     internal static class NamespaceMarker { }
 }
 
-namespace DRALETO.Resources
+namespace DRALETO.Mobile.CommonControls
 {
     internal static class NamespaceMarker { }
 }
@@ -47,11 +47,6 @@ namespace DRALETO.Mobile.ViewModels.Interface
 }
 
 namespace DRALETO.Mobile.ViewModels.Pregnancies
-{
-    internal static class NamespaceMarker { }
-}
-
-namespace DRALETO.Mobile.ViewModels.SideMenu
 {
     internal static class NamespaceMarker { }
 }
