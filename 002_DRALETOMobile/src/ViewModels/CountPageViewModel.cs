@@ -64,7 +64,8 @@ namespace DRALETO.Mobile.ViewModels
 
         /// <summary>
         /// The first visit builds the babies, and offers the unfinished session when one is kept
-        /// and this is a new count. Coming back from finalizing may ask to undo the last kick.
+        /// and this is a new count; a kept session already counted in full goes on to finalizing.
+        /// Coming back from finalizing may ask to undo the last kick.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters navigationParameters)
         {
@@ -75,7 +76,11 @@ namespace DRALETO.Mobile.ViewModels
             if (Babies == null)
             {
                 if (parameters.ContinueCounting && kept != null)
+                {
                     Load(kept);
+                    if (CountBabies.All(b => b.IsComplete))
+                        KickCounted(CountBabies.Last());
+                }
                 else
                     Load(parameters.PregnancyId, parameters.NumberOfBabies);
                 offerKept = !parameters.ContinueCounting && kept != null;

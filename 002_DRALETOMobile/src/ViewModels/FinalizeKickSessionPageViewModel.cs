@@ -34,8 +34,7 @@ namespace DRALETO.Mobile.ViewModels
             set => SetProperty(ref _notes, value);
         }
 
-        public DelegateCommand ShowKickStrengthMessageCommand => new DelegateCommand(async () =>
-            await _navigationService.NavigateAsync("MovementStrengthDialogPage", null, true));
+        public DelegateCommand ShowKickStrengthMessageCommand => new DelegateCommand(() => ShowDialog("MovementStrengthDialogPage"));
 
         public DelegateCommand FinalizeKickSessionCommand => new DelegateCommand(FinalizeKickSession);
 
