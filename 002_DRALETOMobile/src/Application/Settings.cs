@@ -110,6 +110,16 @@ namespace DRALETO.Mobile.Application
                 get => Get<List<KickSessionDto>>(nameof(RecentKickSessions));
                 set => Set(nameof(RecentKickSessions), value);
             }
+
+            /// <summary>
+            /// The session being counted, kept until it is finalized or discarded; null when there
+            /// is none.
+            /// </summary>
+            public static KickSessionDto CurrentKickSession
+            {
+                get => JsonConvert.DeserializeObject<KickSessionDto>(CrossSettings.Current.GetValueOrDefault(nameof(CurrentKickSession), string.Empty));
+                set => Set(nameof(CurrentKickSession), value);
+            }
         }
 
         public static class ApplicationStatus
