@@ -183,6 +183,8 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         public DelegateCommand SubmitCommand => new DelegateCommand(Submit);
+
+        public bool IsLoggedIn => _authService.IsLoggedIn();
         #endregion Properties
 
         #region Methods

@@ -142,7 +142,7 @@ namespace DRALETO.Mobile.ViewModels
         /// Runs after sign-in. A pending kick session is stamped with the signed-in user id before
         /// it is saved, so it is stored under that account.
         /// </summary>
-        public async Task LoginSuccess(KickSessionDto kickSession = null, Action finishedAction = null)
+        public async Task LoginSuccess(KickSessionDto kickSession = null, Action finishedAction = null, string email = null)
         {
             if (_authService.IsLoggedIn())
             {
@@ -159,7 +159,7 @@ namespace DRALETO.Mobile.ViewModels
 				// then appears only when that form runs its success action.
 				if (!await _authService.HasContactInfo())
 				{
-					ShowContactInfoPrompt(false, finishedAction);
+					ShowContactInfoPrompt(false, finishedAction, email);
 				}
 				else
 				{
@@ -181,10 +181,12 @@ namespace DRALETO.Mobile.ViewModels
         /// If modal is true, ContactInfoPage is pushed modally. Otherwise it is pushed inside a new
         /// DraletoNavigationPage without modal navigation.
         /// </summary>
-        protected async void ShowContactInfoPrompt(bool modal, Action finishedAction = null)
+        protected async void ShowContactInfoPrompt(bool modal, Action finishedAction = null, string email = null)
         {
             var parameters = new NavigationParameters();
             NavParams.AddSuccessAction(parameters, new Action(() => { LoginComplete(finishedAction); }));
+            parameters.Add("IsSigningIn", true);
+            parameters.Add("Email", email);
 
             // Loading is cleared before navigating so this page does not stay in Loading behind
             // the form.

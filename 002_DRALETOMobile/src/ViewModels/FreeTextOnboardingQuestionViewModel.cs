@@ -58,7 +58,7 @@ namespace DRALETO.Mobile.ViewModels
     {
       if (Required)
       {
-        UserText.Validate();
+        return UserText.Validate();
       }
 
       return true;

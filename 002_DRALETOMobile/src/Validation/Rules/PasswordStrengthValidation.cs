@@ -15,8 +15,8 @@ namespace DRALETO.Mobile.Validation.Rules
 
         public bool Check(string value)
         {
-            // Passwords of 7 or more characters pass; a null value throws here.
-            if(value.Length < 7)
+            // Passwords of 7 or more characters pass; a null value counts as empty.
+            if((value ?? string.Empty).Length < 7)
             {
                 ValidationMessage = _translationService.Translate("PasswordLength");
                 return false;
