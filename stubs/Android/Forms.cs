@@ -38,6 +38,9 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             DependencyService.Register<ISystemResourcesProvider, Platform.Android.SystemResourcesProvider>();
+            // Loaded first so the registrar finds its resources loader, which XAML-only resource
+            // dictionaries need.
+            Assembly.Load("Xamarin.Forms.Xaml");
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             IsInitialized = true;
         }

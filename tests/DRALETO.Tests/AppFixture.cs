@@ -1,0 +1,100 @@
+using Android.OS;
+using DRALETO.Mobile;
+using DRALETO.Mobile.Droid;
+using DraletoApi;
+using Microsoft.AspNetCore.Builder;
+using Prism.Ioc;
+using System;
+using System.IO;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace DRALETO.Tests
+{
+    /// <summary>
+    /// The web API on a free loopback port and the app started as the phone starts it, through
+    /// SplashActivity, with a fresh data folder. Everything runs on the app's one main-thread loop.
+    /// </summary>
+    public class AppFixture : IDisposable
+    {
+        public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+        private readonly WebApplication _server;
+
+        public AppFixture()
+        {
+            _server = DraletoApiServer.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            _server.StartAsync().Wait();
+            Environment.SetEnvironmentVariable("DRALETO_API_URL", _server.Urls.First() + "/");
+            Environment.SetEnvironmentVariable("DRALETO_DATA_DIR", Path.Combine(Path.GetTempPath(), "draleto-tests-" + Guid.NewGuid()));
+        }
+
+        public ApiStore Store => _server.Services.GetService(typeof(ApiStore)) as ApiStore;
+
+        /// <summary>
+        /// Starts the app again, as when the user opens it.
+        /// </summary>
+        public void Start()
+        {
+            var activity = new SplashActivity();
+            Looper.Run(() =>
+            {
+                activity.PerformCreate(null);
+                activity.PerformResume();
+            });
+        }
+
+        public T Resolve<T>()
+        {
+            if (Xamarin.Forms.Application.Current == null)
+                Start();
+            return ((DraletoApp)Xamarin.Forms.Application.Current).Container.Resolve<T>();
+        }
+
+        /// <summary>
+        /// Runs the main loop until a page of this type is the one shown, and returns it.
+        /// </summary>
+        public TPage WaitFor<TPage>() where TPage : Page
+        {
+            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is TPage, Timeout), $"{typeof(TPage).Name} is not shown; {FormsAppCompatActivity.CurrentPage?.GetType().Name} is");
+            return (TPage)FormsAppCompatActivity.CurrentPage;
+        }
+
+        /// <summary>
+        /// The view model of the page or dialog shown now.
+        /// </summary>
+        public TViewModel Shown<TViewModel>()
+        {
+            Assert.True(Looper.RunUntil(() => ShownModel() is TViewModel, Timeout), $"{typeof(TViewModel).Name} is not shown; {ShownModel()?.GetType().Name} is");
+            return (TViewModel)ShownModel();
+        }
+
+        private static object ShownModel()
+        {
+            var page = FormsAppCompatActivity.CurrentPage;
+            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+        }
+
+        /// <summary>
+        /// Does what a tap does: runs the action on the main thread, then lets the app settle.
+        /// </summary>
+        public void Act(Action action)
+        {
+            Looper.Run(action);
+            Looper.Pump(TimeSpan.FromMilliseconds(300));
+        }
+
+        public void Dispose()
+        {
+            _server.StopAsync().Wait();
+        }
+    }
+
+    [CollectionDefinition(Name)]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+        public const string Name = "App";
+    }
+}

@@ -1,0 +1,50 @@
+using DRALETO.Mobile.Application;
+using DRALETO.Mobile.ViewModels;
+using DRALETO.Mobile.Views;
+using System.Linq;
+using Xunit;
+
+namespace DRALETO.Tests
+{
+    [Collection(AppCollection.Name)]
+    public class StartTests
+    {
+        private readonly AppFixture _app;
+
+        public StartTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void FirstRunChoosesTheLanguageAcceptsTheTermsShowsTheSlidesAndLaterStartsGoHome()
+        {
+            _app.Start();
+            _app.WaitFor<LanguageSelectionPage>();
+            var languages = _app.Shown<LanguageSelectionPageViewModel>();
+            _app.Act(() => languages.SelectedLanguage = languages.Languages.Single(l => l.LanguageCode == "es"));
+            Assert.Equal("Siguiente", languages.NextButtonText);
+            _app.Act(() => languages.ContinueCommand.Execute());
+
+            _app.WaitFor<EulaPage>();
+            _app.Act(() => _app.Shown<EulaPageViewModel>().AcceptCommand.Execute());
+
+            _app.WaitFor<HowToPage>();
+            var howTo = _app.Shown<HowToPageViewModel>();
+            Assert.True(howTo.IsInitialLoad);
+            while (!howTo.IsLastPage)
+                _app.Act(() => howTo.NextCommand.Execute());
+            Assert.Equal("¡Vamos!", howTo.ButtonText);
+            _app.Act(() => howTo.NextCommand.Execute());
+
+            // The first launch of a version also shows what is new, once.
+            _app.Act(() => _app.Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
+            _app.WaitFor<LandingPage>();
+            Assert.Equal("es", Settings.Language);
+            Assert.True(Settings.ApplicationStatus.EulaAccepted);
+
+            _app.Start();
+            _app.WaitFor<LandingPage>();
+        }
+    }
+}
