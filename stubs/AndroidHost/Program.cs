@@ -51,8 +51,15 @@ static void Act(string input)
     var property = properties.FirstOrDefault(p => p.Name == name);
     if (property == null)
         Console.WriteLine($"[Unknown] {name}");
+    else if (split >= 0 && input[split] == '=' && property.PropertyType.IsClass && property.PropertyType != typeof(string))
+        property.SetValue(model, Choice(model, property.PropertyType, value));
     else if (split >= 0 && input[split] == '=')
         property.SetValue(model, Convert.ChangeType(value, Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType));
     else if (property.GetValue(model) is ICommand command && command.CanExecute(value))
         command.Execute(value);
 }
+
+// An item of one of the view model's lists, named by any of its text properties ("SelectedLanguage=es").
+static object Choice(object model, Type type, string value) => model.GetType().GetProperties()
+    .Select(p => p.GetValue(model)).OfType<System.Collections.IEnumerable>().SelectMany(list => list.Cast<object>())
+    .FirstOrDefault(item => type.IsInstanceOfType(item) && type.GetProperties().Any(p => p.PropertyType == typeof(string) && (string)p.GetValue(item) == value));
