@@ -1,5 +1,8 @@
 using Android.OS;
 using DRALETO.Mobile;
+using DRALETO.Mobile.Application;
+using DRALETO.Mobile.ViewModels;
+using DRALETO.Mobile.Views;
 using DRALETO.Mobile.Droid;
 using DraletoApi;
 using Microsoft.AspNetCore.Builder;
@@ -44,6 +47,20 @@ namespace DRALETO.Tests
                 activity.PerformCreate(null);
                 activity.PerformResume();
             });
+        }
+
+        /// <summary>
+        /// Opens the app on its home page, past the first run and the what's-new dialog.
+        /// </summary>
+        public LandingPageViewModel Home()
+        {
+            Settings.ApplicationStatus.EulaAccepted = true;
+            Settings.ApplicationStatus.HowToShown = true;
+            Start();
+            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
+                Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
+            return Shown<LandingPageViewModel>();
         }
 
         public T Resolve<T>()
