@@ -171,7 +171,7 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     {
         UserId = u.Id,
         UserName = u.Name,
-        ContactInformation = u.Contact,
+        ContactInformation = u.Contact ?? new UserContactInfoDto { UserId = u.Id },
         UserSettings = u.Settings ?? new UserSettingsDto { UserId = u.Id, Language = language },
         OnboardingQuestions = Content(u.Settings?.Language ?? language).OnboardingQuestions,
         OnboardingQuestionResponses = u.Answers
