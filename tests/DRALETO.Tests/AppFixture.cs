@@ -1,6 +1,7 @@
 using Android.OS;
 using DRALETO.Mobile;
 using DRALETO.Mobile.Application;
+using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.Views;
 using DRALETO.Mobile.Droid;
@@ -61,6 +62,19 @@ namespace DRALETO.Tests
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Shown<LandingPageViewModel>();
+        }
+
+        /// <summary>
+        /// Creates an account on the web API and signs in with it, as the create-account page
+        /// does; returns its e-mail address.
+        /// </summary>
+        public string SignUp(string password = "a good password")
+        {
+            var email = $"parent{Guid.NewGuid():N}@example.org";
+            var auth = Resolve<AuthService>();
+            var result = System.Threading.Tasks.Task.Run(() => auth.CreateAccount(email, password, password)).Result;
+            Assert.True(result.WasSuccessful, result.Message);
+            return email;
         }
 
         public T Resolve<T>()

@@ -131,9 +131,9 @@ namespace DRALETO.Mobile.ViewModels
             var pregnancies = await _pregnancyService.GetActivePregnancies();
 
             if (pregnancies.Count == 1)
-                await _navigationService.NavigateAsync("CountPage", new NavigationParameters { { "PregnancyId", pregnancies[0].PregnancyId } });
+                await _navigationService.NavigateAsync("CountPage", new CountPageViewModel.Parameters { PregnancyId = pregnancies[0].PregnancyId }.GetNavigationParameters());
             else if (pregnancies.Count > 1)
-                ShowDialog("SelectPregnancyPage", new DialogParameters { { "PregnancyStats", pregnancies }, { "IsKickHistory", false } });
+                ShowDialog("SelectPregnancyPage", new SelectPregnancyPageViewModel.Parameters { PregnancyStats = pregnancies, IsKickHistory = false }.GetDialogParameters());
             else
                 await _navigationService.NavigateAsync("NumberOfBabiesPage");
         }
