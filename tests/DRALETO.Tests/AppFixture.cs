@@ -105,7 +105,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            // A dialog view is shown over a background in a grid of the dialog page.
+            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>

@@ -35,6 +35,8 @@ namespace DRALETO.Mobile.Application
 
         public static void AddDeletedKickSession(NavigationParameters parameters) => parameters.Add(DeletedKickSession, true);
 
+        public static bool GetDeletedKickSession(INavigationParameters parameters) => parameters.ContainsKey(DeletedKickSession);
+
         public static bool GetCanCancel(this INavigationParameters parameters)
             => !parameters.ContainsKey(CanCancel) || (bool)parameters[CanCancel];
     }

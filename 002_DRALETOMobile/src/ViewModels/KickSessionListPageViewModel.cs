@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using DRALETO.DTOs.DatabaseDtos;
+using DRALETO.Mobile.Application;
 using DRALETO.Mobile.Controls;
 using DRALETO.Mobile.Models;
 using DRALETO.Mobile.Services;
@@ -65,6 +66,9 @@ namespace DRALETO.Mobile.ViewModels
             // An id already held is kept, so returning to this page does not replace it with
             // whatever the incoming parameters carry.
             _pregnancyId = _pregnancyId == Guid.Empty ? params1.PregnancyId : _pregnancyId;
+            // Back from deleting a session, the list is loaded again from the first page.
+            if (NavParams.GetDeletedKickSession(navigationParameters))
+                KickSessions.Clear();
             // Without an id, fall back to the active pregnancies: a single one is used directly,
             // several open the selection dialog, and none leaves the id empty.
             if (_pregnancyId == Guid.Empty)
@@ -118,13 +122,11 @@ namespace DRALETO.Mobile.ViewModels
                     var sessions = await _kickSessionService.GetKickSessions(_pregnancyId, loaded);
                     _totalSessions = sessions.TotalNumberOfSessions;
 
-                    int count = 1;
-
                     foreach (var session in sessions.KickSessions)
                     {
-                        // Rows are numbered downward from the total. On the first load, loaded is
-                        // -1, so with 25 sessions the first row gets 25, the next 24, and so on.
-                        var vm = new KickSessionViewModel(session, _totalSessions - loaded - count++);
+                        // Rows are numbered downward from the total: with 25 sessions the first row
+                        // gets 25, the next 24, and the first row of the second page of 20 gets 5.
+                        var vm = new KickSessionViewModel(session, _totalSessions - list.Count);
                         // The handler captures this row's view model, so a tap opens that session.
                         vm.OpenKickSessionEvent += (s, e) => OpenSelectedKickSession(vm);
                         list.Add(vm);

@@ -156,8 +156,8 @@ namespace DRALETO.Mobile.ViewModels
                 }
 
                 // Reached after navigation, including when no survey was found and nothing was
-                // shown.
-                CurrentState = LayoutState.None;
+                // shown; the menu now shows the pregnancy as finished.
+                LoadPregnancy();
             }
         }
 

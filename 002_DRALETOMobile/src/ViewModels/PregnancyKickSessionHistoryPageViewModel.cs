@@ -13,7 +13,6 @@ using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Application = DRALETO.Mobile.Application.Application;
 using DRALETO.DTO;
 using DRALETO.DTOs.DatabaseDtos;
 
