@@ -11,6 +11,7 @@ using Prism.Ioc;
 using System;
 using System.IO;
 using System.Linq;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -58,7 +59,7 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
             Start();
-            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            Assert.True(Looper.RunUntil(() => (FormsAppCompatActivity.CurrentPage as LandingPage)?.BindingContext is LandingPageViewModel { CurrentState: LayoutState.None } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Shown<LandingPageViewModel>();
@@ -105,7 +106,7 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.Last().BindingContext;
         }
 
         /// <summary>
@@ -120,6 +121,17 @@ namespace DRALETO.Tests
         public void Dispose()
         {
             _server.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// Opens the side menu and taps the entry with this title's translation key.
+        /// </summary>
+        public void Menu(string titleKey)
+        {
+            var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
+            var title = Resolve<TranslationService>().Translate(titleKey);
+            Act(() => menu.IsPresented = true);
+            Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
         }
     }
 

@@ -56,6 +56,8 @@ namespace DRALETO.Mobile.Services
         private readonly IGoogleAuthenticationService _googleAuthentication;
         private readonly IFacebookAuthenticationService _facebookAuthentication;
         private readonly UserProfileRepository _userRepo;
+        private EventHandler<GoogleClientResultEventArgs<GoogleUser>> _onGoogleLogin;
+        private EventHandler _onGoogleError;
 
         public AuthService(INavigationService navigationService,
             IDialogService dialogService,
@@ -184,12 +186,15 @@ namespace DRALETO.Mobile.Services
             {
                 // On Android, Google completes through these service events. FinishAuth then
                 // receives null args, so the authenticator must get its tokens without them.
-                _googleAuthentication.OnLogin += (s, e) =>
+                // Only this attempt's handlers stay subscribed, so each sign-in completes once.
+                _googleAuthentication.OnLogin -= _onGoogleLogin;
+                _googleAuthentication.OnError -= _onGoogleError;
+                _googleAuthentication.OnLogin += _onGoogleLogin = (s, e) =>
                 {
                     OnGoogleAuthCompleted(e, authenticator, success, failed);
                 };
 
-                _googleAuthentication.OnError += (s, e) =>
+                _googleAuthentication.OnError += _onGoogleError = (s, e) =>
                 {
                     OnAuthFailure(failed);
                 };
@@ -221,6 +226,7 @@ namespace DRALETO.Mobile.Services
                 try
                 {
                     var result = await AppleSignInAuthenticator.AuthenticateAsync();
+                    FinishAuth(new AuthenticatorCompletedEventArgs(new Account(result.Properties["user_id"], result.Properties)), authenticator, success, failed);
                 }
                 catch (Exception ex)
                 {

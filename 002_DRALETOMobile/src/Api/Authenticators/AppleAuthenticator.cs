@@ -4,8 +4,8 @@ using Xamarin.Auth;
 namespace DRALETO.Mobile.Api.Authenticators
 {
     /// <summary>
-    /// Sign in with Apple over the web; Apple has no user-info endpoint, so the account's
-    /// Username is whatever Xamarin.Auth gives it.
+    /// Sign in with Apple; Apple has no user-info endpoint, so the account's Username is the user
+    /// id Apple gives, and its identity token stands for the access token.
     /// </summary>
     public class AppleAuthenticator : OAuth2SocialAuthenticator
     {
@@ -21,6 +21,11 @@ namespace DRALETO.Mobile.Api.Authenticators
                 "https://appleid.apple.com/auth/authorize",
                 "https://www.babymovement.example/signin-apple",
                 "https://appleid.apple.com/auth/token");
+        }
+
+        public override string GetAccessToken(AuthenticatorCompletedEventArgs e)
+        {
+            return e.Account.Properties["id_token"];
         }
     }
 }
