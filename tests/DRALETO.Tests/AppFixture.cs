@@ -57,6 +57,7 @@ namespace DRALETO.Tests
         {
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
+            Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
             Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
@@ -105,7 +106,7 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
         }
 
         /// <summary>
