@@ -299,10 +299,13 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     /// <summary>
     /// The first valid survey not yet answered for the pregnancy with a trigger of the given types
     /// that holds: KickSessions when it has at least Value sessions, DaysUntilDueDate when at most
-    /// Value days are left, PregnancyFinished once it is finished.
+    /// Value days are left, PregnancyFinished once it is finished. The app asks only when a session
+    /// or a pregnancy is finished, so a finished session asks for the due-date surveys too.
     /// </summary>
     public RequestedSurveyResponseDto DueSurvey(PregnancyDto p, IEnumerable<int> triggerTypes, string language)
     {
+        if (triggerTypes.Contains(SurveyTriggerTypes.KickSessions))
+            triggerTypes = triggerTypes.Append(SurveyTriggerTypes.DaysUntilDueDate);
         var now = DateTime.UtcNow;
         var sessions = SessionsOf(p.Id).Count();
         var daysLeft = (p.DueDateUtc.Date - now.Date).TotalDays;

@@ -22,6 +22,7 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.EulaAccepted = false;
             Settings.ApplicationStatus.HowToShown = false;
             Settings.AppVersion.BuildHistory = null;
+            Settings.Authentication.CurrentUserId = int.MinValue;
             _app.Start();
             _app.WaitFor<LanguageSelectionPage>();
             var languages = _app.Shown<LanguageSelectionPageViewModel>();

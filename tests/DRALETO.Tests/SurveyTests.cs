@@ -1,4 +1,6 @@
+using DRALETO.DTO;
 using DRALETO.DTO.Constants;
+using DRALETO.DTO.DatabaseDtos;
 using DRALETO.DTOs.DatabaseDtos;
 using DRALETO.Mobile.Api;
 using DRALETO.Mobile.Application;
@@ -37,8 +39,10 @@ namespace DRALETO.Tests
 
             var first = _app.Shown<SurveyQuestionPageViewModel>();
             Assert.False(first.NextCommand.CanExecute());
+            _app.Act(() => first.Options[0].IsSelected = true);
             var other = first.Options.Single(o => o.AllowUserText);
             _app.Act(() => other.IsSelected = true);
+            Assert.False(first.Options[0].IsSelected);
             Assert.False(first.NextCommand.CanExecute());
             _app.Act(() => other.UserEnteredText = "Rolls more at night");
             _app.Act(() => first.NextCommand.Execute());
@@ -55,6 +59,67 @@ namespace DRALETO.Tests
             _app.WaitFor<LandingPage>();
             var response = _app.Store.SurveyResponses.Single(r => r.PregnancyId == pregnancyId);
             Assert.Equal(new[] { "Rolls more at night", null }, response.SurveyResponseAnswers.Select(a => a.UserText));
+        }
+
+        [Fact]
+        public void DueDateSurveyFollowsASessionInItsLastDaysAndSkippingItGoesHome()
+        {
+            var pregnancyId = SignUpWithPregnancy(daysToDue: 10, sessions: 0);
+            FinishCountedSession();
+
+            var landing = _app.Shown<SurveyLandingPageViewModel>();
+            Assert.True(landing.Skippable);
+            _app.Act(() => landing.CancelCommand.Execute());
+
+            _app.WaitFor<LandingPage>();
+            var response = _app.Store.SurveyResponses.Single(r => r.PregnancyId == pregnancyId);
+            Assert.Null(response.SurveyResponseAnswers);
+            var dueDateTrigger = _app.Store.Content(Settings.Language).Surveys[0].SurveyTemplateTriggers.Single(t => t.SurveyTriggerTypeId == SurveyTriggerTypes.DaysUntilDueDate);
+            Assert.Equal(dueDateTrigger.Id, response.SurveyTemplateTriggerId);
+        }
+
+        [Fact]
+        public void FinishingAPregnancyAsksTheEndOfPregnancySurveyAndLeavesItFinished()
+        {
+            var pregnancyId = SignUpWithPregnancy(daysToDue: 2, sessions: 0);
+            var home = _app.Home();
+            _app.Act(() => home.ShowFinishPregnancyDialogCommand.Execute());
+            _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
+            _app.Act(() => _app.Shown<PregnancyInfoPageViewModel>().MenuItems.First().OpenActionCommand.Execute());
+            _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
+
+            _app.Act(() => _app.Shown<SurveyLandingPageViewModel>().NextCommand.Execute());
+            var question = _app.Shown<SurveyQuestionPageViewModel>();
+            _app.Act(() => question.Options.First().IsSelected = true);
+            _app.Act(() => question.NextCommand.Execute());
+            _app.Act(() => _app.Shown<SurveyFinishedPageViewModel>().FinishCommand.Execute());
+
+            _app.WaitFor<LandingPage>();
+            var response = _app.Store.SurveyResponses.Single(r => r.PregnancyId == pregnancyId);
+            Assert.Equal(_app.Store.Content(Settings.Language).Surveys[1].SurveyTemplateTriggers.Single().Id, response.SurveyTemplateTriggerId);
+            Assert.Equal(question.Options.First().Id, response.SurveyResponseAnswers.Single().SurveyTemplateQuestionOptionId);
+            var pregnancies = _app.Resolve<PregnancyApiCalls>();
+            Assert.NotNull(Task.Run(() => pregnancies.GetPregnancies()).Result.Data.Single(p => p.Id == pregnancyId).FinishedDateUtc);
+            Assert.DoesNotContain(Settings.KickData.ActivePregnancies, p => p.PregnancyId == pregnancyId);
+        }
+
+        [Fact]
+        public void AdviceIsForTheGravestAnswerOrElseTheNearestLevelAboveIt()
+        {
+            var options = new[] { 3, 7 }.Select(severity => new SurveyTemplateQuestionOptionDto { Id = Guid.NewGuid(), Severity = severity }).ToList();
+            var survey = new RequestedSurveyResponseDto { SurveyTemplate = new SurveyTemplateDto
+            {
+                SurveyTemplateQuestions = new List<SurveyTemplateQuestionDto> { new SurveyTemplateQuestionDto { Order = 1, SurveyTemplateQuestionOptions = options } },
+                SurveyTemplateSeverities = new[] { 1, 4, 6 }.Select(level => new SurveyTemplateSeverityDto { Level = level, Text = level.ToString() }).ToList()
+            } };
+
+            foreach (var (option, advice) in new[] { (options[0], "4"), (options[1], "6") })
+            {
+                var finished = _app.Resolve<SurveyFinishedPageViewModel>();
+                var answers = new List<SurveyResponseAnswerDto> { new SurveyResponseAnswerDto { SurveyTemplateQuestionOptionId = option.Id } };
+                Task.Run(() => finished.InitializeAsync(new SurveyFinishedPageViewModel.Parameters { Survey = survey, SurveyResponseAnswers = answers }.GetNavigationParameters())).Wait();
+                Assert.Equal(advice, finished.Message);
+            }
         }
 
         /// <summary>
