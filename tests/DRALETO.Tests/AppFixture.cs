@@ -58,6 +58,7 @@ namespace DRALETO.Tests
         {
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
+            Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
             Assert.True(Looper.RunUntil(() => (FormsAppCompatActivity.CurrentPage as LandingPage)?.BindingContext is LandingPageViewModel { CurrentState: LayoutState.None } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
