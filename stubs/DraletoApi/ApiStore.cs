@@ -381,11 +381,16 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     }
 
     /// <summary>
+    /// The versions the check answers from: the seed's, until they are set anew.
+    /// </summary>
+    public AppVersions AppVersions { get; set; } = seed.AppVersions;
+
+    /// <summary>
     /// 1 from the latest version on, 2 down to the oldest supported one, 3 before that.
     /// </summary>
     public int CheckAppVersion(AppVersionRequestDto r) =>
-        !Version.TryParse(r.VersionNumber, out var v) || v >= seed.AppVersions.Latest ? AppVersionStatus.Latest
-        : v >= seed.AppVersions.OldestSupported ? AppVersionStatus.Supported : AppVersionStatus.Retired;
+        !Version.TryParse(r.VersionNumber, out var v) || v >= AppVersions.Latest ? AppVersionStatus.Latest
+        : v >= AppVersions.OldestSupported ? AppVersionStatus.Supported : AppVersionStatus.Retired;
 
     /// <summary>
     /// Keeps, for each daily message, the entry shown last; answers with the user's whole history.

@@ -128,7 +128,8 @@ namespace Prism.Services.Dialogs
             if (DialogLayout.GetCloseOnBackgroundTapped(view) == true)
                 background.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(backgroundTapped) });
 
-            var page = new ContentPage { BackgroundColor = Color.Transparent, Content = new Grid { Children = { background, view } } };
+            // The page carries the dialog's view model, so acting on the page shown reaches the dialog.
+            var page = new ContentPage { BackgroundColor = Color.Transparent, BindingContext = view.BindingContext, Content = new Grid { Children = { background, view } } };
             var relativeWidth = DialogLayout.GetRelativeWidthRequest(view);
             if (relativeWidth != null)
                 page.SizeChanged += (s, e) => view.WidthRequest = page.Width * relativeWidth.Value;

@@ -19,6 +19,9 @@ namespace DRALETO.Tests
         [Fact]
         public void FirstRunChoosesTheLanguageAcceptsTheTermsShowsTheSlidesAndLaterStartsGoHome()
         {
+            Settings.ApplicationStatus.EulaAccepted = false;
+            Settings.ApplicationStatus.HowToShown = false;
+            Settings.AppVersion.BuildHistory = null;
             _app.Start();
             _app.WaitFor<LanguageSelectionPage>();
             var languages = _app.Shown<LanguageSelectionPageViewModel>();

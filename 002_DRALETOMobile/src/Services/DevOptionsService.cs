@@ -36,11 +36,12 @@ namespace DRALETO.Mobile.Services
         private readonly DailyMessageRepository _dailyMessageRepo;
         private readonly UserDailyMessageHistoryRepository _userDailyMessageHistoryRepo;
         private readonly UserProfileRepository _userProfileRepo;
+        private readonly DeviceNotificationService _deviceNotificationService;
 
         public DevOptionsService(SettingsService settingsService, AuthService authService, UserApiCalls userApiCalls,
             LocalNotificationRepository localNotificationRepo, RegisteredLocalNotificationRepository registeredLocalNotificationRepo,
             ReminderMessageRepository reminderMessageRepo, DailyMessageRepository dailyMessageRepo,
-            UserDailyMessageHistoryRepository userDailyMessageHistoryRepo, UserProfileRepository userProfileRepo)
+            UserDailyMessageHistoryRepository userDailyMessageHistoryRepo, UserProfileRepository userProfileRepo, DeviceNotificationService deviceNotificationService)
         {
             _settingsService = settingsService;
             _authService = authService;
@@ -51,6 +52,7 @@ namespace DRALETO.Mobile.Services
             _dailyMessageRepo = dailyMessageRepo;
             _userDailyMessageHistoryRepo = userDailyMessageHistoryRepo;
             _userProfileRepo = userProfileRepo;
+            _deviceNotificationService = deviceNotificationService;
         }
 
         public Task<IList<LocalNotification>> GetLocalNotifications() => _localNotificationRepo.GetAllLocalNotifications();
@@ -59,6 +61,17 @@ namespace DRALETO.Mobile.Services
             => await _registeredLocalNotificationRepo.Query().ToListAsync();
 
         public void DisableDevOptions() => _settingsService.DisableDevOptions();
+
+        /// <summary>
+        /// Hands the device a notification due in five seconds, under a reserved id no reminder uses.
+        /// </summary>
+        public void ShowTestNotification() => _deviceNotificationService.ShowNotification(new RegisteredLocalNotification
+        {
+            RegisteredDeviceNotificationId = RegisteredLocalNotificationRepository.MAX_RESERVED_NOTIFICATION_ID - 1,
+            Title = "Test Notification",
+            Message = $"Created at {DateTime.Now:T}",
+            DateAndTime = DateTime.Now.AddSeconds(5)
+        });
 
         /// <summary>
         /// Marks every local record deleted and resets the settings.

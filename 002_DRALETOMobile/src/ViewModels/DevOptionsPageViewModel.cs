@@ -25,7 +25,7 @@ namespace DRALETO.Mobile.ViewModels
     /// Developer screen. Environment, device and user text is built once in InitializeAsync, and
     /// sync and memory text are refreshed every 3 seconds.
     /// </summary>
-    public class DevOptionsPageViewModel : DraletoPageViewModel, IInitializeAsync
+    public class DevOptionsPageViewModel : DraletoPageViewModel, IInitializeAsync, INavigationAware
     {
         private readonly DevOptionsService _devOptionsService;
         private readonly AppStoreService _appService;
@@ -124,6 +124,11 @@ namespace DRALETO.Mobile.ViewModels
         public DelegateCommand RefreshTokenCommand
         {
             get { return new DelegateCommand(RefreshToken); }
+        }
+
+        public DelegateCommand ViewAppCrashCommand
+        {
+            get { return new DelegateCommand(ViewAppCrash); }
         }
 
         #endregion
@@ -257,8 +262,8 @@ namespace DRALETO.Mobile.ViewModels
                 ProcessMemoryUsage = $"Exception in memory retrieval: {Environment.NewLine}{e.Message}";
             }
 
-            // Always true, so the refresh never stops by itself.
-            return true;
+            // The refresh stops once the page is left.
+            return IsDisplaying;
         }
 
         /// <summary>
@@ -407,6 +412,7 @@ namespace DRALETO.Mobile.ViewModels
 
         public async void CreateLocalNotification()
         {
+            _devOptionsService.ShowTestNotification();
         }
     }
 }

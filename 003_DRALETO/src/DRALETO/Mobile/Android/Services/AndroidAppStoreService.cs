@@ -31,7 +31,7 @@ namespace DRALETO.Mobile.Android.Services
 
             // Saved when the dialog is shown, whichever button is pressed, so the next prompt date
             // counts from today.
-            Application.Settings.ApplicationStatus.LastReviewPromptDate = DateTime.Today;
+            Application.Settings.ApplicationStatus.LastReviewPromptDate = DateTime.UtcNow;
         }
 
         public override void OpenAppStore()
