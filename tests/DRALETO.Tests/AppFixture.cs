@@ -60,10 +60,17 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.HowToShown = true;
             Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
-            Assert.True(Looper.RunUntil(() => (FormsAppCompatActivity.CurrentPage as LandingPage)?.BindingContext is LandingPageViewModel { CurrentState: LayoutState.None } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            // The home page has loaded once it leaves Loading; a prompt may then be shown over it.
+            Assert.True(Looper.RunUntil(() => Landing()?.CurrentState == LayoutState.None || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
-            return Shown<LandingPageViewModel>();
+            return Landing();
+        }
+
+        private static LandingPageViewModel Landing()
+        {
+            var detail = (Xamarin.Forms.Application.Current?.MainPage as MasterDetailPage)?.Detail as NavigationPage;
+            return detail?.CurrentPage?.BindingContext as LandingPageViewModel;
         }
 
         /// <summary>
