@@ -189,9 +189,9 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Images are never cached: nothing draws them.
+        /// Where Xamarin.Forms caches downloaded images: the cache/ folder under the data folder.
         /// </summary>
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new CacheFolder();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"[OpenUri] {uri}");
 
@@ -211,6 +211,28 @@ namespace Xamarin.Forms.Platform.Android
         /// Native views have no size: nothing is drawn.
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+    }
+
+    /// <summary>
+    /// Files under the cache/ folder of the data folder (DRALETO_DATA_DIR, or a DRALETO folder under
+    /// the local application data).
+    /// </summary>
+    internal sealed class CacheFolder : IIsolatedStorageFile
+    {
+        private static string Full(string path) => Path.Combine(Environment.GetEnvironmentVariable("DRALETO_DATA_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DRALETO"), "cache", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     /// <summary>

@@ -21,8 +21,7 @@ namespace DRALETO.Mobile.Services
         }
 
         /// <summary>
-        /// Being offline or a failed call returns an empty list, so callers cannot tell that apart
-        /// from having no stories.
+        /// Being offline or a failed call returns null.
         /// </summary>
         public async Task<IList<BabySaveStoryDto>> GetBabySaveStories()
         {
@@ -34,7 +33,7 @@ namespace DRALETO.Mobile.Services
                     return response.Data;
                 }
             }
-            return new List<BabySaveStoryDto>();
+            return null;
         }
 
         /// <summary>

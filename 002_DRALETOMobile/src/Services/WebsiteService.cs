@@ -27,8 +27,10 @@ namespace DRALETO.Mobile.Services
 
         public void OpenLink(string learnMoreUrl)
         {
+            var uri = string.IsNullOrEmpty(learnMoreUrl) ? null : this.CleanAndSanitizeUrl(learnMoreUrl);
             // The launch is not awaited, so any failure to open goes unobserved by the caller.
-            Xamarin.Essentials.Launcher.TryOpenAsync(this.CleanAndSanitizeUrl(learnMoreUrl));
+            if (uri != null)
+                Xamarin.Essentials.Launcher.TryOpenAsync(uri);
         }
 
         public void OpenPrivacyPolicy()
