@@ -11,6 +11,7 @@ using Prism.Ioc;
 using System;
 using System.IO;
 using System.Linq;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -58,7 +59,7 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
             Start();
-            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage { BindingContext: LandingPageViewModel { CurrentState: LayoutState.None } } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Shown<LandingPageViewModel>();
@@ -105,7 +106,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            var content = (page as ContentPage)?.Content;
+            return page?.BindingContext ?? content?.BindingContext ?? (content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -120,6 +122,36 @@ namespace DRALETO.Tests
         public void Dispose()
         {
             _server.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// Opens a part of the app from the side menu, by the translation key of its entry.
+        /// </summary>
+        public void OpenFromMenu(string titleKey)
+        {
+            var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
+            var title = Resolve<TranslationService>().Translate(titleKey);
+            Act(() => menu.IsPresented = true);
+            Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
+        }
+
+        /// <summary>
+        /// What a user action writes to the output, where device actions (links, calls, shares) go.
+        /// </summary>
+        public string Output(Action action)
+        {
+            var output = Console.Out;
+            var written = new StringWriter();
+            Console.SetOut(written);
+            try
+            {
+                Act(action);
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            return written.ToString();
         }
     }
 
