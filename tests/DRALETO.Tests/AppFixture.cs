@@ -114,8 +114,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            // A dialog view is shown over a background in a grid of the dialog page.
-            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext;
+            var content = (page as ContentPage)?.Content;
+            return page?.BindingContext ?? content?.BindingContext ?? (content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -141,6 +141,25 @@ namespace DRALETO.Tests
             var title = Resolve<TranslationService>().Translate(titleKey);
             Act(() => menu.IsPresented = true);
             Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
+        }
+
+        /// <summary>
+        /// What a user action writes to the output, where device actions (links, calls, shares) go.
+        /// </summary>
+        public string Output(Action action)
+        {
+            var output = Console.Out;
+            var written = new StringWriter();
+            Console.SetOut(written);
+            try
+            {
+                Act(action);
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            return written.ToString();
         }
     }
 
