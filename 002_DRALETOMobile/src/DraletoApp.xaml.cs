@@ -77,6 +77,10 @@ namespace DRALETO.Mobile
                 if(kickSessionService != null && Authentication.CurrentUserId != Int32.MinValue)
                     kickSessionService.SyncKickSessions();
 
+                // The daily and reminder messages reach the local database only through this sync;
+                // it is not awaited, so the first page never waits for the server.
+                _ = Container.Resolve<DataSyncService>().SyncData();
+
                 var watchAppService = Container.Resolve<IWatchAppService>();
                 if(watchAppService != null)
                     watchAppService.InitializeSession();

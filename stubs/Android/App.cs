@@ -170,14 +170,18 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
-        Immutable = 0x4000000
+        Immutable = 0x4000000,
+        UpdateCurrent = 0x8000000
     }
 
     /// <summary>
-    /// An intent to deliver later; two are the same when kind, request code, target and action match.
+    /// An intent to deliver later; two are the same when kind, request code, target and action match,
+    /// and asking again for the same one gives the first, with its extras, unless UpdateCurrent is set.
     /// </summary>
     public sealed class PendingIntent : Java.Lang.Object
     {
+        private static readonly Dictionary<string, PendingIntent> _existing = new Dictionary<string, PendingIntent>();
+
         private PendingIntent(bool broadcast, int requestCode, Intent intent)
         {
             IsBroadcast = broadcast;
@@ -192,10 +196,20 @@ namespace Android.App
         internal string Key => $"{IsBroadcast}|{RequestCode}|{Intent.Component}|{Intent.Action}";
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
-            new PendingIntent(false, requestCode, intent);
+            Get(new PendingIntent(false, requestCode, intent), flags);
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
-            new PendingIntent(true, requestCode, intent);
+            Get(new PendingIntent(true, requestCode, intent), flags);
+
+        private static PendingIntent Get(PendingIntent asked, PendingIntentFlags flags)
+        {
+            lock (_existing)
+            {
+                if (!flags.HasFlag(PendingIntentFlags.UpdateCurrent) && _existing.TryGetValue(asked.Key, out var existing))
+                    return existing;
+                return _existing[asked.Key] = asked;
+            }
+        }
     }
 
     public enum AlarmType
@@ -206,10 +220,32 @@ namespace Android.App
     /// <summary>
     /// Delivers a broadcast to a new instance of the intent's receiver on the main thread at the
     /// given epoch milliseconds (at once when past); setting the same pending intent again replaces it.
+    /// Pending holds those still to come.
     /// </summary>
     public sealed class AlarmManager : Java.Lang.Object
     {
         private static readonly Dictionary<string, object> _alarms = new Dictionary<string, object>();
+        private static readonly Dictionary<string, PendingIntent> _operations = new Dictionary<string, PendingIntent>();
+
+        public static IList<PendingIntent> Pending
+        {
+            get
+            {
+                lock (_alarms)
+                    return new List<PendingIntent>(_operations.Values);
+            }
+        }
+
+        public void Cancel(PendingIntent operation)
+        {
+            lock (_alarms)
+            {
+                if (_alarms.TryGetValue(operation.Key, out var old))
+                    Looper.Cancel(old);
+                _alarms.Remove(operation.Key);
+                _operations.Remove(operation.Key);
+            }
+        }
 
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) =>
             SetExactAndAllowWhileIdle(type, triggerAtMillis, operation);
@@ -221,12 +257,15 @@ namespace Android.App
         {
             lock (_alarms)
             {
-                if (_alarms.TryGetValue(operation.Key, out var old))
-                    Looper.Cancel(old);
+                Cancel(operation);
+                _operations[operation.Key] = operation;
                 _alarms[operation.Key] = Looper.PostAt(DateTimeOffset.FromUnixTimeMilliseconds(triggerAtMillis).UtcDateTime, () =>
                 {
                     lock (_alarms)
+                    {
                         _alarms.Remove(operation.Key);
+                        _operations.Remove(operation.Key);
+                    }
                     if (operation.IsBroadcast)
                         ((BroadcastReceiver)Activator.CreateInstance(operation.Intent.Component)).OnReceive(Application.Context, operation.Intent);
                 });

@@ -188,10 +188,7 @@ namespace Xamarin.Forms.Platform.Android
             return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync() : null;
         }
 
-        /// <summary>
-        /// Images are never cached: nothing draws them.
-        /// </summary>
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"[OpenUri] {uri}");
 
@@ -211,6 +208,34 @@ namespace Xamarin.Forms.Platform.Android
         /// Native views have no size: nothing is drawn.
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+
+        /// <summary>
+        /// The app's own storage, where image sources keep what they download: the image-cache
+        /// folder of the data folder (DRALETO_DATA_DIR, or a DRALETO folder under the local application data).
+        /// </summary>
+        private class FolderStore : IIsolatedStorageFile
+        {
+            private static string Full(string path)
+            {
+                var root = Environment.GetEnvironmentVariable("DRALETO_DATA_DIR");
+                if (string.IsNullOrEmpty(root))
+                    root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DRALETO");
+                return Path.Combine(root, "image-cache", path);
+            }
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
     }
 
     /// <summary>

@@ -282,9 +282,14 @@ namespace AndroidX.Core.App
 
     public sealed class NotificationManagerCompat
     {
+        /// <summary>
+        /// The phone's setting for the app's notifications.
+        /// </summary>
+        public static bool NotificationsEnabled { get; set; } = true;
+
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat();
 
-        public bool AreNotificationsEnabled() => true;
+        public bool AreNotificationsEnabled() => NotificationsEnabled;
     }
 }
 

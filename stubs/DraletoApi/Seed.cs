@@ -23,17 +23,20 @@ public record Seed(AppVersions AppVersions, Dictionary<string, Content> Content)
 {
     /// <summary>
     /// Gives each record without an Id one from its list's place in the seed, so the same item
-    /// has the same Id in every language, and fills in the language of each record.
+    /// has the same Id in every language (save the reminder texts, served in all languages at once),
+    /// and fills in the language of each record.
     /// </summary>
     public static Seed Load(string path)
     {
         var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), DraletoApiServer.Json);
+        var languages = 0;
         foreach (var (language, content) in seed.Content)
         {
             var list = 0;
+            languages++;
             foreach (var property in typeof(Content).GetProperties())
             {
-                var n = ++list * 100000;
+                var n = ++list * 100000 + (property.Name == "ReminderMessages" ? languages * 1000 : 0);
                 if (property.GetValue(content) is IList items)
                     foreach (var item in items)
                         Fill(item, language, ref n);

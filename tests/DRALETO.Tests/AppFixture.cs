@@ -105,7 +105,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext
+                ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -120,6 +121,25 @@ namespace DRALETO.Tests
         public void Dispose()
         {
             _server.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// Does what Act does and returns what the app wrote to the output meanwhile.
+        /// </summary>
+        public string Output(Action action)
+        {
+            var output = Console.Out;
+            var written = new StringWriter();
+            Console.SetOut(written);
+            try
+            {
+                Act(action);
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            return written.ToString();
         }
     }
 

@@ -57,12 +57,14 @@ namespace DRALETO.Mobile.Services
 
         public async Task<LocalNotification> SaveReminder(LocalNotification reminder, DateTime reminderDate)
         {
-            // Any existing reminder with this ID has its registered occurrences deleted before new
-            // ones are built. Editing a reminder then replaces its schedule instead of adding to
-            // it.
+            // Any existing reminder with this ID has its registered occurrences cancelled and
+            // deleted before new ones are built. Editing a reminder then replaces its schedule
+            // instead of adding to it.
             var existingReminder = await _localNotificationRepo.Query(false).FirstOrDefaultAsync(x => x.Id == reminder.Id);
             if (existingReminder != null)
             {
+                foreach (var x in reminder.RegisteredLocalNotifications)
+                    _deviceNotificationService.CancelNotification(x.RegisteredDeviceNotificationId);
                 await _registeredLocalNotificationRepo.DeleteAllFromLocalNotificationId(reminder.Id);
             }
 

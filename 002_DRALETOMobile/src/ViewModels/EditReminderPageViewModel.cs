@@ -316,7 +316,7 @@ namespace DRALETO.Mobile.ViewModels
                     reminder.Saturday = false;
                 }
 
-                var updatedReminder = await _notificationService.SaveReminder(reminder, reminder.NotificationTime.Date);
+                var updatedReminder = await _notificationService.SaveReminder(reminder, reminder.IsReoccuring ? DueDate.Value : reminder.NotificationTime.Date);
                 // Keeping the returned reminder lets a later save on this page update it rather
                 // than create another.
                 _existingReminder = updatedReminder;

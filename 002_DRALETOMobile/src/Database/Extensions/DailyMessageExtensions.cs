@@ -5,7 +5,7 @@ namespace DRALETO.Mobile.Database.Extensions
     public static class DailyMessageExtensions
     {
         /// <summary>
-        /// LearnMoreUrl goes out as ActionUrl. OrderNumber and Language are not mapped here.
+        /// LearnMoreUrl goes out as ActionUrl. Language is not mapped here.
         /// </summary>
         public static DailyMessageDto GetDto(this Objects.DailyMessage dailyMessage)
         {
@@ -22,6 +22,7 @@ namespace DRALETO.Mobile.Database.Extensions
                 IsSocialShare = dailyMessage.IsSocialShare,
                 IsRateApp = dailyMessage.IsRateApp,
                 Message = dailyMessage.Message,
+                OrderNumber = dailyMessage.OrderNumber,
                 ShortMessage = dailyMessage.ShortMessage,
                 ShowOnDate = dailyMessage.ShowOnDate,
                 ShowOnDaysUntilDueDate = dailyMessage.ShowOnDaysUntilDueDate,

@@ -99,8 +99,8 @@ namespace DRALETO.Mobile.Android.Services
             notificationIntent.PutExtra("message", notification.Message);
             notificationIntent.PutExtra("time", showAt);
             // The notification id doubles as the request code, so a second reminder with the same
-            // id replaces the pending alarm instead of adding one.
-            PendingIntent pendingIntent = PendingIntent.GetBroadcast(global::Android.App.Application.Context, notification.RegisteredDeviceNotificationId, notificationIntent, PendingIntentFlags.Immutable);
+            // id replaces the pending alarm and its text instead of adding one.
+            PendingIntent pendingIntent = PendingIntent.GetBroadcast(global::Android.App.Application.Context, notification.RegisteredDeviceNotificationId, notificationIntent, PendingIntentFlags.Immutable | PendingIntentFlags.UpdateCurrent);
 
             AlarmManager alarmManager = (AlarmManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.AlarmService);
             // Below API 19 Set is already exact; from 19 it may be batched, so SetExact is used;
@@ -128,14 +128,15 @@ namespace DRALETO.Mobile.Android.Services
         }
 
         /// <summary>
-        /// Removes a notification already shown; the scheduled alarm stays pending. Errors are
-        /// swallowed.
+        /// Removes a notification already shown and its scheduled alarm. Errors are swallowed.
         /// </summary>
         public override void CancelNotification(int registeredDeviceNotificationId)
         {
             try
             {
                 manager.Cancel(registeredDeviceNotificationId);
+                var intent = new Intent(Application.Context, typeof(DRALETO.Mobile.Droid.NotificationReceiver));
+                ((AlarmManager)Application.Context.GetSystemService(global::Android.Content.Context.AlarmService)).Cancel(PendingIntent.GetBroadcast(Application.Context, registeredDeviceNotificationId, intent, PendingIntentFlags.Immutable));
             }
             catch (Exception)
             {
