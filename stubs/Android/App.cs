@@ -144,7 +144,8 @@ namespace Android.App
 
     /// <summary>
     /// Shows a notification by writing "[Notification] title: text"; Shown holds those still shown.
-    /// As on Android 8+, one posted to a channel never created is dropped.
+    /// As on Android 8+, one posted to a channel never created is dropped, as is any while the app's
+    /// notifications are turned off.
     /// </summary>
     public sealed class NotificationManager : Java.Lang.Object
     {
@@ -156,7 +157,7 @@ namespace Android.App
 
         public void Notify(int id, Notification notification)
         {
-            if (!_channels.Contains(notification.ChannelId))
+            if (!_channels.Contains(notification.ChannelId) || !AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled)
                 return;
             Shown[id] = notification;
             Console.WriteLine($"[Notification] {notification.Title}: {notification.Text}");
