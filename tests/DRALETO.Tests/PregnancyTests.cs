@@ -11,11 +11,9 @@ using DRALETO.Mobile.Views;
 using DraletoApi;
 using Newtonsoft.Json;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -327,13 +325,12 @@ namespace DRALETO.Tests
         private Mobile.Models.MenuItem Item(PregnancyInfoPageViewModel info, string titleKey) => info.MenuItems.Single(i => i.Title == Translate(titleKey));
 
         /// <summary>
-        /// When the alarm set for that notification id goes off (UTC).
+        /// When the notification handed to the alarm manager under that id is due (UTC).
         /// </summary>
         private static DateTime AlarmTime(int notificationId)
         {
-            var alarms = (IDictionary)typeof(AlarmManager).GetField("_alarms", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var token = alarms[alarms.Keys.Cast<string>().Single(k => k.StartsWith($"True|{notificationId}|"))];
-            return (DateTime)token.GetType().GetField("Due").GetValue(token);
+            var intent = AlarmManager.Pending.Select(p => p.Intent).Single(i => i.GetIntExtra("notification_id", -1) == notificationId);
+            return DateTimeOffset.FromUnixTimeMilliseconds(intent.GetLongExtra("time", 0)).UtcDateTime;
         }
     }
 }
