@@ -194,7 +194,7 @@ namespace DRALETO.Tests
             Assert.IsType<SignInPageViewModel>(ShownModel());
 
             _app.Act(() => signIn.Email.Value = email);
-            var output = Output(() => _app.Act(() => signIn.ForgotPasswordCommand.Execute()));
+            var output = _app.Output(() => _app.Act(() => signIn.ForgotPasswordCommand.Execute()));
             Assert.StartsWith("If an account has this e-mail address", _app.Shown<MessageDialogPageViewModel>().Message);
             Assert.Contains($"Password reset mail to {email}", output);
         }
@@ -229,7 +229,7 @@ namespace DRALETO.Tests
 
             _app.Act(() => SignedOutAtSignIn().LoginCommand.Execute());
             var facebook = _app.Shown<SignInPageViewModel>().BaseAuthenticationPage.FacebookCommand;
-            Assert.Contains("[Browser] open https://app.example/facebook-migration", Output(() => _app.Act(() => facebook.Execute())));
+            Assert.Contains("[Browser] open https://app.example/facebook-migration", _app.Output(() => _app.Act(() => facebook.Execute())));
             Assert.IsType<SignInPageViewModel>(ShownModel());
             Assert.Equal(int.MinValue, Settings.Authentication.CurrentUserId);
         }
@@ -275,7 +275,7 @@ namespace DRALETO.Tests
 
             _app.Act(() => preferences.EmailOptIn = true);
             _app.Act(() => preferences.ResearchOptIn = true);
-            Assert.Contains("[OpenUri] https://www.charity.example/about-us/privacy-policy/", Output(() => _app.Act(() => preferences.PrivacyPolicyCommand.Execute())));
+            Assert.Contains("[OpenUri] https://www.charity.example/about-us/privacy-policy/", _app.Output(() => _app.Act(() => preferences.PrivacyPolicyCommand.Execute())));
             _app.Act(() => preferences.Language = preferences.Languages.Single(l => l.LanguageCode == "es"));
 
             var again = _app.Shown<PreferencesPageViewModel>();
@@ -347,24 +347,5 @@ namespace DRALETO.Tests
         }
 
         private static object ShownModel() => FormsAppCompatActivity.CurrentPage?.BindingContext;
-
-        /// <summary>
-        /// What the action writes to the output, where device actions show.
-        /// </summary>
-        private static string Output(Action action)
-        {
-            var was = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(was);
-            }
-            return output.ToString();
-        }
     }
 }

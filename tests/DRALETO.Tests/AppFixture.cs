@@ -143,6 +143,8 @@ namespace DRALETO.Tests
             Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
         }
 
+        public string Translate(string key) => Resolve<TranslationService>().Translate(key);
+
         /// <summary>
         /// What a user action writes to the output, where device actions (links, calls, shares) go.
         /// </summary>

@@ -77,8 +77,8 @@ namespace DRALETO.Tests
 
             _app.Act(() => { edit.DueDate.Value = DateTime.Today.AddDays(-1); edit.Babies[0].Name.Value = " "; });
             _app.Act(() => edit.SaveCommand.Execute());
-            Assert.Equal(Translate("MustBeUpcomingDate"), edit.DueDate.ErrorMessage);
-            Assert.Equal(Translate("FieldIsRequired"), edit.Babies[0].Name.ErrorMessage);
+            Assert.Equal(_app.Translate("MustBeUpcomingDate"), edit.DueDate.ErrorMessage);
+            Assert.Equal(_app.Translate("FieldIsRequired"), edit.Babies[0].Name.ErrorMessage);
             Assert.Equal("Ada", Server().Single().Babies.Single().Name);
 
             _app.Act(() => { edit.DueDate.Value = DateTime.Today.AddDays(40); edit.Babies[0].Name.Value = "Ida"; });
@@ -97,7 +97,7 @@ namespace DRALETO.Tests
             _app.Start();
 
             var ask = _app.Shown<PromptDialogPageViewModel>();
-            Assert.Equal(Translate("FinishPregnancyQuestion"), ask.Title);
+            Assert.Equal(_app.Translate("FinishPregnancyQuestion"), ask.Title);
             _app.Act(() => ask.PositiveCommand.Execute());
             var info = _app.Shown<PregnancyInfoPageViewModel>();
             Assert.True(Looper.RunUntil(() => info.MenuItems != null, AppFixture.Timeout));
@@ -130,10 +130,10 @@ namespace DRALETO.Tests
                 Assert.Equal(3, list.Pregnancies.Count);
                 Assert.Equal(new[] { true, false }, list.Pregnancies.Where(p => !p.IsAdd).OrderBy(p => p.PregnancyName).Select(p => p.IsActive));
             });
-            Assert.DoesNotContain(info.MenuItems, i => i.Title == Translate("CompletePregnancy"));
+            Assert.DoesNotContain(info.MenuItems, i => i.Title == _app.Translate("CompletePregnancy"));
             _app.Act(() => Item(info, "ReactivatePregnancy").OpenActionCommand.Execute());
             _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
-            Assert.True(Looper.RunUntil(() => info.MenuItems.Any(i => i.Title == Translate("CompletePregnancy")), AppFixture.Timeout));
+            Assert.True(Looper.RunUntil(() => info.MenuItems.Any(i => i.Title == _app.Translate("CompletePregnancy")), AppFixture.Timeout));
             Assert.Null(Server().Single(p => p.Id == finished.PregnancyId).FinishedDateUtc);
             Assert.Contains(Settings.KickData.ActivePregnancies, p => p.PregnancyId == finished.PregnancyId);
 
@@ -293,15 +293,13 @@ namespace DRALETO.Tests
                 return _app.Store.KickSessions(User(), pregnancyId, 0, 100).KickSessions;
         }
 
-        private string Translate(string key) => _app.Resolve<TranslationService>().Translate(key);
-
         /// <summary>
         /// Taps the side menu's entry with that title.
         /// </summary>
         private void Menu(string titleKey)
         {
             var menu = Descendants(((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout).OfType<ListView>().Single();
-            _app.Act(() => menu.SelectedItem = menu.ItemsSource.Cast<SideMenuItem>().Single(i => i.Title == Translate(titleKey)));
+            _app.Act(() => menu.SelectedItem = menu.ItemsSource.Cast<SideMenuItem>().Single(i => i.Title == _app.Translate(titleKey)));
         }
 
         private static IEnumerable<Element> Descendants(Element element)
@@ -322,7 +320,7 @@ namespace DRALETO.Tests
             return info;
         }
 
-        private Mobile.Models.MenuItem Item(PregnancyInfoPageViewModel info, string titleKey) => info.MenuItems.Single(i => i.Title == Translate(titleKey));
+        private Mobile.Models.MenuItem Item(PregnancyInfoPageViewModel info, string titleKey) => info.MenuItems.Single(i => i.Title == _app.Translate(titleKey));
 
         /// <summary>
         /// When the notification handed to the alarm manager under that id is due (UTC).

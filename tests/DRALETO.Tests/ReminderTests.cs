@@ -40,7 +40,7 @@ namespace DRALETO.Tests
             Assert.Equal(at, occurrence.DateAndTime);
             Assert.True(Looper.RunUntil(() => NotificationManager.Shown.ContainsKey(occurrence.RegisteredDeviceNotificationId), AppFixture.Timeout));
             var notification = NotificationManager.Shown[occurrence.RegisteredDeviceNotificationId];
-            Assert.Equal((Translate("TimeToKick"), occurrence.Message), (notification.Title, notification.Text));
+            Assert.Equal((_app.Translate("TimeToKick"), occurrence.Message), (notification.Title, notification.Text));
             Assert.Equal(new DateTimeOffset(at).ToUnixTimeMilliseconds(), notification.When);
 
             var tapped = (Activity)Activator.CreateInstance(notification.ContentIntent.Intent.Component);
@@ -105,7 +105,7 @@ namespace DRALETO.Tests
             _app.Act(() => OneTime(DateTime.Today)(edit));
             _app.Act(() => edit.SaveCommand.Execute());
             Assert.False(edit.NotificationTime.IsValid);
-            Assert.Equal(Translate("MustBeUpcomingTime"), edit.NotificationTime.ErrorMessage);
+            Assert.Equal(_app.Translate("MustBeUpcomingTime"), edit.NotificationTime.ErrorMessage);
 
             _app.Act(() =>
             {
@@ -127,7 +127,7 @@ namespace DRALETO.Tests
             {
                 OpenReminders();
                 var prompt = _app.Shown<PromptDialogPageViewModel>();
-                Assert.Equal(Translate("NotificationsDisabledMessage"), prompt.Message);
+                Assert.Equal(_app.Translate("NotificationsDisabledMessage"), prompt.Message);
                 var output = _app.Output(() => prompt.PositiveCommand.Execute());
                 Assert.Contains("[Activity] android.settings.APP_NOTIFICATION_SETTINGS", output);
             }
@@ -140,17 +140,17 @@ namespace DRALETO.Tests
         [Fact]
         public void HomeAsksOnceAboutRemindersAndOpensTheirList()
         {
-            Home();
+            _app.Home();
             _app.SignUp();
             Settings.ApplicationStatus.HasAskedAboutReminders = false;
 
-            Home();
+            _app.Home();
             var prompt = _app.Shown<PromptDialogPageViewModel>();
-            Assert.Equal(Translate("AddNewReminderMessage"), prompt.Message);
+            Assert.Equal(_app.Translate("AddNewReminderMessage"), prompt.Message);
             _app.Act(() => prompt.PositiveCommand.Execute());
             _app.WaitFor<ReminderListPage>();
 
-            Home();
+            _app.Home();
             Assert.IsType<LandingPage>(FormsAppCompatActivity.CurrentPage);
         }
 
@@ -159,13 +159,13 @@ namespace DRALETO.Tests
         {
             Settings.Authentication.CurrentUserId = int.MinValue;
             Settings.ApplicationStatus.HasGivenReview = false;
-            Home();
+            _app.Home();
             var messages = _app.Resolve<DailyMessageRepository>();
             DailyMessage rate = null;
             Assert.True(Looper.RunUntil(() => (rate = Task.Run(() => messages.GetDailyMessage(Settings.Language, 4)).Result) != null, AppFixture.Timeout));
             Assert.True(rate.IsRateApp);
 
-            var home = Home();
+            var home = _app.Home();
             Assert.NotNull(home.DailyMessage);
             _app.Act(() => home.DailyMessage = rate);
             _app.Act(() => home.DailyMessageCommand.Execute());
@@ -185,7 +185,7 @@ namespace DRALETO.Tests
         {
             Settings.Authentication.CurrentUserId = int.MinValue;
             Settings.KickData.ActivePregnancies = null;
-            var home = Home();
+            var home = _app.Home();
             _app.Act(() => home.NavigateToKicksCommand.Execute());
             _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
             var baby = (CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single();
@@ -200,22 +200,8 @@ namespace DRALETO.Tests
             var nudges = AlarmManager.Pending.Select(p => p.Intent).Where(i => i.GetIntExtra("notification_id", -1) is 0 or 1 or 2 or 4)
                 .ToDictionary(i => i.GetStringExtra("title"), i => DateTimeOffset.FromUnixTimeMilliseconds(i.GetLongExtra("time", 0)).LocalDateTime - counted);
             foreach (var (title, days) in new[] { ("OneDayNoCount", 1), ("TwoDayNoCount", 2), ("ThreeDayNoCount", 3), ("FourteenDayNoCount", 14) })
-                Assert.InRange(nudges[Translate(title)], TimeSpan.FromDays(days), TimeSpan.FromDays(days) + TimeSpan.FromSeconds(30));
+                Assert.InRange(nudges[_app.Translate(title)], TimeSpan.FromDays(days), TimeSpan.FromDays(days) + TimeSpan.FromSeconds(30));
         }
-
-        /// <summary>
-        /// Opens the home page and lets it settle, past the what's-new dialog.
-        /// </summary>
-        private LandingPageViewModel Home()
-        {
-            var home = _app.Home();
-            Looper.RunUntilIdle(TimeSpan.FromSeconds(10));
-            if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
-                _app.Act(() => _app.Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
-            return home;
-        }
-
-        private string Translate(string key) => _app.Resolve<TranslationService>().Translate(key);
 
         private static Action<EditReminderPageViewModel> OneTime(DateTime at) => e =>
         {
@@ -226,9 +212,9 @@ namespace DRALETO.Tests
 
         private void OpenReminders()
         {
-            Home();
+            _app.Home();
             var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
-            _app.Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == Translate("Reminders")));
+            _app.Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == _app.Translate("Reminders")));
             Looper.RunUntilIdle(AppFixture.Timeout);
         }
 
