@@ -325,6 +325,7 @@ namespace DRALETO.Tests
 
             Assert.True(Looper.RunUntil(AtHome, AppFixture.Timeout));
             Assert.Equal(int.MinValue, Settings.Authentication.CurrentUserId);
+            Assert.Empty(Settings.Authentication.Token);
             Assert.Empty(Settings.KickData.RecentKickSessions);
         }
 

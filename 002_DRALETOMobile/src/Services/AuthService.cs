@@ -466,6 +466,7 @@ namespace DRALETO.Mobile.Services
             // Session and cached kick data are cleared before navigating, so the landing page
             // starts signed out.
             Settings.Authentication.CurrentUserId = int.MinValue;
+            Settings.Authentication.Token = string.Empty;
             Settings.KickData.ActivePregnancies = null;
             Settings.KickData.RecentKickSessions = null;
 
