@@ -58,7 +58,7 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
             Start();
-            Assert.True(Looper.RunUntil(() => FormsAppCompatActivity.CurrentPage is LandingPage || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            Assert.True(Looper.RunUntil(() => (ShownModel() as LandingPageViewModel)?.CurrentState == Xamarin.CommunityToolkit.UI.Views.LayoutState.None || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Shown<LandingPageViewModel>();
@@ -105,7 +105,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            return page?.BindingContext ?? (page as ContentPage)?.Content?.BindingContext;
+            var content = (page as ContentPage)?.Content;
+            return page?.BindingContext ?? content?.BindingContext ?? (content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -120,6 +121,18 @@ namespace DRALETO.Tests
         public void Dispose()
         {
             _server.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// Adds an active pregnancy with these babies for the signed-in user, as the pregnancy page does.
+        /// </summary>
+        public DRALETO.DTO.PregnancyStatsDto AddPregnancy(params string[] babyNames)
+        {
+            var babies = babyNames.Select((name, i) => new DRALETO.DTOs.DatabaseDtos.BabyDto { Id = Guid.NewGuid(), Name = name, BabyIndex = i }).ToList();
+            var pregnancies = Resolve<PregnancyService>();
+            var result = System.Threading.Tasks.Task.Run(() => pregnancies.SavePregnancy(Settings.Authentication.CurrentUserId, Guid.NewGuid(), DateTime.UtcNow.Date.AddDays(60), babies.Count, babies)).Result;
+            Assert.True(result.WasSuccessful, result.Message);
+            return result.Data;
         }
     }
 

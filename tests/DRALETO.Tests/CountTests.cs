@@ -1,10 +1,17 @@
+using DRALETO.DTOs.DatabaseDtos;
+using DRALETO.Mobile.Api;
 using DRALETO.Mobile.Application;
+using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.ViewModels.Count;
+using DRALETO.Mobile.Views;
+using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace DRALETO.Tests
@@ -13,40 +20,241 @@ namespace DRALETO.Tests
     public class CountTests
     {
         private readonly AppFixture _app;
+        private readonly TranslationService _translation;
 
         public CountTests(AppFixture app)
         {
             _app = app;
+            _translation = app.Resolve<TranslationService>();
+            Settings.KickData.ActivePregnancies = null;
+            Settings.KickData.RecentKickSessions = null;
+            Settings.KickData.CurrentKickSession = null;
+        }
+
+        private static void SignOut() => Settings.Authentication.CurrentUserId = int.MinValue;
+
+        private void Kick(CountBabyViewModel baby, int kicks)
+        {
+            for (var kick = 0; kick < kicks; kick++)
+                _app.Act(() => baby.Count++);
+        }
+
+        private static int KickCount(BabyKicksDto kicks) => JsonConvert.DeserializeObject<List<DateTime>>(kicks.KickTimesJson).Count;
+
+        /// <summary>
+        /// Counts ten kicks for the one baby from the home page and rates them.
+        /// </summary>
+        private FinalizeKickSessionPageViewModel CountTen(bool throughNumberOfBabies = false)
+        {
+            var home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            if (throughNumberOfBabies)
+                _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
+            Kick((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single(), 10);
+            var finalize = _app.Shown<FinalizeKickSessionPageViewModel>();
+            _app.Act(() => finalize.KickStrengths.Single().Strength.Value = 4);
+            return finalize;
         }
 
         [Fact]
-        public void SignedOutCountOfTenKicksIsRatedAndKeptOnThePhone()
+        public void SignedInCountWithAnUndoIsSavedOnTheServerShownAgainstTheLastSessionsAndShared()
         {
-            Settings.Authentication.CurrentUserId = int.MinValue;
-            Settings.KickData.ActivePregnancies = null;
-            Settings.KickData.RecentKickSessions = null;
+            _app.SignUp();
+            Settings.ApplicationStatus.HasAskedAboutReminders = true;
+            var pregnancy = _app.AddPregnancy("Ada");
 
             var home = _app.Home();
             _app.Act(() => home.NavigateToKicksCommand.Execute());
-            _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
-
-            var count = _app.Shown<CountPageViewModel>();
-            var baby = (CountBabyViewModel)count.Babies.Single();
-            for (var kick = 1; kick <= 10; kick++)
-                _app.Act(() => baby.Count++);
+            var baby = (CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single();
+            Assert.Equal("Ada", baby.TagTitle);
+            Kick(baby, 3);
+            _app.Act(() => baby.UndoCommand.Execute());
+            Assert.Equal(2, KickCount(Settings.KickData.CurrentKickSession.BabyKicks.Single()));
+            Kick(baby, 8);
 
             var finalize = _app.Shown<FinalizeKickSessionPageViewModel>();
+            _app.Act(() => finalize.KickStrengths.Single().Strength.Value = 3);
+            _app.Act(() => finalize.Notes = "Busy after dinner");
             _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+
+            var results = _app.Shown<CountResultsPageViewModel>();
+            var onServer = Task.Run(() => _app.Resolve<KickSessionApiCalls>().GetKickSessions(pregnancy.PregnancyId, 0)).Result.Data.KickSessions.Single();
+            Assert.Equal("Busy after dinner", onServer.Notes);
+            Assert.Equal(3, onServer.BabyKicks.Single().Strength);
+            Assert.Equal(10, KickCount(onServer.BabyKicks.Single()));
+            Assert.Contains(Settings.KickData.RecentKickSessions, s => s.Id == onServer.Id);
+            Assert.Null(Settings.KickData.CurrentKickSession);
+
+            var adaResults = (ResultsBabyViewModel)results.SelectedBaby;
+            Assert.Equal("3", adaResults.MovementStrength);
+            Assert.Equal(adaResults.TotalTime, adaResults.AverageTime);
+            Assert.Equal(onServer.BabyKicks.Single().Id, adaResults.BabyKicksList.Single().Id);
+
+            var output = Console.Out;
+            var shared = new StringWriter();
+            Console.SetOut(shared);
+            try
+            {
+                _app.Act(() => results.ShareCommand.Execute());
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            var text = _app.Store.Content(Settings.Language);
+            Assert.Contains($"{text.ResultsShareTitle} | {string.Format(text.ResultsShare[1], adaResults.TotalTime)}", shared.ToString());
+
+            _app.Act(() => results.FinishSessionCommand.Execute());
+            _app.WaitFor<LandingPage>();
+        }
+
+        [Fact]
+        public void SeveralPregnanciesAskWhichOneAndTwinsAreCountedInTurn()
+        {
+            _app.SignUp();
+            _app.AddPregnancy("Ada");
+            _app.AddPregnancy("Rosa", "Luis");
+
+            var home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            var choice = _app.Shown<SelectPregnancyPageViewModel>();
+            Assert.Equal(3, choice.Pregnancies.Count);
+            _app.Act(() => choice.Pregnancies.Single(p => p.IsTwins).SelectPregnancyCommand.Execute());
+
+            var count = _app.Shown<CountPageViewModel>();
+            var twins = count.Babies.Cast<CountBabyViewModel>().ToList();
+            Assert.Equal(new[] { "Rosa", "Luis" }, twins.Select(b => b.TagTitle));
+            Assert.True(count.IsMultiples);
+            Kick(twins[0], 10);
+            Assert.Equal(1, count.BabyIndex);
+            Kick(twins[1], 10);
+
+            var finalize = _app.Shown<FinalizeKickSessionPageViewModel>();
+            Assert.All(finalize.KickStrengths, k => Assert.True(k.ShowName));
+            _app.Act(() => finalize.KickStrengths[0].Strength.Value = 2);
+            _app.Act(() => finalize.KickStrengths[1].Strength.Value = 5);
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+
+            Assert.True(_app.Shown<CountResultsPageViewModel>().IsMultiples);
+            var saved = Settings.KickData.RecentKickSessions.Single().BabyKicks.OrderBy(k => k.BabyIndex);
+            Assert.Equal(new[] { 2, 5 }, saved.Select(k => k.Strength));
+            Assert.All(saved, k => Assert.Equal(10, KickCount(k)));
+        }
+
+        [Fact]
+        public void WithoutAPregnancyTheNumberOfBabiesIsAskedAndAThirdIsRefusedAndReported()
+        {
+            SignOut();
+            var home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            var number = _app.Shown<NumberOfBabiesPageViewModel>();
+            _app.Act(() => number.IncreaseCommand.Execute());
+            _app.Act(() => number.IncreaseCommand.Execute());
+
+            Assert.Equal(2, number.NumberOfBabies);
+            Assert.Equal(_translation.Translate("ThreePlusMessage"), _app.Shown<MessageDialogPageViewModel>().Message);
+            Assert.Equal(new DRALETO.Mobile.Telemetry.EventModels.ThreePlusBabyCountAttemptEvent().Title, Analytics.TrackedEvents.Last().Name);
+            _app.Act(() => _app.Shown<MessageDialogPageViewModel>().CloseDialogCommand.Execute());
+
+            _app.Act(() => number.StartCountingCommand.Execute());
+            Assert.Equal(2, _app.Shown<CountPageViewModel>().Babies.Count);
+        }
+
+        [Fact]
+        public void AnUnfinishedCountIsContinuedOrStartedAnew()
+        {
+            SignOut();
+            var home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
+            Kick((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single(), 3);
+
+            home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            _app.Act(() => _app.Shown<PreviousKickSessionDialogViewModel>().ContinueCommand.Execute());
+            Assert.Equal(3, ((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single()).Count);
+
+            home = _app.Home();
+            _app.Act(() => home.NavigateToKicksCommand.Execute());
+            _app.Act(() => _app.Shown<PreviousKickSessionDialogViewModel>().NewCommand.Execute());
+            Assert.Null(Settings.KickData.CurrentKickSession);
+            _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
+            Assert.Equal(0, ((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single()).Count);
+        }
+
+        [Fact]
+        public void FinalizingExplainsTheStrengthRefusesNoneAndUndoesTheLastKick()
+        {
+            SignOut();
+            var finalize = CountTen(true);
+            _app.Act(() => finalize.ShowKickStrengthMessageCommand.Execute());
+            _app.Act(() => _app.Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
+
+            _app.Act(() => finalize.KickStrengths.Single().Strength.Value = 0);
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            Assert.False(finalize.KickStrengths.Single().Strength.IsValid);
             Assert.Empty(Settings.KickData.RecentKickSessions);
 
-            _app.Act(() => finalize.KickStrengths.Single().Strength.Value = 4);
+            _app.Act(() => finalize.UndoLastKickCommand.Execute());
+            var baby = (CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single();
+            Assert.Equal(9, baby.Count);
+            Assert.Equal(9, KickCount(Settings.KickData.CurrentKickSession.BabyKicks.Single()));
+            Kick(baby, 1);
+            _app.Shown<FinalizeKickSessionPageViewModel>();
+        }
+
+        [Fact]
+        public void SignedOutCountIsKeptOnThePhoneAndDecliningToSignInIsCounted()
+        {
+            SignOut();
+            var declined = Settings.Authentication.DeclinedLoginCount;
+            var finalize = CountTen(true);
             _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
 
-            _app.Shown<CountResultsPageViewModel>();
+            var results = _app.Shown<CountResultsPageViewModel>();
             var kicks = Settings.KickData.RecentKickSessions.Single().BabyKicks.Single();
             Assert.Equal(4, kicks.Strength);
-            Assert.Equal(10, JsonConvert.DeserializeObject<List<DateTime>>(kicks.KickTimesJson).Count);
+            Assert.Equal(10, KickCount(kicks));
             Assert.Null(Settings.KickData.CurrentKickSession);
+
+            _app.Act(() => results.FinishSessionCommand.Execute());
+            _app.Act(() => _app.Shown<PromptDialogPageViewModel>().NegativeCommand.Execute());
+            _app.WaitFor<LandingPage>();
+            Assert.Equal(declined + 1, Settings.Authentication.DeclinedLoginCount);
+        }
+
+        [Fact]
+        public void SignedInCountWithoutAPregnancyGoesOnToAddingOne()
+        {
+            _app.SignUp();
+            var finalize = CountTen(true);
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            _app.Shown<EditPregnancyPageViewModel>();
+            Assert.Null(Settings.KickData.RecentKickSessions.Single().PregnancyId);
+        }
+
+        [Fact]
+        public void FinishingShowsTheReviewPromptWhenDueOrThePostSessionSurveyWhenTheServerHasOne()
+        {
+            _app.SignUp();
+            Settings.ApplicationStatus.HasAskedAboutReminders = true;
+            Settings.ApplicationStatus.HasGivenReview = false;
+            Settings.ApplicationStatus.LastReviewPromptDate = DateTime.MinValue;
+            Settings.KickData.RecentKickSessions = Enumerable.Range(0, 4).Select(i => new KickSessionDto { Id = Guid.NewGuid(), BabyKicks = new List<BabyKicksDto>() }).ToList();
+            var pregnancy = _app.AddPregnancy("Ada");
+
+            var finalize = CountTen();
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            _app.Act(() => _app.Shown<CountResultsPageViewModel>().FinishSessionCommand.Execute());
+            var review = _app.Shown<PromptDialogPageViewModel>();
+            Assert.Equal(_translation.Translate("WhatDoYouThink"), review.Title);
+            _app.Act(() => review.NegativeCommand.Execute());
+
+            Task.Run(() => _app.Resolve<KickSessionApiCalls>().SaveKickSession(new KickSessionDto { Id = Guid.NewGuid(), PregnancyId = pregnancy.PregnancyId, SessionTime = DateTime.UtcNow })).Wait();
+            finalize = CountTen();
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            _app.Act(() => _app.Shown<CountResultsPageViewModel>().FinishSessionCommand.Execute());
+            Assert.Equal(_app.Store.Content(Settings.Language).Surveys[0].Title, _app.Shown<SurveyLandingPageViewModel>().Title);
         }
     }
 }

@@ -18,13 +18,15 @@ namespace DRALETO.Mobile.Services
     public class KickSessionService
     {
         private readonly KickSessionApiCalls _kickSessionApiCalls;
+        private readonly PregnancyApiCalls _pregnancyApiCalls;
         private readonly NotificationService _notificationService;
         private readonly IWatchAppService _watchAppService;
         private readonly TelemetryService _telemetryService;
 
-        public KickSessionService(KickSessionApiCalls kickSessionApiCalls, NotificationService notificationService, IWatchAppService watchAppService, TelemetryService telemetryService)
+        public KickSessionService(KickSessionApiCalls kickSessionApiCalls, PregnancyApiCalls pregnancyApiCalls, NotificationService notificationService, IWatchAppService watchAppService, TelemetryService telemetryService)
         {
             _kickSessionApiCalls = kickSessionApiCalls;
+            _pregnancyApiCalls = pregnancyApiCalls;
             _notificationService = notificationService;
             _watchAppService = watchAppService;
             _telemetryService = telemetryService;
@@ -60,7 +62,8 @@ namespace DRALETO.Mobile.Services
 
         /// <summary>
         /// Stores the session in the recent list, replacing an earlier copy, and with sendNow sends it
-        /// to the server when it can. Every save restarts the no-count reminders.
+        /// to the server when it can, then refreshes its pregnancy's averages. Every save restarts the
+        /// no-count reminders.
         /// </summary>
         public async Task<MobileAppResult<KickSessionDto>> SaveKickSession(KickSessionDto kickSession, bool sendNow)
         {
@@ -72,6 +75,9 @@ namespace DRALETO.Mobile.Services
             {
                 if (sendNow && CanSend(kickSession))
                     result = await _kickSessionApiCalls.SaveKickSession(kickSession);
+                var stats = result.WasSuccessful ? await _pregnancyApiCalls.GetPregnancyStats(kickSession.PregnancyId.Value) : null;
+                if (stats?.WasSuccessful == true)
+                    Application.Settings.KickData.ActivePregnancies = Application.Settings.KickData.ActivePregnancies.Select(p => p.PregnancyId == stats.Data.PregnancyId ? stats.Data : p).ToList();
             }
             catch (Exception e)
             {

@@ -123,14 +123,16 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// One active pregnancy goes straight to counting, several ask which one first, and none
-        /// asks how many babies to count for.
+        /// An unfinished count is offered first. One active pregnancy goes straight to counting,
+        /// several ask which one first, and none asks how many babies to count for.
         /// </summary>
         private async void NavigateToKicks()
         {
             var pregnancies = await _pregnancyService.GetActivePregnancies();
 
-            if (pregnancies.Count == 1)
+            if (Settings.KickData.CurrentKickSession != null)
+                await _navigationService.NavigateAsync("PreviousKickSessionDialog");
+            else if (pregnancies.Count == 1)
                 await _navigationService.NavigateAsync("CountPage", new CountPageViewModel.Parameters { PregnancyId = pregnancies[0].PregnancyId }.GetNavigationParameters());
             else if (pregnancies.Count > 1)
                 ShowDialog("SelectPregnancyPage", new SelectPregnancyPageViewModel.Parameters { PregnancyStats = pregnancies, IsKickHistory = false }.GetDialogParameters());
