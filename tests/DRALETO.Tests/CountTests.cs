@@ -5,6 +5,7 @@ using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.ViewModels.Count;
 using DRALETO.Mobile.Views;
+using Android.OS;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using System;
@@ -29,6 +30,7 @@ namespace DRALETO.Tests
             Settings.KickData.ActivePregnancies = null;
             Settings.KickData.RecentKickSessions = null;
             Settings.KickData.CurrentKickSession = null;
+            Settings.ApplicationStatus.HasAskedAboutReminders = true;
         }
 
         private static void SignOut() => Settings.Authentication.CurrentUserId = int.MinValue;
@@ -60,7 +62,6 @@ namespace DRALETO.Tests
         public void SignedInCountWithAnUndoIsSavedOnTheServerShownAgainstTheLastSessionsAndShared()
         {
             _app.SignUp();
-            Settings.ApplicationStatus.HasAskedAboutReminders = true;
             var pregnancy = _app.AddPregnancy("Ada");
 
             var home = _app.Home();
@@ -125,6 +126,9 @@ namespace DRALETO.Tests
             var twins = count.Babies.Cast<CountBabyViewModel>().ToList();
             Assert.Equal(new[] { "Rosa", "Luis" }, twins.Select(b => b.TagTitle));
             Assert.True(count.IsMultiples);
+            _app.Act(() => twins[1].SelectTagCommand.Execute());
+            Assert.Equal(1, count.BabyIndex);
+            _app.Act(() => twins[0].SelectTagCommand.Execute());
             Kick(twins[0], 10);
             Assert.Equal(1, count.BabyIndex);
             Kick(twins[1], 10);
@@ -224,20 +228,27 @@ namespace DRALETO.Tests
         }
 
         [Fact]
-        public void SignedInCountWithoutAPregnancyGoesOnToAddingOne()
+        public void SignedInCountWithoutAPregnancyGoesOnToAddingOneAndIsSentWithIt()
         {
             _app.SignUp();
             var finalize = CountTen(true);
             _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
-            _app.Shown<EditPregnancyPageViewModel>();
+            var edit = _app.Shown<EditPregnancyPageViewModel>();
             Assert.Null(Settings.KickData.RecentKickSessions.Single().PregnancyId);
+
+            _app.Act(() => edit.DueDate.Value = DateTime.Today.AddDays(60));
+            _app.Act(() => edit.Babies.Single().Name.Value = "Ada");
+            _app.Act(() => edit.SaveCommand.Execute());
+            _app.Shown<CountResultsPageViewModel>();
+            var pregnancy = Settings.KickData.ActivePregnancies.Single();
+            Assert.True(Looper.RunUntil(() => Task.Run(() => _app.Resolve<KickSessionApiCalls>().GetKickSessions(pregnancy.PregnancyId, 0)).Result.Data.KickSessions.Any(), AppFixture.Timeout));
+            Assert.Equal(pregnancy.PregnancyId, Settings.KickData.RecentKickSessions.Single().PregnancyId);
         }
 
         [Fact]
         public void FinishingShowsTheReviewPromptWhenDueOrThePostSessionSurveyWhenTheServerHasOne()
         {
             _app.SignUp();
-            Settings.ApplicationStatus.HasAskedAboutReminders = true;
             Settings.ApplicationStatus.HasGivenReview = false;
             Settings.ApplicationStatus.LastReviewPromptDate = DateTime.MinValue;
             Settings.KickData.RecentKickSessions = Enumerable.Range(0, 4).Select(i => new KickSessionDto { Id = Guid.NewGuid(), BabyKicks = new List<BabyKicksDto>() }).ToList();
