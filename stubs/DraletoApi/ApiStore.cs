@@ -299,10 +299,13 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     /// <summary>
     /// The first valid survey not yet answered for the pregnancy with a trigger of the given types
     /// that holds: KickSessions when it has at least Value sessions, DaysUntilDueDate when at most
-    /// Value days are left, PregnancyFinished once it is finished.
+    /// Value days are left, PregnancyFinished once it is finished. The app asks only when a session
+    /// or a pregnancy is finished, so a finished session asks for the due-date surveys too.
     /// </summary>
     public RequestedSurveyResponseDto DueSurvey(PregnancyDto p, IEnumerable<int> triggerTypes, string language)
     {
+        if (triggerTypes.Contains(SurveyTriggerTypes.KickSessions))
+            triggerTypes = triggerTypes.Append(SurveyTriggerTypes.DaysUntilDueDate);
         var now = DateTime.UtcNow;
         var sessions = SessionsOf(p.Id).Count();
         var daysLeft = (p.DueDateUtc.Date - now.Date).TotalDays;
@@ -381,11 +384,16 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     }
 
     /// <summary>
+    /// The versions the check answers from: the seed's, until they are set anew.
+    /// </summary>
+    public AppVersions AppVersions { get; set; } = seed.AppVersions;
+
+    /// <summary>
     /// 1 from the latest version on, 2 down to the oldest supported one, 3 before that.
     /// </summary>
     public int CheckAppVersion(AppVersionRequestDto r) =>
-        !Version.TryParse(r.VersionNumber, out var v) || v >= seed.AppVersions.Latest ? AppVersionStatus.Latest
-        : v >= seed.AppVersions.OldestSupported ? AppVersionStatus.Supported : AppVersionStatus.Retired;
+        !Version.TryParse(r.VersionNumber, out var v) || v >= AppVersions.Latest ? AppVersionStatus.Latest
+        : v >= AppVersions.OldestSupported ? AppVersionStatus.Supported : AppVersionStatus.Retired;
 
     /// <summary>
     /// Keeps, for each daily message, the entry shown last; answers with the user's whole history.

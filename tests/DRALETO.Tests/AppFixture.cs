@@ -11,6 +11,7 @@ using Prism.Ioc;
 using System;
 using System.IO;
 using System.Linq;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -57,8 +58,9 @@ namespace DRALETO.Tests
         {
             Settings.ApplicationStatus.EulaAccepted = true;
             Settings.ApplicationStatus.HowToShown = true;
+            Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
-            Assert.True(Looper.RunUntil(() => (ShownModel() as LandingPageViewModel)?.CurrentState == Xamarin.CommunityToolkit.UI.Views.LayoutState.None || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            Assert.True(Looper.RunUntil(() => (FormsAppCompatActivity.CurrentPage as LandingPage)?.BindingContext is LandingPageViewModel { CurrentState: LayoutState.None } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Shown<LandingPageViewModel>();
@@ -105,8 +107,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            var content = (page as ContentPage)?.Content;
-            return page?.BindingContext ?? content?.BindingContext ?? (content as Grid)?.Children.LastOrDefault()?.BindingContext;
+            // A dialog view is shown over a background in a grid of the dialog page.
+            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -121,6 +123,17 @@ namespace DRALETO.Tests
         public void Dispose()
         {
             _server.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// Opens the side menu and taps the entry with this title's translation key.
+        /// </summary>
+        public void Menu(string titleKey)
+        {
+            var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
+            var title = Resolve<TranslationService>().Translate(titleKey);
+            Act(() => menu.IsPresented = true);
+            Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
         }
 
         /// <summary>
