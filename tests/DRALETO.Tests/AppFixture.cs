@@ -60,11 +60,15 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.HowToShown = true;
             Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
-            Assert.True(Looper.RunUntil(() => (FormsAppCompatActivity.CurrentPage as LandingPage)?.BindingContext is LandingPageViewModel { CurrentState: LayoutState.None } || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
+            // The home page may open a prompt over itself as soon as it has loaded.
+            Assert.True(Looper.RunUntil(() => Landing()?.CurrentState == LayoutState.None, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
-            return Shown<LandingPageViewModel>();
+            return Landing();
         }
+
+        private static LandingPageViewModel Landing() =>
+            ((Xamarin.Forms.Application.Current?.MainPage as FlyoutPage)?.Detail as NavigationPage)?.CurrentPage?.BindingContext as LandingPageViewModel;
 
         /// <summary>
         /// Creates an account on the web API and signs in with it, as the create-account page
