@@ -60,15 +60,18 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.HowToShown = true;
             Settings.AppVersion.BuildHistory = new System.Collections.Generic.Dictionary<string, string> { [Xamarin.Essentials.AppInfo.VersionString] = Xamarin.Essentials.AppInfo.BuildString };
             Start();
-            // The home page may open a prompt over itself as soon as it has loaded.
-            Assert.True(Looper.RunUntil(() => Landing()?.CurrentState == LayoutState.None, Timeout));
+            // The home page has loaded once it leaves Loading; a prompt may then be shown over it.
+            Assert.True(Looper.RunUntil(() => Landing()?.CurrentState == LayoutState.None || FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage, Timeout));
             if (FormsAppCompatActivity.CurrentPage is MovementStrengthDialogPage)
                 Act(() => Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
             return Landing();
         }
 
-        private static LandingPageViewModel Landing() =>
-            ((Xamarin.Forms.Application.Current?.MainPage as FlyoutPage)?.Detail as NavigationPage)?.CurrentPage?.BindingContext as LandingPageViewModel;
+        private static LandingPageViewModel Landing()
+        {
+            var detail = (Xamarin.Forms.Application.Current?.MainPage as MasterDetailPage)?.Detail as NavigationPage;
+            return detail?.CurrentPage?.BindingContext as LandingPageViewModel;
+        }
 
         /// <summary>
         /// Creates an account on the web API and signs in with it, as the create-account page
@@ -111,8 +114,8 @@ namespace DRALETO.Tests
         private static object ShownModel()
         {
             var page = FormsAppCompatActivity.CurrentPage;
-            // A dialog view is shown over a background in a grid of the dialog page.
-            return page?.BindingContext ?? ((page as ContentPage)?.Content as Grid)?.Children.LastOrDefault()?.BindingContext;
+            var content = (page as ContentPage)?.Content;
+            return page?.BindingContext ?? content?.BindingContext ?? (content as Grid)?.Children.LastOrDefault()?.BindingContext;
         }
 
         /// <summary>
@@ -138,6 +141,25 @@ namespace DRALETO.Tests
             var title = Resolve<TranslationService>().Translate(titleKey);
             Act(() => menu.IsPresented = true);
             Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
+        }
+
+        /// <summary>
+        /// What a user action writes to the output, where device actions (links, calls, shares) go.
+        /// </summary>
+        public string Output(Action action)
+        {
+            var output = Console.Out;
+            var written = new StringWriter();
+            Console.SetOut(written);
+            try
+            {
+                Act(action);
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            return written.ToString();
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -91,19 +90,8 @@ namespace DRALETO.Tests
             Assert.Equal(adaResults.TotalTime, adaResults.AverageTime);
             Assert.Equal(onServer.BabyKicks.Single().Id, adaResults.BabyKicksList.Single().Id);
 
-            var output = Console.Out;
-            var shared = new StringWriter();
-            Console.SetOut(shared);
-            try
-            {
-                _app.Act(() => results.ShareCommand.Execute());
-            }
-            finally
-            {
-                Console.SetOut(output);
-            }
             var text = _app.Store.Content(Settings.Language);
-            Assert.Contains($"{text.ResultsShareTitle} | {string.Format(text.ResultsShare[1], adaResults.TotalTime)}", shared.ToString());
+            Assert.Contains($"{text.ResultsShareTitle} | {string.Format(text.ResultsShare[1], adaResults.TotalTime)}", _app.Output(() => results.ShareCommand.Execute()));
 
             _app.Act(() => results.FinishSessionCommand.Execute());
             _app.WaitFor<LandingPage>();
