@@ -163,6 +163,18 @@ namespace DRALETO.Tests
             }
             return written.ToString();
         }
+
+        /// <summary>
+        /// Adds an active pregnancy with these babies for the signed-in user, as the pregnancy page does.
+        /// </summary>
+        public DRALETO.DTO.PregnancyStatsDto AddPregnancy(params string[] babyNames)
+        {
+            var babies = babyNames.Select((name, i) => new DRALETO.DTOs.DatabaseDtos.BabyDto { Id = Guid.NewGuid(), Name = name, BabyIndex = i }).ToList();
+            var pregnancies = Resolve<PregnancyService>();
+            var result = System.Threading.Tasks.Task.Run(() => pregnancies.SavePregnancy(Settings.Authentication.CurrentUserId, Guid.NewGuid(), DateTime.UtcNow.Date.AddDays(60), babies.Count, babies)).Result;
+            Assert.True(result.WasSuccessful, result.Message);
+            return result.Data;
+        }
     }
 
     [CollectionDefinition(Name)]
