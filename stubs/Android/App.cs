@@ -19,6 +19,11 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
+        /// <summary>
+        /// The intent that started the activity; empty when the launcher started it.
+        /// </summary>
+        public Intent Intent { get; set; } = new Intent();
+
         public void PerformCreate(Bundle savedInstanceState)
         {
             var name = GetType().GetCustomAttribute<ActivityAttribute>()?.Name;
@@ -195,6 +200,17 @@ namespace Android.App
         public Intent Intent { get; }
 
         internal string Key => $"{IsBroadcast}|{RequestCode}|{Intent.Component}|{Intent.Action}";
+
+        /// <summary>
+        /// What a tap on a notification does: starts the activity with this intent.
+        /// </summary>
+        public void Send()
+        {
+            var activity = (Activity)Activator.CreateInstance(Intent.Component);
+            activity.Intent = Intent;
+            activity.PerformCreate(null);
+            activity.PerformResume();
+        }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
             Get(new PendingIntent(false, requestCode, intent), flags);

@@ -43,14 +43,11 @@ namespace DRALETO.Tests
             Assert.Equal((_app.Translate("TimeToKick"), occurrence.Message), (notification.Title, notification.Text));
             Assert.Equal(new DateTimeOffset(at).ToUnixTimeMilliseconds(), notification.When);
 
-            var tapped = (Activity)Activator.CreateInstance(notification.ContentIntent.Intent.Component);
-            Assert.IsType<DRALETO.Mobile.Droid.SplashActivity>(tapped);
-            Looper.Run(() =>
-            {
-                tapped.PerformCreate(null);
-                tapped.PerformResume();
-            });
+            Assert.Equal(typeof(DRALETO.Mobile.Droid.SplashActivity), notification.ContentIntent.Intent.Component);
+            var launches = Microsoft.AppCenter.Analytics.Analytics.TrackedEvents.Count(e => e.Name == "LaunchedFromNotification");
+            Looper.Run(() => notification.ContentIntent.Send());
             _app.WaitFor<LandingPage>();
+            Assert.Equal(launches + 1, Microsoft.AppCenter.Analytics.Analytics.TrackedEvents.Count(e => e.Name == "LaunchedFromNotification"));
         }
 
         [Fact]

@@ -69,6 +69,7 @@ namespace DRALETO.Mobile.Droid
                 }
 
                 var resultIntent = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
+                resultIntent.PutExtra("notification_id", messageId);
                 // Request code 0 is shared by all reminders, so they all reuse one pending intent
                 // that opens SplashActivity.
                 var resultPendingIntent = PendingIntent.GetActivity(global::Android.App.Application.Context, 0, resultIntent, PendingIntentFlags.Immutable);

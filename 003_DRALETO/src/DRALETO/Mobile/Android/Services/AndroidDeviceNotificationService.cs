@@ -6,6 +6,7 @@ using Android.Widget;
 using AndroidX.Core.App;
 using DRALETO.Mobile.Database.Objects;
 using DRALETO.Mobile.Services;
+using Plugin.CurrentActivity;
 using System;
 using System.Security.Principal;
 using System.Threading.Tasks;
@@ -33,8 +34,11 @@ namespace DRALETO.Mobile.Android.Services
         public static NotificationManager manager;
         public static bool channelInitialized = false;
 
-        public AndroidDeviceNotificationService()
+        private readonly TelemetryService _telemetryService;
+
+        public AndroidDeviceNotificationService(TelemetryService telemetryService)
         {
+            _telemetryService = telemetryService;
             manager = (NotificationManager)Application.Context.GetSystemService(global::Android.Content.Context.NotificationService);
         }
 
@@ -173,12 +177,19 @@ namespace DRALETO.Mobile.Android.Services
             channelInitialized = true;
         }
 
+        /// <summary>
+        /// An app opened by tapping a notification carries the notification's id in its intent.
+        /// </summary>
         public override void InitiliazeNotificationResponses()
         {
+            var notificationId = CrossCurrentActivity.Current.Activity?.Intent.GetIntExtra("notification_id", -1) ?? -1;
+            if (notificationId >= 0)
+                RespondToNotification(notificationId);
         }
 
         public override void RespondToNotification(int notificationId)
         {
+            _telemetryService.LaunchedFromNotification();
         }
     }
 }
