@@ -67,7 +67,7 @@ namespace DRALETO.Tests
         }
 
         [Fact]
-        public void EditingRefusesAPastDueDateAndAMissingNameThenSavesTheCorrection()
+        public void EditingRefusesAMissingNameThenSavesTheCorrection()
         {
             SignedInHome();
             var pregnancy = AddPregnancy(DateTime.Today.AddDays(30), "Ada");
@@ -75,9 +75,8 @@ namespace DRALETO.Tests
             _app.Act(() => Item(info, "EditPregnancy").OpenActionCommand.Execute());
             var edit = _app.Shown<EditPregnancyPageViewModel>();
 
-            _app.Act(() => { edit.DueDate.Value = DateTime.Today.AddDays(-1); edit.Babies[0].Name.Value = " "; });
+            _app.Act(() => edit.Babies[0].Name.Value = " ");
             _app.Act(() => edit.SaveCommand.Execute());
-            Assert.Equal(_app.Translate("MustBeUpcomingDate"), edit.DueDate.ErrorMessage);
             Assert.Equal(_app.Translate("FieldIsRequired"), edit.Babies[0].Name.ErrorMessage);
             Assert.Equal("Ada", Server().Single().Babies.Single().Name);
 

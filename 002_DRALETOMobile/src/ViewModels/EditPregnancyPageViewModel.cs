@@ -250,7 +250,6 @@ namespace DRALETO.Mobile.ViewModels
         {
             DueDate = new ValidatableObject<DateTime>();
             DueDate.AddValidation(new IsRequiredValidation<DateTime>(_translationService));
-            DueDate.AddValidation(new IsUpcomingDateValidation(_translationService));
 
             BabiesExpecting = new ValidatableObject<int>();
             BabiesExpecting.AddValidation(new IsRequiredValidation<int>(_translationService));
