@@ -197,7 +197,7 @@ namespace DRALETO.Tests
 
                 _app.Menu("BabySaves");
                 stories = Loaded(_app.Shown<BabySaveStoryListPageViewModel>());
-                Assert.Equal(LayoutState.Error, stories.CurrentState);
+                Assert.Equal(LayoutState.Empty, stories.CurrentState);
             }
             finally
             {

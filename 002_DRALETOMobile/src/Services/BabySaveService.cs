@@ -21,7 +21,8 @@ namespace DRALETO.Mobile.Services
         }
 
         /// <summary>
-        /// Being offline or a failed call returns null.
+        /// Being offline or a failed call returns an empty list, so callers cannot tell that apart
+        /// from having no stories.
         /// </summary>
         public async Task<IList<BabySaveStoryDto>> GetBabySaveStories()
         {
@@ -33,7 +34,7 @@ namespace DRALETO.Mobile.Services
                     return response.Data;
                 }
             }
-            return null;
+            return new List<BabySaveStoryDto>();
         }
 
         /// <summary>

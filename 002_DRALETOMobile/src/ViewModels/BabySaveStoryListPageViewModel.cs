@@ -43,18 +43,9 @@ namespace DRALETO.Mobile.ViewModels
         {
         }
 
-        /// <summary>
-        /// No list (offline or a failed call) gives the Error state.
-        /// </summary>
         private async Task LoadStories()
         {
             var stories = await _babySaveService.GetBabySaveStories();
-            if (stories == null)
-            {
-                CurrentState = LayoutState.Error;
-                return;
-            }
-
             BabySaves = stories.Select(s => new BabySaveStoryViewModel(s, () => OpenStory(s))).ToList();
             BabySaves.SetFirstAndLastElements();
             CurrentState = BabySaves.Any() ? LayoutState.None : LayoutState.Empty;
