@@ -129,8 +129,7 @@ namespace DRALETO.Mobile.Services
                 if (pregnancy.FinishedDateUtc == null)
                 {
                     var pregnancyStatsDto = await GetPregnancyStats(pregnancy.Id);
-                    if (pregnancyStatsDto.Data != null)
-                        pregnancyStats.Add(pregnancyStatsDto.Data);
+                    pregnancyStats.Add(pregnancyStatsDto.Data);
                 }
             }
 
