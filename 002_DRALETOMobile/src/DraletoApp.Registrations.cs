@@ -63,7 +63,6 @@ namespace DRALETO.Mobile
             containerRegistry.RegisterDialog<DailyMessagePage>();
             containerRegistry.RegisterDialog<ImageDialogPage>();
             containerRegistry.RegisterDialog<MessageDialogPage>();
-            containerRegistry.RegisterDialog<MovementStrengthDialogPage>();
             containerRegistry.RegisterDialog<PromptDialogPage>();
             containerRegistry.RegisterDialog<SelectPregnancyPage>();
             containerRegistry.RegisterDialog<UpdateAvailableDialogPage>();

@@ -34,7 +34,7 @@ namespace DRALETO.Mobile.ViewModels
             set => SetProperty(ref _notes, value);
         }
 
-        public DelegateCommand ShowKickStrengthMessageCommand => new DelegateCommand(() => ShowDialog("MovementStrengthDialogPage"));
+        public DelegateCommand ShowKickStrengthMessageCommand => new DelegateCommand(async () => await _navigationService.NavigateAsync("MovementStrengthDialogPage", useModalNavigation: true));
 
         public DelegateCommand FinalizeKickSessionCommand => new DelegateCommand(FinalizeKickSession);
 

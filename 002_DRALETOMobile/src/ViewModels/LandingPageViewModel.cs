@@ -79,7 +79,7 @@ namespace DRALETO.Mobile.ViewModels
             if (supported == 2)
                 ShowDialog("UpdateAvailableDialogPage");
             else if (_versioningService.CheckFirstLoadOfVersion())
-                ShowDialog(_versioningService.GetUpdateDialog());
+                await _navigationService.NavigateAsync(_versioningService.GetUpdateDialog(), useModalNavigation: true);
 
             if (_versionTrackingService.NeedsToShowHowTo())
             {

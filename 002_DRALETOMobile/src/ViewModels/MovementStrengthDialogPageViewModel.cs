@@ -6,7 +6,7 @@ using Prism.Services.Dialogs;
 namespace DRALETO.Mobile.ViewModels
 {
     /// <summary>
-    /// Explains the movement strength scale; shown as a dialog or a modal page.
+    /// Explains the movement strength scale; shown as a modal page, which Close leaves.
     /// </summary>
     public class MovementStrengthDialogPageViewModel : DraletoDialogPageViewModel
     {
