@@ -75,8 +75,8 @@ namespace Prism.Services.Dialogs
     }
 
     /// <summary>
-    /// Shows a dialog view on a modal page of its own over a dimmed background; a dialog that is a
-    /// page is pushed modally as it is. The page is removed when the view model raises RequestClose.
+    /// Shows a dialog view on a modal page of its own over a dimmed background. The page is removed
+    /// when the view model raises RequestClose.
     /// </summary>
     internal class DialogService : IDialogService
     {
@@ -92,7 +92,7 @@ namespace Prism.Services.Dialogs
             parameters = parameters ?? new DialogParameters();
             try
             {
-                var view = (VisualElement)_container.Resolve(typeof(object), name);
+                var view = (View)_container.Resolve(typeof(object), name);
                 if (ViewModelLocator.GetAutowireViewModel(view) == null)
                     ViewModelLocator.SetAutowireViewModel(view, true);
                 if (!(view.BindingContext is IDialogAware dialogAware))
@@ -111,7 +111,7 @@ namespace Prism.Services.Dialogs
                     dialogAware.OnDialogClosed();
                     callback?.Invoke(new DialogResult { Parameters = closeParameters ?? new DialogParameters() });
                 };
-                dialogPage = view as Page ?? CreateDialogPage((View)view, () => close(new DialogParameters()));
+                dialogPage = CreateDialogPage(view, () => close(new DialogParameters()));
                 dialogAware.RequestClose += close;
                 dialogAware.OnDialogOpened(parameters);
                 await navigation.PushModalAsync(dialogPage, false);

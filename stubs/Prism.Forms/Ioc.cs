@@ -67,29 +67,27 @@ namespace Prism.Ioc
         public static IContainerRegistry Register<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom => registry.Register(typeof(TFrom), typeof(TTo));
 
         /// <summary>
-        /// Makes the view reachable by navigation under the name (by default its class name). A view
-        /// that is not a page is shown inside a ContentPage.
+        /// Makes the page reachable by navigation under the name (by default its class name).
         /// </summary>
-        public static IContainerRegistry RegisterForNavigation<TView>(this IContainerRegistry registry, string name = null) where TView : VisualElement
+        public static IContainerRegistry RegisterForNavigation<TView>(this IContainerRegistry registry, string name = null) where TView : Page
             => registry.Register(typeof(object), typeof(TView), name ?? typeof(TView).Name);
 
-        public static IContainerRegistry RegisterForNavigation<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : VisualElement where TViewModel : class
+        public static IContainerRegistry RegisterForNavigation<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : Page where TViewModel : class
         {
             ViewModelLocator.ViewModelTypes[typeof(TView)] = typeof(TViewModel);
             return registry.RegisterForNavigation<TView>(name);
         }
 
         /// <summary>
-        /// Makes the view a dialog under the name (by default its class name). A view that is a page is
-        /// shown as it is.
+        /// Makes the view a dialog under the name (by default its class name).
         /// </summary>
-        public static IContainerRegistry RegisterDialog<TView>(this IContainerRegistry registry, string name = null) where TView : VisualElement
-            => registry.RegisterForNavigation<TView>(name);
+        public static IContainerRegistry RegisterDialog<TView>(this IContainerRegistry registry, string name = null) where TView : View
+            => registry.Register(typeof(object), typeof(TView), name ?? typeof(TView).Name);
 
-        public static IContainerRegistry RegisterDialog<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : VisualElement where TViewModel : IDialogAware
+        public static IContainerRegistry RegisterDialog<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : View where TViewModel : IDialogAware
         {
             ViewModelLocator.ViewModelTypes[typeof(TView)] = typeof(TViewModel);
-            return registry.RegisterForNavigation<TView>(name);
+            return registry.RegisterDialog<TView>(name);
         }
     }
 }

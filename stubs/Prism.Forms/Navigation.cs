@@ -215,12 +215,9 @@ namespace Prism.Navigation
 
         private Page CreatePage(string name)
         {
-            var view = _container.Resolve(typeof(object), name);
-            if (view is Page page)
+            if (_container.Resolve(typeof(object), name) is Page page)
                 return page;
-            if (view is View content)
-                return new ContentPage { Content = content, BindingContext = content.BindingContext };
-            throw new InvalidOperationException($"'{name}' is registered for navigation but is not a page or a view.");
+            throw new InvalidOperationException($"'{name}' is registered as a dialog, not for navigation.");
         }
 
         /// <summary>
