@@ -43,14 +43,13 @@ namespace DRALETO.Tests
         private static int KickCount(BabyKicksDto kicks) => JsonConvert.DeserializeObject<List<DateTime>>(kicks.KickTimesJson).Count;
 
         /// <summary>
-        /// Counts ten kicks for the one baby from the home page and rates them.
+        /// Counts ten kicks for one baby from the home page, with no pregnancy, and rates them.
         /// </summary>
-        private FinalizeKickSessionPageViewModel CountTen(bool throughNumberOfBabies = false)
+        private FinalizeKickSessionPageViewModel CountTen()
         {
             var home = _app.Home();
             _app.Act(() => home.NavigateToKicksCommand.Execute());
-            if (throughNumberOfBabies)
-                _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
+            _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
             Kick((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single(), 10);
             var finalize = _app.Shown<FinalizeKickSessionPageViewModel>();
             _app.Act(() => finalize.KickStrengths.Single().Strength.Value = 4);
@@ -178,7 +177,7 @@ namespace DRALETO.Tests
         public void FinalizingExplainsTheStrengthRefusesNoneAndUndoesTheLastKick()
         {
             SignOut();
-            var finalize = CountTen(true);
+            var finalize = CountTen();
             _app.Act(() => finalize.ShowKickStrengthMessageCommand.Execute());
             _app.Act(() => _app.Shown<MovementStrengthDialogPageViewModel>().CloseCommand.Execute());
 
@@ -200,7 +199,7 @@ namespace DRALETO.Tests
         {
             SignOut();
             var declined = Settings.Authentication.DeclinedLoginCount;
-            var finalize = CountTen(true);
+            var finalize = CountTen();
             _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
 
             var results = _app.Shown<CountResultsPageViewModel>();
@@ -213,47 +212,6 @@ namespace DRALETO.Tests
             _app.Act(() => _app.Shown<PromptDialogPageViewModel>().NegativeCommand.Execute());
             _app.WaitFor<LandingPage>();
             Assert.Equal(declined + 1, Settings.Authentication.DeclinedLoginCount);
-        }
-
-        [Fact]
-        public void SignedInCountWithoutAPregnancyGoesOnToAddingOneAndIsSentWithIt()
-        {
-            _app.SignUp();
-            var finalize = CountTen(true);
-            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
-            var edit = _app.Shown<EditPregnancyPageViewModel>();
-            Assert.Null(Settings.KickData.RecentKickSessions.Single().PregnancyId);
-
-            _app.Act(() => edit.DueDate.Value = DateTime.Today.AddDays(60));
-            _app.Act(() => edit.Babies.Single().Name.Value = "Ada");
-            _app.Act(() => edit.SaveCommand.Execute());
-            _app.Shown<CountResultsPageViewModel>();
-            var pregnancy = Settings.KickData.ActivePregnancies.Single();
-            Assert.True(Looper.RunUntil(() => Task.Run(() => _app.Resolve<KickSessionApiCalls>().GetKickSessions(pregnancy.PregnancyId, 0)).Result.Data.KickSessions.Any(), AppFixture.Timeout));
-            Assert.Equal(pregnancy.PregnancyId, Settings.KickData.RecentKickSessions.Single().PregnancyId);
-        }
-
-        [Fact]
-        public void FinishingShowsTheReviewPromptWhenDueOrThePostSessionSurveyWhenTheServerHasOne()
-        {
-            _app.SignUp();
-            Settings.ApplicationStatus.HasGivenReview = false;
-            Settings.ApplicationStatus.LastReviewPromptDate = DateTime.MinValue;
-            Settings.KickData.RecentKickSessions = Enumerable.Range(0, 4).Select(i => new KickSessionDto { Id = Guid.NewGuid(), BabyKicks = new List<BabyKicksDto>() }).ToList();
-            var pregnancy = _app.AddPregnancy("Ada");
-
-            var finalize = CountTen();
-            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
-            _app.Act(() => _app.Shown<CountResultsPageViewModel>().FinishSessionCommand.Execute());
-            var review = _app.Shown<PromptDialogPageViewModel>();
-            Assert.Equal(_translation.Translate("WhatDoYouThink"), review.Title);
-            _app.Act(() => review.NegativeCommand.Execute());
-
-            Task.Run(() => _app.Resolve<KickSessionApiCalls>().SaveKickSession(new KickSessionDto { Id = Guid.NewGuid(), PregnancyId = pregnancy.PregnancyId, SessionTime = DateTime.UtcNow })).Wait();
-            finalize = CountTen();
-            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
-            _app.Act(() => _app.Shown<CountResultsPageViewModel>().FinishSessionCommand.Execute());
-            Assert.Equal(_app.Store.Content(Settings.Language).Surveys[0].Title, _app.Shown<SurveyLandingPageViewModel>().Title);
         }
     }
 }

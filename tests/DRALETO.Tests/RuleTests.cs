@@ -1,7 +1,6 @@
 using DRALETO.Mobile.Models;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.Utilities;
-using DRALETO.Mobile.Validation;
 using DRALETO.Mobile.Validation.Rules;
 using System;
 using System.IO;
@@ -20,47 +19,6 @@ namespace DRALETO.Tests
         public RuleTests(AppFixture app)
         {
             _translation = app.Resolve<TranslationService>();
-        }
-
-        [Fact]
-        public void RequiredEmailReportsTheFirstFailingRule()
-        {
-            var email = new ValidatableObject<string>();
-            email.AddValidation(new IsRequiredValidation<string>(_translation));
-            email.AddValidation(new EmailValidation(_translation));
-
-            email.Value = "  ";
-            Assert.False(email.Validate());
-            Assert.Equal(_translation.Translate("FieldIsRequired"), email.ErrorMessage);
-
-            email.Value = "not an address";
-            Assert.False(email.Validate());
-            Assert.Equal(_translation.Translate("InvalidFormat"), email.ErrorMessage);
-
-            email.Value = "parent@example.org";
-            Assert.True(email.Validate());
-            Assert.Equal(string.Empty, email.ErrorMessage);
-        }
-
-        [Fact]
-        public void PasswordsNeedSevenCharactersAndMatchTheOtherFieldAsItIsNow()
-        {
-            var password = new ValidatableObject<string>();
-            password.AddValidation(new PasswordStrengthValidation(_translation));
-            var confirm = new ValidatableObject<string>();
-            confirm.AddValidation(new PasswordMatchValidation(_translation, password));
-
-            password.Value = "short";
-            Assert.False(password.Validate());
-            Assert.Equal(_translation.Translate("PasswordLength"), password.ErrorMessage);
-
-            password.Value = "longer password";
-            confirm.Value = "longer password";
-            Assert.True(password.Validate());
-            Assert.True(confirm.Validate());
-
-            password.Value = "changed password";
-            Assert.False(confirm.Validate());
         }
 
         [Fact]

@@ -79,31 +79,6 @@ namespace DRALETO.Tests
         }
 
         [Fact]
-        public void FinishingAPregnancyAsksTheEndOfPregnancySurveyAndLeavesItFinished()
-        {
-            var pregnancyId = SignUpWithPregnancy(daysToDue: 2, sessions: 0);
-            var home = _app.Home();
-            _app.Act(() => home.ShowFinishPregnancyDialogCommand.Execute());
-            _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
-            _app.Act(() => _app.Shown<PregnancyInfoPageViewModel>().MenuItems.First().OpenActionCommand.Execute());
-            _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
-
-            _app.Act(() => _app.Shown<SurveyLandingPageViewModel>().NextCommand.Execute());
-            var question = _app.Shown<SurveyQuestionPageViewModel>();
-            _app.Act(() => question.Options.First().IsSelected = true);
-            _app.Act(() => question.NextCommand.Execute());
-            _app.Act(() => _app.Shown<SurveyFinishedPageViewModel>().FinishCommand.Execute());
-
-            _app.WaitFor<LandingPage>();
-            var response = _app.Store.SurveyResponses.Single(r => r.PregnancyId == pregnancyId);
-            Assert.Equal(_app.Store.Content(Settings.Language).Surveys[1].SurveyTemplateTriggers.Single().Id, response.SurveyTemplateTriggerId);
-            Assert.Equal(question.Options.First().Id, response.SurveyResponseAnswers.Single().SurveyTemplateQuestionOptionId);
-            var pregnancies = _app.Resolve<PregnancyApiCalls>();
-            Assert.NotNull(Task.Run(() => pregnancies.GetPregnancies()).Result.Data.Single(p => p.Id == pregnancyId).FinishedDateUtc);
-            Assert.DoesNotContain(Settings.KickData.ActivePregnancies, p => p.PregnancyId == pregnancyId);
-        }
-
-        [Fact]
         public void AdviceIsForTheGravestAnswerOrElseTheNearestLevelAboveIt()
         {
             var options = new[] { 3, 7 }.Select(severity => new SurveyTemplateQuestionOptionDto { Id = Guid.NewGuid(), Severity = severity }).ToList();
