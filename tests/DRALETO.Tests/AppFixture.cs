@@ -3,6 +3,7 @@ using DRALETO.Mobile;
 using DRALETO.Mobile.Application;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
+using DRALETO.Mobile.ViewModels.SideMenu;
 using DRALETO.Mobile.Views;
 using DRALETO.Mobile.Droid;
 using DraletoApi;
@@ -137,25 +138,29 @@ namespace DRALETO.Tests
         /// </summary>
         public void Menu(string titleKey)
         {
-            var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
-            var title = Resolve<TranslationService>().Translate(titleKey);
-            Act(() => menu.IsPresented = true);
-            Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
+            var flyout = (FlyoutPage)Xamarin.Forms.Application.Current.MainPage;
+            var menu = ((Grid)((ContentPage)flyout.Flyout).Content).Children.OfType<ListView>().Single();
+            var title = Translate(titleKey);
+            Act(() => flyout.IsPresented = true);
+            Act(() => menu.SelectedItem = menu.ItemsSource.Cast<SideMenuItem>().Single(i => i.Title == title));
         }
 
         public string Translate(string key) => Resolve<TranslationService>().Translate(key);
 
         /// <summary>
-        /// What a user action writes to the output, where device actions (links, calls, shares) go.
+        /// What a user action writes to the output, where device actions (links, calls, shares) go,
+        /// waiting for the expected line when one is given.
         /// </summary>
-        public string Output(Action action)
+        public string Output(Action action, string expected = null)
         {
             var output = Console.Out;
             var written = new StringWriter();
-            Console.SetOut(written);
+            Console.SetOut(TextWriter.Synchronized(written));
             try
             {
                 Act(action);
+                if (expected != null)
+                    Assert.True(Looper.RunUntil(() => written.ToString().Contains(expected), Timeout), $"No \"{expected}\" in: {written}");
             }
             finally
             {

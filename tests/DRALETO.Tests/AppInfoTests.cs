@@ -9,7 +9,6 @@ using DRALETO.Mobile.Views;
 using DraletoApi;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -41,12 +40,12 @@ namespace DRALETO.Tests
             Settings.Devloper.DevOptionsEnabled = false;
             NothingDue();
             _app.Home();
-            Menu("About");
+            _app.Menu("About");
 
             var about = _app.Shown<AboutPageViewModel>();
             Assert.Equal($"{_version} ({_build})", about.Version);
             Assert.Equal(Environment.GetEnvironmentVariable("DRALETO_API_URL"), about.UrlEndpoint);
-            Output(() => about.VisitWebsiteCommand.Execute(), "[OpenUri] https://www.charity.example/");
+            _app.Output(() => about.VisitWebsiteCommand.Execute(), "[OpenUri] https://www.charity.example/");
 
             _app.Act(() => about.DevOptionsCommand.Execute());
             var devOptions = _app.Shown<DevOptionsPageViewModel>();
@@ -127,7 +126,7 @@ namespace DRALETO.Tests
         {
             ReviewDue();
             _app.Home();
-            Output(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute(), "[StoreReview] open review page of org.norvavo.countthekicks");
+            _app.Output(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute(), "[StoreReview] open review page of org.norvavo.countthekicks");
             Assert.True(Settings.ApplicationStatus.HasGivenReview);
 
             ReviewDue();
@@ -135,7 +134,7 @@ namespace DRALETO.Tests
             var prompt = _app.Shown<PromptDialogPageViewModel>();
             Assert.Equal(_app.Resolve<TranslationService>().Translate("WhatDoYouThink"), prompt.Title);
             Assert.Equal(DateTime.UtcNow.Date, Settings.ApplicationStatus.LastReviewPromptDate.Date);
-            Assert.DoesNotContain("[StoreReview]", Output(() => prompt.NegativeCommand.Execute()));
+            Assert.DoesNotContain("[StoreReview]", _app.Output(() => prompt.NegativeCommand.Execute()));
             _app.WaitFor<LandingPage>();
 
             _app.Home();
@@ -168,8 +167,8 @@ namespace DRALETO.Tests
             NothingDue();
             _app.Home();
             var share = _app.Store.Content(Settings.Language).AppShare;
-            Output(() => Menu("ShareApp"), $"{share.Title} | {share.Message} | https://www.babymovement.example/");
-            Output(() => Menu("Donate"), "[OpenUri] https://www.charity.example/donate/");
+            _app.Output(() => _app.Menu("ShareApp"), $"{share.Title} | {share.Message} | https://www.babymovement.example/");
+            _app.Output(() => _app.Menu("Donate"), "[OpenUri] https://www.charity.example/donate/");
         }
 
         [Fact]
@@ -180,7 +179,7 @@ namespace DRALETO.Tests
                 _app.Start();
                 _app.WaitFor<RetiredAppPage>();
                 Assert.IsType<RetiredAppPage>(Xamarin.Forms.Application.Current.MainPage);
-                Output(() => _app.Shown<RetiredAppPageViewModel>().UpdateCommand.Execute(), StorePage);
+                _app.Output(() => _app.Shown<RetiredAppPageViewModel>().UpdateCommand.Execute(), StorePage);
             });
         }
 
@@ -190,7 +189,7 @@ namespace DRALETO.Tests
             WithVersions("2.0", "1.0", () =>
             {
                 _app.Start();
-                Output(() => _app.Shown<UpdateAvailableDialogPageViewModel>().UpdateCommand.Execute(), StorePage);
+                _app.Output(() => _app.Shown<UpdateAvailableDialogPageViewModel>().UpdateCommand.Execute(), StorePage);
                 _app.WaitFor<LandingPage>();
 
                 _app.Start();
@@ -222,16 +221,8 @@ namespace DRALETO.Tests
         private DevOptionsPageViewModel OpenDevOptions()
         {
             Settings.Devloper.DevOptionsEnabled = true;
-            Menu("DevOptions");
+            _app.Menu("DevOptions");
             return _app.Shown<DevOptionsPageViewModel>();
-        }
-
-        private void Menu(string titleKey)
-        {
-            var menu = (DraletoMasterDetailPageViewModel)Xamarin.Forms.Application.Current.MainPage.BindingContext;
-            _app.Act(() => menu.IsPresented = true);
-            var title = _app.Resolve<TranslationService>().Translate(titleKey);
-            _app.Act(() => menu.SelectedMenuItem = menu.MenuItems.Single(i => i.Title == title));
         }
 
         private void CloseMessage() => _app.Act(() => _app.Shown<MessageDialogPageViewModel>().CloseDialogCommand.Execute());
@@ -273,28 +264,6 @@ namespace DRALETO.Tests
             finally
             {
                 _app.Store.AppVersions = versions;
-            }
-        }
-
-        /// <summary>
-        /// Runs a user action and returns what the device wrote meanwhile, waiting for the expected
-        /// line when one is given.
-        /// </summary>
-        private string Output(Action action, string expected = null)
-        {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(output));
-            try
-            {
-                _app.Act(action);
-                if (expected != null)
-                    Assert.True(Looper.RunUntil(() => output.ToString().Contains(expected), AppFixture.Timeout), $"No \"{expected}\" in: {output}");
-                return output.ToString();
-            }
-            finally
-            {
-                Console.SetOut(console);
             }
         }
     }

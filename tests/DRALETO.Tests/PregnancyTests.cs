@@ -6,7 +6,6 @@ using DRALETO.Mobile.Application;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.ViewModels.Count;
-using DRALETO.Mobile.ViewModels.SideMenu;
 using DRALETO.Mobile.Views;
 using DraletoApi;
 using Newtonsoft.Json;
@@ -15,7 +14,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -155,7 +153,7 @@ namespace DRALETO.Tests
             for (var i = 0; i < 25; i++)
                 Seed(NewSession(twins, start.AddDays(i), i == 24 ? "after lunch" : null));
 
-            Menu("KickSessionHistory");
+            _app.Menu("KickSessionHistory");
             var select = _app.Shown<SelectPregnancyPageViewModel>();
             Assert.Equal(2, select.Pregnancies.Count);
             _app.Act(() => select.Pregnancies.Single(p => p.Pregnancy.PregnancyId == twins.PregnancyId).SelectPregnancyCommand.Execute());
@@ -201,18 +199,7 @@ namespace DRALETO.Tests
             Assert.All(babies, b => Assert.Equal(3, b.BabyKicks.Count));
             Assert.Equal("6:00", babies[1].AverageTime);
 
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                _app.Act(() => history.SendEmailCommand.Execute());
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            var files = output.ToString().Split('\n').Single(l => l.StartsWith("[Share] files ")).Substring(14).Trim().Split(", ");
+            var files = _app.Output(() => history.SendEmailCommand.Execute()).Split('\n').Single(l => l.StartsWith("[Share] files ")).Substring(14).Trim().Split(", ");
             Assert.Equal(new[] { "Cy_KickSessions.csv", "Di_KickSessions.csv" }, files.Select(Path.GetFileName));
             var rows = File.ReadAllLines(files[1]);
             Assert.Equal(4, rows.Length);
@@ -293,23 +280,11 @@ namespace DRALETO.Tests
         }
 
         /// <summary>
-        /// Taps the side menu's entry with that title.
-        /// </summary>
-        private void Menu(string titleKey)
-        {
-            var menu = Descendants(((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout).OfType<ListView>().Single();
-            _app.Act(() => menu.SelectedItem = menu.ItemsSource.Cast<SideMenuItem>().Single(i => i.Title == _app.Translate(titleKey)));
-        }
-
-        private static IEnumerable<Element> Descendants(Element element)
-            => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
-
-        /// <summary>
         /// Opens the pregnancy from the list of pregnancies the side menu shows.
         /// </summary>
         private PregnancyInfoPageViewModel OpenPregnancy(Guid pregnancyId, Action<PregnancyListPageViewModel> check = null)
         {
-            Menu("MyPregnancies");
+            _app.Menu("MyPregnancies");
             var list = _app.Shown<PregnancyListPageViewModel>();
             Assert.True(Looper.RunUntil(() => list.Pregnancies != null, AppFixture.Timeout));
             check?.Invoke(list);
