@@ -38,8 +38,8 @@ namespace Prism.DryIoc
     /// <summary>
     /// Registrations by type and name, each transient, singleton or a given instance. A type that is not
     /// registered is built if it is a concrete class. Construction takes the public constructor with the
-    /// most parameters it can supply: given instances, registered types, concrete classes, and optional
-    /// parameters, which get their default unless their type is registered.
+    /// most parameters it can supply: given instances, registered types, concrete classes other than
+    /// Xamarin.Forms elements, and optional parameters, which get their default unless their type is registered.
     /// </summary>
     internal sealed class DryIocContainerExtension : IContainerExtension, global::DryIoc.IContainer
     {
@@ -97,7 +97,8 @@ namespace Prism.DryIoc
 
             var constructor = type.GetConstructors()
                 .OrderByDescending(c => c.GetParameters().Length)
-                .FirstOrDefault(c => c.GetParameters().All(p => p.IsOptional || Given(p, parameters) != null || IsRegistered(p.ParameterType) || IsConstructible(p.ParameterType)));
+                .FirstOrDefault(c => c.GetParameters().All(p => p.IsOptional || Given(p, parameters) != null || IsRegistered(p.ParameterType)
+                    || IsConstructible(p.ParameterType) && !typeof(Xamarin.Forms.Element).IsAssignableFrom(p.ParameterType)));
             if (constructor == null)
                 throw Failure(type, path, "no public constructor has parameters it can supply");
 
