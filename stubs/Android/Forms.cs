@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android: Forms.Init installs a headless platform (the main-thread
-// loop, timers, animations, named sizes, system resources); FormsAppCompatActivity starts the app and
-// tells which page is shown; renderer base classes register but never draw.
+// loop, timers, animations, named sizes, system resources); FormsAppCompatActivity starts the app,
+// tells which page is shown and takes the back key; renderer base classes register but never draw.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -116,9 +116,14 @@ namespace Xamarin.Forms.Platform.Android
             _application?.SendStart();
         }
 
+        /// <summary>
+        /// The back key goes to the top modal page, or else to the main page; the activity finishes
+        /// when the page does not take it.
+        /// </summary>
         public override void OnBackPressed()
         {
-            if (_application?.MainPage?.SendBackButtonPressed() == true)
+            var page = _application?.NavigationProxy.ModalStack.LastOrDefault() ?? _application?.MainPage;
+            if (page?.SendBackButtonPressed() == true)
                 return;
             base.OnBackPressed();
         }
