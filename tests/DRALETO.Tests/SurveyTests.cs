@@ -40,6 +40,8 @@ namespace DRALETO.Tests
             var first = _app.Shown<SurveyQuestionPageViewModel>();
             Assert.False(first.NextCommand.CanExecute());
             _app.Act(() => first.Options[0].IsSelected = true);
+            _app.Act(() => first.NextCommand.Execute());
+            _app.Act(() => ((Xamarin.Forms.NavigationPage)Xamarin.Forms.Application.Current.NavigationProxy.ModalStack.Last()).PopAsync());
             var other = first.Options.Single(o => o.AllowUserText);
             _app.Act(() => other.IsSelected = true);
             Assert.False(first.Options[0].IsSelected);

@@ -85,8 +85,8 @@ namespace DRALETO.Mobile.ViewModels
             var questions = _survey.SurveyTemplate?.SurveyTemplateQuestions;
             var question = questions.FirstOrDefault(stq => stq.Order == 1) ?? questions.FirstOrDefault();
 
-            // A fresh answer list is created here. Each question page appends to this same list
-            // and passes it on to the closing page.
+            // A fresh answer list is created here. Each question page passes on a copy with its
+            // own answer added, and the last copy reaches the closing page.
             var parameters = new SurveyQuestionPageViewModel.Parameters
             {
                 Survey = _survey,

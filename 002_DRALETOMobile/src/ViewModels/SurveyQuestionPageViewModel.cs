@@ -117,8 +117,9 @@ namespace DRALETO.Mobile.ViewModels
             // save this response
             var selected = Options.FirstOrDefault(o => o.IsSelected);
             
-            // This list instance is shared with earlier pages and ends up on the closing page.
-            _surveyResponseAnswers.Add(
+            // Each page hands on its own copy, so going back forgets what the later pages added.
+            var answers = new List<SurveyResponseAnswerDto>(_surveyResponseAnswers);
+            answers.Add(
                 new SurveyResponseAnswerDto
                 {
                     SurveyTemplateQuestionId = _surveyTemplateQuestion.Id,
@@ -132,7 +133,7 @@ namespace DRALETO.Mobile.ViewModels
             var parameters = new SurveyQuestionPageViewModel.Parameters()
             {
                 Survey = _survey,
-                SurveyResponseAnswers = _surveyResponseAnswers,
+                SurveyResponseAnswers = answers,
                 PregnancyId = _pregnancyId, 
                 SuccessAction = _successAction
             };
