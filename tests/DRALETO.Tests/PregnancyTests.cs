@@ -84,6 +84,7 @@ namespace DRALETO.Tests
             _app.Act(() => { edit.DueDate.Value = DateTime.Today.AddDays(40); edit.Babies[0].Name.Value = "Ida"; });
             _app.Act(() => edit.SaveCommand.Execute());
             _app.Shown<PregnancyInfoPageViewModel>();
+            Assert.True(Looper.RunUntil(() => info.PregnancyName == "Ida", AppFixture.Timeout));
             Assert.Equal("Ida", Server().Single().Babies.Single().Name);
             Assert.Equal(DateTime.Today.AddDays(40), Server().Single().DueDateUtc.Date);
         }

@@ -25,7 +25,7 @@ namespace DRALETO.Mobile.ViewModels
     /// Menu page for one pregnancy. Its stats are reloaded whenever the list changes state, and
     /// every menu action works on _pregnancyId.
     /// </summary>
-    public class PregnancyInfoPageViewModel : DraletoPageViewModel, IInitializeAsync
+    public class PregnancyInfoPageViewModel : DraletoPageViewModel, IInitializeAsync, INavigatedAware
     {
         private readonly PregnancyService _pregnancyService;
         private readonly SurveyTemplateService _surveyTemplateService;
@@ -67,6 +67,21 @@ namespace DRALETO.Mobile.ViewModels
             // LoadPregnancy is async void and is not awaited. InitializeAsync therefore returns
             // before the stats arrive, and the page stays in the Loading state until they do.
             LoadPregnancy();
+        }
+
+        public void OnNavigatedFrom(INavigationParameters parameters)
+        {
+        }
+
+        /// <summary>
+        /// Shown again, for example after an edit, the page loads the pregnancy anew.
+        /// </summary>
+        public void OnNavigatedTo(INavigationParameters parameters)
+        {
+            if (parameters.GetNavigationMode() == NavigationMode.Back)
+            {
+                LoadPregnancy();
+            }
         }
 
         async void LoadPregnancy()
