@@ -131,6 +131,8 @@ namespace DRALETO.Mobile
             try
             {
                await Container.Resolve<NotificationService>().CleanUpNotifications();
+               // The device holds about a week of alarms, so each start sets the coming ones.
+               NotificationService.RescheduleAllNotifications(Container.Resolve<DeviceNotificationService>(), Container.Resolve<Database.Repositories.RegisteredLocalNotificationRepository>());
             }
             catch (Exception e)
             {

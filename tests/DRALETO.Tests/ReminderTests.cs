@@ -66,6 +66,12 @@ namespace DRALETO.Tests
                 .Where(d => d.DayOfWeek == DayOfWeek.Monday || d.DayOfWeek == DayOfWeek.Thursday);
             Assert.Equal(days, reminder.RegisteredLocalNotifications.Select(n => n.DateAndTime.Date).OrderBy(d => d));
             Assert.All(reminder.RegisteredLocalNotifications, n => Assert.Equal(reminder.NotificationTime.TimeOfDay, n.DateAndTime.TimeOfDay));
+
+            // The phone restarts and loses its alarms; the next start of the app sets the coming ones again.
+            var coming = reminder.RegisteredLocalNotifications.Where(n => n.DateAndTime > DateTime.Now && n.DateAndTime < DateTime.Today.AddDays(8)).Select(n => n.RegisteredDeviceNotificationId).ToList();
+            Looper.Run(() => AlarmManager.Pending.ToList().ForEach(new AlarmManager().Cancel));
+            _app.Start();
+            Assert.True(Looper.RunUntil(() => coming.All(id => AlarmManager.Pending.Any(p => p.Intent.GetIntExtra("notification_id", -1) == id)), AppFixture.Timeout));
         }
 
         [Fact]
