@@ -51,10 +51,10 @@ namespace DRALETO.Mobile.ViewModels
             _pregnancyService = pregnancyService;
 
             // Every instance subscribes, so each TriggerLoading raised by the auth service puts
-            // this page into Loading.
+            // this page into Loading, or out of it when IsLoading is false.
             _authService.TriggerLoading += (s, e) =>
             {
-                CurrentState = LayoutState.Loading;
+                CurrentState = e.IsLoading ? LayoutState.Loading : LayoutState.None;
             };
         }
 
