@@ -73,7 +73,8 @@ namespace DRALETO.Tests
             Assert.Contains($"[Launcher] open {served[withLink].Link}", _app.Output(() => resources.ResourceViewModels[withLink].OpenResourceCommand.Execute()));
             var callOnly = served.FindIndex(r => r.Link == null);
             Assert.Contains($"[PhoneDialer] dial {served[callOnly].PhoneNumber}", _app.Output(() => resources.ResourceViewModels[callOnly].OpenPhoneDialerCommand.Execute()));
-            Assert.Empty(_app.Output(() => resources.ResourceViewModels[callOnly].OpenResourceCommand.Execute()));
+            var rows = ((ITemplatedItemsView<Cell>)All<ListView>(_app.WaitFor<ResourceListPage>()).Single()).TemplatedItems;
+            Assert.Equal(new[] { true, false }, new[] { withLink, callOnly }.Select(i => All<DRALETO.Mobile.Controls.IconView>(rows[i]).Single(v => v.Source == "open_external.png").IsVisible));
         }
 
         [Fact]

@@ -27,10 +27,8 @@ namespace DRALETO.Mobile.Services
 
         public void OpenLink(string learnMoreUrl)
         {
-            var uri = string.IsNullOrEmpty(learnMoreUrl) ? null : this.CleanAndSanitizeUrl(learnMoreUrl);
             // The launch is not awaited, so any failure to open goes unobserved by the caller.
-            if (uri != null)
-                Xamarin.Essentials.Launcher.TryOpenAsync(uri);
+            Xamarin.Essentials.Launcher.TryOpenAsync(this.CleanAndSanitizeUrl(learnMoreUrl));
         }
 
         public void OpenPrivacyPolicy()

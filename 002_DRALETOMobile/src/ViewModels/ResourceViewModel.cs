@@ -37,6 +37,8 @@ namespace DRALETO.Mobile.ViewModels
 
         private ResourceDto _resource;
 
+        public string Link => _resource.Link;
+
         public DelegateCommand OpenResourceCommand 
         { 
             get => new DelegateCommand(OpenResource); 
