@@ -134,9 +134,10 @@ namespace DRALETO.Tests
         }
 
         [Fact]
-        public void WithoutAPregnancyTheNumberOfBabiesIsAskedAndAThirdIsRefusedAndReported()
+        public void WithoutAPregnancyTheNumberOfBabiesIsAskedAThirdIsRefusedAndTwinsAfterOneBabyGetTheirResults()
         {
             SignOut();
+            _app.Act(() => CountTen(true).FinalizeKickSessionCommand.Execute());
             var home = _app.Home();
             _app.Act(() => home.NavigateToKicksCommand.Execute());
             var number = _app.Shown<NumberOfBabiesPageViewModel>();
@@ -150,6 +151,12 @@ namespace DRALETO.Tests
 
             _app.Act(() => number.StartCountingCommand.Execute());
             Assert.Equal(2, _app.Shown<CountPageViewModel>().Babies.Count);
+            foreach (CountBabyViewModel baby in _app.Shown<CountPageViewModel>().Babies)
+                _app.Act(() => baby.Count = 10);
+            var finalize = _app.Shown<FinalizeKickSessionPageViewModel>();
+            _app.Act(() => finalize.KickStrengths.ToList().ForEach(k => k.Strength.Value = 3));
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            Assert.True(_app.Shown<CountResultsPageViewModel>().IsMultiples);
         }
 
         [Fact]
