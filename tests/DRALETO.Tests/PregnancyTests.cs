@@ -35,6 +35,8 @@ namespace DRALETO.Tests
         public void TwinsCountedBeforeTheirPregnancyExistsAreLinkedToItWhenItIsAdded()
         {
             var home = SignedInHome();
+            var earlier = new KickSessionDto { Id = Guid.NewGuid(), SessionTime = DateTime.UtcNow.AddDays(-1), BabyKicks = new[] { 0, 1 }.Select(i => new BabyKicksDto { BabyIndex = i }).ToList() };
+            Settings.KickData.RecentKickSessions = new List<KickSessionDto> { earlier };
             _app.Act(() => home.NavigateToKicksCommand.Execute());
             var number = _app.Shown<NumberOfBabiesPageViewModel>();
             _app.Act(() => number.IncreaseCommand.Execute());
@@ -60,8 +62,8 @@ namespace DRALETO.Tests
             var pregnancy = Server().Single();
             Assert.Equal(new[] { "Ada", "Ben" }, pregnancy.Babies.OrderBy(b => b.BabyIndex).Select(b => b.Name));
             Assert.Equal(pregnancy.Id, Settings.KickData.ActivePregnancies.Single().PregnancyId);
-            Assert.True(Looper.RunUntil(() => Sessions(pregnancy.Id).Count == 1, AppFixture.Timeout));
-            Assert.Equal(pregnancy.Babies.OrderBy(b => b.BabyIndex).Select(b => b.Id), Sessions(pregnancy.Id).Single().BabyKicks.OrderBy(k => k.BabyIndex).Select(k => k.BabyId));
+            Assert.True(Looper.RunUntil(() => Sessions(pregnancy.Id).Count == 2, AppFixture.Timeout));
+            Assert.Equal(pregnancy.Babies.OrderBy(b => b.BabyIndex).Select(b => b.Id), Sessions(pregnancy.Id).Single(s => s.Id != earlier.Id).BabyKicks.OrderBy(k => k.BabyIndex).Select(k => k.BabyId));
             Assert.Equal(due.AddHours(12).ToUniversalTime(), AlarmTime(3));
             Assert.Equal(due.AddDays(14).AddHours(12).ToUniversalTime(), AlarmTime(5));
         }

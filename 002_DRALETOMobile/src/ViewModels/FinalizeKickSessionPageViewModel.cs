@@ -59,7 +59,7 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Back from adding a pregnancy, added or not, the saved session goes on to its results.
+        /// Back from adding a pregnancy without adding one, the saved session goes on to its results.
         /// </summary>
         public void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -82,7 +82,7 @@ namespace DRALETO.Mobile.ViewModels
             _saved = true;
 
             if (_authService.IsLoggedIn() && _kickSession.PregnancyId == null)
-                await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession }.GetNavigationParameters());
+                await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession, IsAddingOrpahnedSessions = true, SuccessAction = ShowResults }.GetNavigationParameters());
             else
                 ShowResults();
         }

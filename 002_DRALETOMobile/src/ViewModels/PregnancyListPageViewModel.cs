@@ -132,9 +132,16 @@ namespace DRALETO.Mobile.ViewModels
 
         }
 
+        /// <summary>
+        /// Sessions counted on the phone before there was a pregnancy are linked to the one added.
+        /// </summary>
         private async void Add()
         {
-            var parameters = new EditPregnancyPageViewModel.Parameters();
+            var parameters = new EditPregnancyPageViewModel.Parameters
+            {
+                IsAddingOrpahnedSessions = Application.Settings.KickData.RecentKickSessions.Any(s => s.PregnancyId == null),
+                SuccessAction = async () => await _navigationService.GoBackAsync()
+            };
 
             await _navigationService.NavigateAsync("EditPregnancyPage", parameters.GetNavigationParameters());
         }
