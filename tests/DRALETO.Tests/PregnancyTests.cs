@@ -58,7 +58,7 @@ namespace DRALETO.Tests
             });
             _app.Act(() => edit.SaveCommand.Execute());
 
-            _app.Shown<CountResultsPageViewModel>();
+            Assert.Equal(new[] { "Ada", "Ben" }, _app.Shown<CountResultsPageViewModel>().Babies.Select(b => b.TagTitle));
             var pregnancy = Server().Single();
             Assert.Equal(new[] { "Ada", "Ben" }, pregnancy.Babies.OrderBy(b => b.BabyIndex).Select(b => b.Name));
             Assert.Equal(pregnancy.Id, Settings.KickData.ActivePregnancies.Single().PregnancyId);

@@ -87,9 +87,13 @@ namespace DRALETO.Mobile.ViewModels
                 ShowResults();
         }
 
+        /// <summary>
+        /// The results are those of the session as kept on the phone, linked to its pregnancy once
+        /// one is added.
+        /// </summary>
         private async void ShowResults()
         {
-            var parameters = new CountResultsPageViewModel.Parameters { KickSession = _kickSession };
+            var parameters = new CountResultsPageViewModel.Parameters { KickSession = Settings.KickData.RecentKickSessions.FirstOrDefault(s => s.Id == _kickSession.Id) ?? _kickSession };
             await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountResultsPage", parameters.GetNavigationParameters());
         }
 
