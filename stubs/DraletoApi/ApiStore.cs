@@ -178,14 +178,18 @@ public class ApiStore(Seed seed, TimeSpan tokenLifetime)
     };
 
     /// <summary>
-    /// Answers replace the earlier answers to the same questions.
+    /// Answers replace the earlier answers to the same questions; settings without a research
+    /// choice keep the one stored.
     /// </summary>
     public object SaveDemographics(User u, UserDemographicsDto d)
     {
         if (d.ContactInformation != null)
             (u.Contact = d.ContactInformation).UserId = u.Id;
         if (d.UserSettings != null)
+        {
+            d.UserSettings.ResearchOptIn ??= u.Settings?.ResearchOptIn;
             (u.Settings = d.UserSettings).UserId = u.Id;
+        }
         var answers = d.OnboardingQuestionResponses ?? new List<OnboardingQuestionResponseDto>();
         u.Answers.RemoveAll(a => answers.Any(n => n.OnboardingQuestionId == a.OnboardingQuestionId));
         foreach (var a in answers)

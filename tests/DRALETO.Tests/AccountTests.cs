@@ -238,6 +238,7 @@ namespace DRALETO.Tests
         public void ContactInfoOpensWithTheSavedAnswersAndSavesTheChangesOnTheServer()
         {
             var email = SignedUpAt("Home");
+            Assert.True(Task.Run(() => _app.Resolve<UserService>().SaveUserDemographics(new UserDemographicsDto { UserSettings = new UserSettingsDto { ResearchOptIn = true } })).Result.WasSuccessful);
             var questions = Task.Run(() => _app.Resolve<OnboardingQuestionService>().GetOnboardingQuestions()).Result;
             var first = questions.First(q => q.OnboardingQuestionTypeId == 2);
             var answer = new OnboardingQuestionResponseDto { OnboardingQuestionId = first.Id, OnboardingQuestionOptionId = first.OnboardingQuestionOptions.Last().Id, UserText = "a poster" };
@@ -262,7 +263,7 @@ namespace DRALETO.Tests
             });
             _app.Shown<AccountPageViewModel>();
             var saved = Task.Run(() => _app.Resolve<UserService>().GetDemographicsPost()).Result;
-            Assert.Equal(("54321", 7), (saved.ContactInformation.PostalCode, saved.ContactInformation.Race));
+            Assert.Equal(("54321", 7, (bool?)true), (saved.ContactInformation.PostalCode, saved.ContactInformation.Race, saved.UserSettings.ResearchOptIn));
             Assert.Equal("a poster", saved.OnboardingQuestionResponses.Single(r => r.OnboardingQuestionId == first.Id).UserText);
         }
 

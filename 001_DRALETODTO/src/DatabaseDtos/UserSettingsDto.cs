@@ -7,6 +7,9 @@ namespace DRALETO.DTOs.DatabaseDtos {
         public int UserId { get; set; }
         public string Language { get; set; }
         public bool EmailOptIn { get; set; }
-        public bool ResearchOptIn { get; set; }
+        /// <summary>
+        /// Null, as the contact info form sends it, leaves the stored choice as it is.
+        /// </summary>
+        public bool? ResearchOptIn { get; set; }
     }
 }

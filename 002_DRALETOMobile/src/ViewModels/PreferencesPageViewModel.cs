@@ -97,7 +97,7 @@ namespace DRALETO.Mobile.ViewModels
                     return;
                 }
 
-                SetProperty(ref _researchOptIn, _demographics.UserSettings.ResearchOptIn, nameof(ResearchOptIn));
+                SetProperty(ref _researchOptIn, _demographics.UserSettings.ResearchOptIn == true, nameof(ResearchOptIn));
                 SetProperty(ref _emailOptIn, _demographics.UserSettings.EmailOptIn, nameof(EmailOptIn));
             }
 
