@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.AppCenter (AppCenter, Crashes, Analytics): reports are kept in memory and
-// appended to files in the data folder instead of being sent.
+// appended to files in the data folder instead of being sent; whether analytics are on is kept there too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,17 +120,25 @@ namespace Microsoft.AppCenter.Analytics
 {
     public static class Analytics
     {
+        private const string DisabledFile = "appcenter-analytics-disabled";
         private static readonly ReportLog<EventReport> _events = new ReportLog<EventReport>("appcenter-events.log");
-        private static volatile bool _enabled = true;
+        private static volatile bool _enabled = !File.Exists(DataFolder.File(DisabledFile));
 
         /// <summary>
         /// The events tracked in this run while enabled, oldest first.
         /// </summary>
         public static IReadOnlyList<EventReport> TrackedEvents => _events.Reports;
 
+        /// <summary>
+        /// Kept in the data folder, so the choice holds in later runs as the real SDK's does.
+        /// </summary>
         public static Task SetEnabledAsync(bool enabled)
         {
             _enabled = enabled;
+            if (enabled)
+                File.Delete(DataFolder.File(DisabledFile));
+            else
+                File.WriteAllText(DataFolder.File(DisabledFile), string.Empty);
             return Task.CompletedTask;
         }
 

@@ -359,6 +359,18 @@ namespace DRALETO.Mobile.Services
 
             await _userService.GetRecentData();
 
+            // The research choice kept with the account, once made, turns analytics on this phone
+            // on or off.
+            var researchOptIn = (await _userApiCalls.GetDemographics()).Data?.UserSettings?.ResearchOptIn;
+            if (researchOptIn == true)
+            {
+                _telemetryService.EnableTrackiing();
+            }
+            else if (researchOptIn == false)
+            {
+                _telemetryService.DisableTracking();
+            }
+
             //UpdateWatch
             _watchAppService.UpdateKickSession();
 
