@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.AppCenter (AppCenter, Crashes, Analytics): reports are kept in memory and
-// appended to files in the data folder instead of being sent; whether analytics are on is kept there too.
+// appended to files in the data folder instead of being sent; whether analytics are on is kept
+// there too.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -59,7 +59,8 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Back from adding a pregnancy without adding one, the saved session goes on to its results.
+        /// Back from adding a pregnancy without adding one, the saved session goes on to its
+        /// results.
         /// </summary>
         public void OnNavigatedTo(INavigationParameters parameters)
         {

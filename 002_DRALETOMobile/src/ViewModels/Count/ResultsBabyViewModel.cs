@@ -117,7 +117,8 @@ namespace DRALETO.Mobile.ViewModels.Count
 			}
 
 			// Takes the first sessions in the order GetRecentSessions returns them, picks this
-			// baby's entry from each that has one, then sorts those entries oldest first by insert time.
+			// baby's entry from each that has one, then sorts those entries oldest first by insert
+			// time.
 			BabyKicksList = kickSessions.Take(maxItemsToShow).Select(rs => rs.BabyKicks.FirstOrDefault(bk => bk.BabyIndex == babyKicks.BabyIndex)).Where(k => k != null).OrderBy(k => k.InsertDateUtc).ToList();
 
 
