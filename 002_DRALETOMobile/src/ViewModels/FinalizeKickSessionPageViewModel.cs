@@ -59,7 +59,8 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Back from adding a pregnancy, added or not, the saved session goes on to its results.
+        /// Back from adding a pregnancy without adding one, the saved session goes on to its
+        /// results.
         /// </summary>
         public void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -82,14 +83,18 @@ namespace DRALETO.Mobile.ViewModels
             _saved = true;
 
             if (_authService.IsLoggedIn() && _kickSession.PregnancyId == null)
-                await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession }.GetNavigationParameters());
+                await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession, IsAddingOrpahnedSessions = true, SuccessAction = ShowResults }.GetNavigationParameters());
             else
                 ShowResults();
         }
 
+        /// <summary>
+        /// The results are those of the session as kept on the phone, linked to its pregnancy once
+        /// one is added.
+        /// </summary>
         private async void ShowResults()
         {
-            var parameters = new CountResultsPageViewModel.Parameters { KickSession = _kickSession };
+            var parameters = new CountResultsPageViewModel.Parameters { KickSession = Settings.KickData.RecentKickSessions.FirstOrDefault(s => s.Id == _kickSession.Id) ?? _kickSession };
             await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountResultsPage", parameters.GetNavigationParameters());
         }
 
