@@ -136,7 +136,7 @@ namespace DRALETO.Tests
         public void WithoutAPregnancyTheNumberOfBabiesIsAskedAThirdIsRefusedAndTwinsAfterOneBabyGetTheirResults()
         {
             SignOut();
-            _app.Act(() => CountTen(true).FinalizeKickSessionCommand.Execute());
+            _app.Act(() => CountTen().FinalizeKickSessionCommand.Execute());
             var home = _app.Home();
             _app.Act(() => home.NavigateToKicksCommand.Execute());
             var number = _app.Shown<NumberOfBabiesPageViewModel>();
