@@ -32,8 +32,6 @@ namespace Android.App
             Looper.Run(() => OnCreate(savedInstanceState));
         }
 
-        public void PerformStart() => Looper.Run(OnStart);
-
         public void PerformResume() => Looper.Run(OnResume);
 
         /// <summary>
@@ -42,10 +40,6 @@ namespace Android.App
         public void PerformBackPressed() => Looper.Run(OnBackPressed);
 
         protected virtual void OnCreate(Bundle savedInstanceState)
-        {
-        }
-
-        protected virtual void OnStart()
         {
         }
 

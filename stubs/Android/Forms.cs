@@ -266,15 +266,15 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// A phone of 360 by 780 points at three pixels a point.
+    /// A phone of 360 by 780 points at one pixel a point, the density DeviceDisplay gives.
     /// </summary>
     internal sealed class HeadlessDeviceInfo : DeviceInfo
     {
-        public override Size PixelScreenSize => new Size(1080, 2340);
+        public override Size PixelScreenSize => new Size(360, 780);
 
         public override Size ScaledScreenSize => new Size(360, 780);
 
-        public override double ScalingFactor => 3;
+        public override double ScalingFactor => 1;
     }
 
     internal sealed class SystemResourcesProvider : ISystemResourcesProvider

@@ -73,11 +73,6 @@ namespace Microsoft.AppCenter.Crashes
             File.Delete(file);
         }
 
-        /// <summary>
-        /// The handled errors tracked in this run, oldest first.
-        /// </summary>
-        public static IReadOnlyList<ErrorReport> TrackedErrors => _errors.Reports;
-
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null, params ErrorAttachmentLog[] attachments)
         {
             Console.WriteLine($"[Crashes] {exception.GetType().Name}: {exception.Message}");

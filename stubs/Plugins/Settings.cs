@@ -19,20 +19,11 @@ namespace Plugin.Settings.Abstractions
         string GetValueOrDefault(string key, string defaultValue);
         bool GetValueOrDefault(string key, bool defaultValue);
         int GetValueOrDefault(string key, int defaultValue);
-        long GetValueOrDefault(string key, long defaultValue);
-        double GetValueOrDefault(string key, double defaultValue);
         DateTime GetValueOrDefault(string key, DateTime defaultValue);
-        Guid GetValueOrDefault(string key, Guid defaultValue);
         bool AddOrUpdateValue(string key, string value);
         bool AddOrUpdateValue(string key, bool value);
         bool AddOrUpdateValue(string key, int value);
-        bool AddOrUpdateValue(string key, long value);
-        bool AddOrUpdateValue(string key, double value);
         bool AddOrUpdateValue(string key, DateTime value);
-        bool AddOrUpdateValue(string key, Guid value);
-        void Remove(string key);
-        void Clear();
-        bool Contains(string key);
     }
 }
 
@@ -67,33 +58,12 @@ namespace Plugin.Settings
         public string GetValueOrDefault(string key, string defaultValue) => Get(key, defaultValue, v => v);
         public bool GetValueOrDefault(string key, bool defaultValue) => Get(key, defaultValue, bool.Parse);
         public int GetValueOrDefault(string key, int defaultValue) => Get(key, defaultValue, v => int.Parse(v, _invariant));
-        public long GetValueOrDefault(string key, long defaultValue) => Get(key, defaultValue, v => long.Parse(v, _invariant));
-        public double GetValueOrDefault(string key, double defaultValue) => Get(key, defaultValue, v => double.Parse(v, _invariant));
         public DateTime GetValueOrDefault(string key, DateTime defaultValue) => Get(key, defaultValue, v => DateTime.Parse(v, _invariant, DateTimeStyles.RoundtripKind));
-        public Guid GetValueOrDefault(string key, Guid defaultValue) => Get(key, defaultValue, Guid.Parse);
 
         public bool AddOrUpdateValue(string key, string value) => Set(key, value);
         public bool AddOrUpdateValue(string key, bool value) => Set(key, value.ToString(_invariant));
         public bool AddOrUpdateValue(string key, int value) => Set(key, value.ToString(_invariant));
-        public bool AddOrUpdateValue(string key, long value) => Set(key, value.ToString(_invariant));
-        public bool AddOrUpdateValue(string key, double value) => Set(key, value.ToString("R", _invariant));
         public bool AddOrUpdateValue(string key, DateTime value) => Set(key, value.ToString("o", _invariant));
-        public bool AddOrUpdateValue(string key, Guid value) => Set(key, value.ToString());
-
-        public void Remove(string key) => Change(() => _values.Remove(key));
-
-        public void Clear() => Change(() =>
-        {
-            var any = _values.Count > 0;
-            _values.Clear();
-            return any;
-        });
-
-        public bool Contains(string key)
-        {
-            lock (_lock)
-                return _values.ContainsKey(key);
-        }
 
         private T Get<T>(string key, T defaultValue, Func<string, T> parse)
         {

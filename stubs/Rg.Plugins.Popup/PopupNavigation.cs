@@ -34,12 +34,6 @@ namespace Rg.Plugins.Popup.Services
             page.SendDisappearing();
             return Task.CompletedTask;
         }
-
-        public async Task PopAllAsync(bool animate = true)
-        {
-            while (_popupStack.Count > 0)
-                await PopAsync(animate);
-        }
     }
 }
 
