@@ -147,7 +147,7 @@ namespace Prism.Navigation
                     await navigationPage.PopAsync(animated);
                 }
 
-                var segmentParameters = NavigationParameters.For(parameters, null);
+                var segmentParameters = NavigationParameters.For(parameters, null, NavigationMode.Back);
                 Invoke<INavigatedAware>(page, p => p.OnNavigatedFrom(segmentParameters));
                 Invoke<INavigatedAware>(CurrentPage(), p => p.OnNavigatedTo(segmentParameters));
                 return new NavigationResult { Success = true };
@@ -170,7 +170,7 @@ namespace Prism.Navigation
 
             var query = segments[index].IndexOf('?');
             var name = Uri.UnescapeDataString(query < 0 ? segments[index] : segments[index].Substring(0, query));
-            var segmentParameters = NavigationParameters.For(parameters, query < 0 ? null : segments[index].Substring(query));
+            var segmentParameters = NavigationParameters.For(parameters, query < 0 ? null : segments[index].Substring(query), NavigationMode.New);
             var page = CreatePage(name);
             Invoke<IInitialize>(page, p => p.Initialize(segmentParameters));
             if (page is IInitializeAsync pageInitialize)

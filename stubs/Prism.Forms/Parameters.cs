@@ -95,6 +95,12 @@ namespace Prism.Navigation
     {
     }
 
+    public enum NavigationMode
+    {
+        Back,
+        New
+    }
+
     public class NavigationParameters : Common.ParametersBase, INavigationParameters
     {
         public NavigationParameters()
@@ -105,16 +111,26 @@ namespace Prism.Navigation
         {
         }
 
+        internal NavigationMode NavigationMode { get; set; }
+
         /// <summary>
         /// A copy of the given parameters (none if null), then the values of the query.
         /// </summary>
-        internal static NavigationParameters For(INavigationParameters parameters, string query)
+        internal static NavigationParameters For(INavigationParameters parameters, string query, NavigationMode mode)
         {
-            var copy = new NavigationParameters(query);
+            var copy = new NavigationParameters(query) { NavigationMode = mode };
             foreach (var entry in parameters ?? Enumerable.Empty<KeyValuePair<string, object>>())
                 copy.Add(entry.Key, entry.Value);
             return copy;
         }
+    }
+
+    public static class INavigationParametersExtensions
+    {
+        /// <summary>
+        /// New when the page was navigated to, Back when a page above it was closed.
+        /// </summary>
+        public static NavigationMode GetNavigationMode(this INavigationParameters parameters) => (parameters as NavigationParameters)?.NavigationMode ?? NavigationMode.New;
     }
 }
 
