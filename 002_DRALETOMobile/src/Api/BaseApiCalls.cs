@@ -66,15 +66,21 @@ namespace DRALETO.Mobile.Api
                 var request = new HttpRequestMessage(method, new Uri(new Uri(Configuration.CurrentConfiguration.BaseApiUrl), route));
                 var token = bearerToken ?? JsonConvert.DeserializeObject<UserTokenDto>(Application.Settings.Authentication.Token)?.Token;
                 if (!string.IsNullOrEmpty(token))
+                {
                     request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                }
                 if (body != null)
+                {
                     request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                }
 
                 using (var response = await _httpClient.SendAsync(request))
                 {
                     var text = await response.Content.ReadAsStringAsync();
                     if (response.IsSuccessStatusCode)
+                    {
                         return MobileAppResult<T>.Success(JsonConvert.DeserializeObject<T>(text));
+                    }
 
                     return MobileAppResult<T>.Fail(JsonConvert.DeserializeObject<MobileAppResult>(text)?.Message ?? response.ReasonPhrase);
                 }

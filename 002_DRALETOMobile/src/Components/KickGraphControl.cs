@@ -53,7 +53,9 @@ namespace DRALETO.Mobile.Components
             _bars.Children.Clear();
             _bars.ColumnDefinitions.Clear();
             if (Kicks == null || Kicks.Count == 0)
+            {
                 return;
+            }
 
             var max = MaxValue(Kicks);
             for (var i = 0; i < Kicks.Count; i++)
@@ -64,7 +66,9 @@ namespace DRALETO.Mobile.Components
                 bar.SetDynamicResource(BoxView.ColorProperty, "PrimaryRed");
                 _bars.Children.Add(bar, i, 0);
                 if (ShowIndividualItems)
+                {
                     _bars.Children.Add(new Label { Text = CaptionOf(Kicks[i]), FontSize = 10, HorizontalTextAlignment = TextAlignment.Center, VerticalOptions = LayoutOptions.End, Margin = new Thickness(0, 0, 0, height) }, i, 0);
+                }
             }
         }
     }

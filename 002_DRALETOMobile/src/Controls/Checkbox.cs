@@ -37,7 +37,13 @@ namespace DRALETO.Mobile.Controls
             grid.Children.Add(new StackLayout { Children = { label, description } }, 1, 0);
             Content = grid;
             var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => { if (IsEnabled) IsChecked = !IsChecked; };
+            tap.Tapped += (s, e) =>
+            {
+                if (IsEnabled)
+                {
+                    IsChecked = !IsChecked;
+                }
+            };
             GestureRecognizers.Add(tap);
         }
 
@@ -65,9 +71,13 @@ namespace DRALETO.Mobile.Controls
         {
             _check.IsVisible = IsChecked;
             if (IsChecked)
+            {
                 _box.SetDynamicResource(BackgroundColorProperty, "PrimaryRed");
+            }
             else
+            {
                 _box.BackgroundColor = Color.White;
+            }
             Toggled?.Invoke(this, new CheckboxToggledEventArgs());
         }
     }

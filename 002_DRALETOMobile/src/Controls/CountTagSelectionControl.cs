@@ -49,17 +49,25 @@ namespace DRALETO.Mobile.Controls
         private void ItemsSourceChanged()
         {
             if (ItemsSource == null)
+            {
                 return;
+            }
             foreach (var item in ItemsSource)
+            {
                 item.SelectTagEvent += (s, e) => Select(item.Index);
+            }
             Select(SelectedIndex);
         }
 
         private void Select(int index)
         {
             if (ItemsSource != null)
+            {
                 foreach (var item in ItemsSource)
+                {
                     item.IsSelected = item.Index == index;
+                }
+            }
             SelectedIndex = index;
         }
     }

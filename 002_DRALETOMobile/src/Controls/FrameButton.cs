@@ -23,7 +23,13 @@ namespace DRALETO.Mobile.Controls
             _icon.SetDynamicResource(IconView.ForegroundProperty, "PrimaryRed");
             Content = new Grid { Children = { _icon, _label } };
             var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => { if (IsEnabled) Command?.Execute(null); };
+            tap.Tapped += (s, e) =>
+            {
+                if (IsEnabled)
+                {
+                    Command?.Execute(null);
+                }
+            };
             GestureRecognizers.Add(tap);
         }
 

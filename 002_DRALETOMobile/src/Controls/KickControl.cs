@@ -18,7 +18,13 @@ namespace DRALETO.Mobile.Controls
             Content = new ContentButton
             {
                 Content = _image,
-                Command = new Command(() => { if (CountIndex < 10) CountIndex++; })
+                Command = new Command(() =>
+                {
+                    if (CountIndex < 10)
+                    {
+                        CountIndex++;
+                    }
+                })
             };
         }
 

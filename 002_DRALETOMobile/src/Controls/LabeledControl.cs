@@ -87,7 +87,9 @@ namespace DRALETO.Mobile.Controls
                 Setters = { new Setter { Property = BackgroundColorProperty, Value = new Xamarin.Forms.Internals.DynamicResource("PrimaryRed") } }
             });
             if (!bordered)
+            {
                 border.BackgroundColor = _entryFrame.BackgroundColor = Color.Transparent;
+            }
 
             _errorLabel = new Label { VerticalTextAlignment = TextAlignment.Center, HeightRequest = 0, Opacity = 0, Margin = new Thickness(5, 0) };
             _errorLabel.SetBinding(Xamarin.Forms.Label.TextProperty, nameof(ErrorMessage));
@@ -104,7 +106,9 @@ namespace DRALETO.Mobile.Controls
         private void ShowValidity(bool isValid)
         {
             if (_entryFrame == null)
+            {
                 return;
+            }
             _entryFrame.ColorTo(isValid ? InvalidColor : Color.White, isValid ? Color.White : InvalidColor, c => _entryFrame.BackgroundColor = c);
             _errorLabel.Animate("show", h => _errorLabel.HeightRequest = h, _errorLabel.Height, isValid ? 0 : 30, 15, 250, isValid ? Easing.SinOut : Easing.SinIn);
             _errorLabel.FadeTo(isValid ? 0 : 1, isValid ? 100u : 500u);

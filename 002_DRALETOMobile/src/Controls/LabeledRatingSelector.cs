@@ -88,7 +88,13 @@ namespace DRALETO.Mobile.Controls
                 var icon = new Image { WidthRequest = IconSize, HeightRequest = IconSize, Aspect = Aspect.AspectFit };
                 var tap = new TapGestureRecognizer();
                 var selected = value;
-                tap.Tapped += (s, e) => { if (IsEnabled) SelectedValue = selected; };
+                tap.Tapped += (s, e) =>
+                {
+                    if (IsEnabled)
+                    {
+                        SelectedValue = selected;
+                    }
+                };
                 icon.GestureRecognizers.Add(tap);
                 _icons.Children.Add(icon);
             }
@@ -98,7 +104,9 @@ namespace DRALETO.Mobile.Controls
         private void ShowValue()
         {
             for (var i = 0; i < _icons.Children.Count; i++)
+            {
                 ((Image)_icons.Children[i]).Source = SelectedValue >= i + 1 ? "kicks_filled.png" : SelectedValue > i ? "kicks_partial_.png" : "kicks_outlined.png";
+            }
         }
     }
 }

@@ -17,7 +17,9 @@ namespace DRALETO.Mobile.Controls
             ItemAppearing += (s, e) =>
             {
                 if (ItemsSource is IList items && e.ItemIndex == items.Count - 1 && LoadCommand?.CanExecute(null) == true)
+                {
                     LoadCommand.Execute(null);
+                }
             };
         }
 

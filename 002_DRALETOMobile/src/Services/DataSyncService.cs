@@ -44,11 +44,15 @@ namespace DRALETO.Mobile.Services
             {
                 var dailyMessages = await _syncApiCalls.GetDailyMessages(Application.Settings.Language);
                 if (dailyMessages.WasSuccessful)
+                {
                     await _dailyMessageRepo.SaveDailyMessages(dailyMessages.Data);
+                }
 
                 var reminderMessages = await _syncApiCalls.GetReminderMessages();
                 if (reminderMessages.WasSuccessful)
+                {
                     await _reminderMessageRepo.SaveReminderMessages(reminderMessages.Data);
+                }
 
                 var userId = Application.Settings.Authentication.CurrentUserId;
                 if (userId != int.MinValue)
@@ -57,11 +61,15 @@ namespace DRALETO.Mobile.Services
                     var histories = await _userDailyMessageHistoryRepo.GetUserDailyMessageHistories(userId);
                     var savedHistories = await _syncApiCalls.SaveDailyMessageHistory(histories.Select(h => h.GetDto()).ToList());
                     if (savedHistories.WasSuccessful)
+                    {
                         await _userDailyMessageHistoryRepo.SaveUserDailyMessageHistories(savedHistories.Data);
+                    }
 
                     var profile = await _syncApiCalls.GetUserProfile();
                     if (profile.WasSuccessful)
+                    {
                         await _userProfileRepo.SaveUserProfile(profile.Data);
+                    }
                 }
 
                 Application.Settings.Sync.DataIsDirty = false;

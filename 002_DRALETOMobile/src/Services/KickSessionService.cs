@@ -17,6 +17,8 @@ namespace DRALETO.Mobile.Services
     /// </summary>
     public class KickSessionService
     {
+        #region Services
+
         private readonly KickSessionApiCalls _kickSessionApiCalls;
         private readonly PregnancyApiCalls _pregnancyApiCalls;
         private readonly NotificationService _notificationService;
@@ -32,8 +34,9 @@ namespace DRALETO.Mobile.Services
             _telemetryService = telemetryService;
         }
 
-        private static bool CanSend(KickSessionDto kickSession)
-            => kickSession.PregnancyId != null && Application.Settings.Authentication.CurrentUserId != int.MinValue && CrossConnectivity.Current.IsConnected;
+        #endregion
+
+        #region Public Methods
 
         /// <summary>
         /// Sends the cached sessions that belong to a pregnancy and replaces them with the server's
@@ -45,7 +48,9 @@ namespace DRALETO.Mobile.Services
             {
                 var sessions = Application.Settings.KickData.RecentKickSessions.Where(s => s.PregnancyId != null).ToList();
                 if (!sessions.Any() || !CrossConnectivity.Current.IsConnected)
+                {
                     return;
+                }
 
                 var result = await _kickSessionApiCalls.SyncKickSessions(sessions);
                 if (result.WasSuccessful && result.Data != null)
@@ -68,16 +73,22 @@ namespace DRALETO.Mobile.Services
         public async Task<MobileAppResult<KickSessionDto>> SaveKickSession(KickSessionDto kickSession, bool sendNow)
         {
             if (kickSession.Id == Guid.Empty)
+            {
                 kickSession.Id = Guid.NewGuid();
+            }
 
             var result = MobileAppResult<KickSessionDto>.Fail();
             try
             {
                 if (sendNow && CanSend(kickSession))
+                {
                     result = await _kickSessionApiCalls.SaveKickSession(kickSession);
+                }
                 var stats = result.WasSuccessful ? await _pregnancyApiCalls.GetPregnancyStats(kickSession.PregnancyId.Value) : null;
                 if (stats?.WasSuccessful == true)
+                {
                     Application.Settings.KickData.ActivePregnancies = Application.Settings.KickData.ActivePregnancies.Select(p => p.PregnancyId == stats.Data.PregnancyId ? stats.Data : p).ToList();
+                }
             }
             catch (Exception e)
             {
@@ -104,7 +115,9 @@ namespace DRALETO.Mobile.Services
             try
             {
                 if (CanSend(kickSession))
+                {
                     result = await _kickSessionApiCalls.DeleteKickSession(kickSession.Id);
+                }
             }
             catch (Exception e)
             {
@@ -132,12 +145,16 @@ namespace DRALETO.Mobile.Services
                 {
                     var next = await _kickSessionApiCalls.GetKickSessions(pregnancyId, result.Data.KickSessions.Count);
                     if (!next.WasSuccessful || !next.Data.KickSessions.Any())
+                    {
                         break;
+                    }
                     result.Data.KickSessions = result.Data.KickSessions.Concat(next.Data.KickSessions).ToList();
                 }
 
                 if (result.WasSuccessful)
+                {
                     return result.Data;
+                }
             }
             catch (Exception e)
             {
@@ -152,27 +169,46 @@ namespace DRALETO.Mobile.Services
         /// The cached sessions of a pregnancy (null: those without one), newest first.
         /// </summary>
         public IList<KickSessionDto> GetRecentSessions(Guid? pregnancyId)
-            => Application.Settings.KickData.RecentKickSessions.Where(s => s.PregnancyId == pregnancyId).OrderByDescending(s => s.SessionTime).ToList();
+        {
+            return Application.Settings.KickData.RecentKickSessions.Where(s => s.PregnancyId == pregnancyId).OrderByDescending(s => s.SessionTime).ToList();
+        }
 
         /// <summary>
         /// Average time to count the kicks, in ticks: the pregnancy's figure from the server, or the
         /// average of the cached sessions.
         /// </summary>
         public long GetAverageTimeCountScreen(Guid? pregnancyId, int babyIndex)
-            => (long)(GetBabyStats(pregnancyId, babyIndex)?.AverageKickSessionLength
+        {
+            return (long)(GetBabyStats(pregnancyId, babyIndex)?.AverageKickSessionLength
                 ?? Average(GetBabyKicks(pregnancyId, babyIndex).Select(k => (double)k.TotalTime().Ticks)));
+        }
 
         public double GetAverageMovementStrengthCountScreen(Guid? pregnancyId, int babyIndex)
-            => GetBabyStats(pregnancyId, babyIndex)?.AverageMovementStrength
+        {
+            return GetBabyStats(pregnancyId, babyIndex)?.AverageMovementStrength
                 ?? Average(GetBabyKicks(pregnancyId, babyIndex).Select(k => (double)k.Strength));
+        }
+
+        private static bool CanSend(KickSessionDto kickSession)
+        {
+            return kickSession.PregnancyId != null && Application.Settings.Authentication.CurrentUserId != int.MinValue && CrossConnectivity.Current.IsConnected;
+        }
 
         private static BabyStatsDto GetBabyStats(Guid? pregnancyId, int babyIndex)
-            => Application.Settings.KickData.ActivePregnancies.FirstOrDefault(p => p.PregnancyId == pregnancyId)?.BabyStats?.FirstOrDefault(b => b.Index == babyIndex);
+        {
+            return Application.Settings.KickData.ActivePregnancies.FirstOrDefault(p => p.PregnancyId == pregnancyId)?.BabyStats?.FirstOrDefault(b => b.Index == babyIndex);
+        }
 
         private IEnumerable<BabyKicksDto> GetBabyKicks(Guid? pregnancyId, int babyIndex)
-            => GetRecentSessions(pregnancyId).SelectMany(s => s.BabyKicks.Where(k => k.BabyIndex == babyIndex));
+        {
+            return GetRecentSessions(pregnancyId).SelectMany(s => s.BabyKicks.Where(k => k.BabyIndex == babyIndex));
+        }
 
         private static double Average(IEnumerable<double> values)
-            => values.Any() ? values.Average() : 0;
+        {
+            return values.Any() ? values.Average() : 0;
+        }
+
+        #endregion
     }
 }

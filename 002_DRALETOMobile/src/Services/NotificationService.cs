@@ -64,7 +64,9 @@ namespace DRALETO.Mobile.Services
             if (existingReminder != null)
             {
                 foreach (var x in reminder.RegisteredLocalNotifications)
+                {
                     _deviceNotificationService.CancelNotification(x.RegisteredDeviceNotificationId);
+                }
                 await _registeredLocalNotificationRepo.DeleteAllFromLocalNotificationId(reminder.Id);
             }
 

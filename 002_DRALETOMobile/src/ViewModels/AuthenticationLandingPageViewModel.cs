@@ -31,7 +31,9 @@ namespace DRALETO.Mobile.ViewModels
             _parameters = new Parameters(parameters).GetNavigationParameters();
 
             if (IsLoggedIn)
+            {
                 GoBackToLandingPage();
+            }
         }
 
         public class Parameters : DraletoNavigationParameters<Parameters>

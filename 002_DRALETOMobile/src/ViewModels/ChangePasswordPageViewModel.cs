@@ -43,15 +43,21 @@ namespace DRALETO.Mobile.ViewModels
             var isValidPassword = Password.Validate();
             var isValidNewPassword = NewPassword.Validate();
             if (!(ConfirmPassword.Validate() && isValidPassword && isValidNewPassword))
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Saving;
             var result = await _userService.ChangePassword(NewPassword.Value, ConfirmPassword.Value);
             CurrentState = LayoutState.None;
             if (result.WasSuccessful)
+            {
                 ShowMessage(_translationService.Translate("Success"), _translationService.Translate("PasswordChanged"), null, async () => await _navigationService.GoBackAsync());
+            }
             else
+            {
                 ShowMessage(_translationService.Translate("ErrorTitle"), result.Message);
+            }
         }
     }
 }

@@ -79,10 +79,14 @@ namespace DRALETO.Mobile.ViewModels
                 {
                     Load(kept);
                     if (CountBabies.All(b => b.IsComplete))
+                    {
                         KickCounted(CountBabies.Last());
+                    }
                 }
                 else
+                {
                     Load(parameters.PregnancyId, parameters.NumberOfBabies);
+                }
                 offerKept = !parameters.ContinueCounting && kept != null;
             }
             else if (parameters.UndoLastKick)
@@ -98,13 +102,17 @@ namespace DRALETO.Mobile.ViewModels
                 Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                 {
                     foreach (var baby in CountBabies)
+                    {
                         baby.UpdateElapsedTime();
+                    }
                     return _isShown;
                 });
             }
 
             if (offerKept)
+            {
                 await _navigationService.NavigateAsync("PreviousKickSessionDialog");
+            }
         }
 
         private void Load(Guid pregnancyId, int numberOfBabies)
@@ -114,9 +122,13 @@ namespace DRALETO.Mobile.ViewModels
             _pregnancyId = pregnancy?.PregnancyId;
 
             if (pregnancy != null)
+            {
                 SetBabies(pregnancy.BabyStats.OrderBy(b => b.Index).Select(b => new CountBabyViewModel(b.Index, b.BabyName, b.BabyId)));
+            }
             else
+            {
                 SetBabies(Enumerable.Range(0, Math.Max(numberOfBabies, 1)).Select(i => new CountBabyViewModel(i, string.Format(_translationService.Translate("BabyNumber"), i + 1), Guid.Empty)));
+            }
         }
 
         private void Load(KickSessionDto session)
@@ -131,7 +143,9 @@ namespace DRALETO.Mobile.ViewModels
         {
             var list = babies.ToList();
             foreach (var baby in list)
+            {
                 baby.CountChanged += (s, e) => KickCounted(baby);
+            }
 
             Babies = list.Cast<CountTagItem>().ToList();
             IsMultiples = list.Count > 1;
@@ -149,7 +163,9 @@ namespace DRALETO.Mobile.ViewModels
             Settings.KickData.CurrentKickSession = CountBabies.Any(b => b.KickTimes.Any()) ? session : null;
 
             if (!baby.IsComplete)
+            {
                 return;
+            }
 
             var next = CountBabies.FirstOrDefault(b => !b.IsComplete);
             if (next != null)

@@ -84,7 +84,9 @@ namespace DRALETO.Mobile.ViewModels
 
             var babies = _kickSession.BabyKicks.OrderBy(b => b.BabyIndex).Select(b => new ResultsBabyViewModel(_kickSessionService, b, _kickSession)).ToList();
             foreach (var baby in babies)
+            {
                 baby.SelectTagEvent += (s, e) => SelectedBabyIndex = baby.Index;
+            }
 
             Babies = babies.Cast<ITagItem>().ToList();
             IsMultiples = babies.Count > 1;
@@ -131,11 +133,17 @@ namespace DRALETO.Mobile.ViewModels
             var pregnancy = Settings.KickData.ActivePregnancies.FirstOrDefault(p => p.PregnancyId == _kickSession.PregnancyId);
 
             if (pregnancy != null)
+            {
                 await _navigationService.NavigateAsync("PregnancyKickSessionHistoryPage", new PregnancyKickSessionHistoryPageViewModel.Parameters { PregnancyStats = pregnancy }.GetNavigationParameters());
+            }
             else if (!_authService.IsLoggedIn())
+            {
                 ShowLoginPrompt(() => ShowAuthenticationDialog(_kickSession));
+            }
             else
+            {
                 await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession }.GetNavigationParameters());
+            }
         }
 
         public class Parameters : DraletoNavigationParameters<Parameters>

@@ -52,7 +52,9 @@ namespace DRALETO.Mobile.ViewModels
             var isValidUserName = UserName.Validate();
             var isValidPassword = Password.Validate();
             if (!(ConfirmPassword.Validate() && isValidUserName && isValidPassword))
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Loading;
             var result = await _authService.CreateAccount(UserName.Value, Password.Value, ConfirmPassword.Value);

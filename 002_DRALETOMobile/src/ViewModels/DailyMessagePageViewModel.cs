@@ -87,17 +87,29 @@ namespace DRALETO.Mobile.ViewModels
             Close();
             var type = _dailyMessage.DailyMessageType;
             if (_dailyMessage.IsSocialShare || type == DailyMessageTypes.Share)
+            {
                 _socialService.ShareApp();
+            }
             else if (_dailyMessage.IsRateApp || type == DailyMessageTypes.Rate)
+            {
                 _appStoreService.ShowStoreReview();
+            }
             else if (_dailyMessage.IsOpenBabySaves || type == DailyMessageTypes.BabySave)
+            {
                 _websiteService.OpenBabySaves();
+            }
             else if (type == DailyMessageTypes.Donate)
+            {
                 _websiteService.OpenDonate();
+            }
             else if (type == DailyMessageTypes.FAQ)
+            {
                 await _navigationService.NavigateAsync("FaqPage");
+            }
             else
+            {
                 _websiteService.OpenLink(_dailyMessage.LearnMoreUrl);
+            }
         }
     }
 }

@@ -33,7 +33,9 @@ namespace DRALETO.Mobile.ViewModels
             {
                 SetProperty(ref _selectedMenuItem, value);
                 if (value == null)
+                {
                     return;
+                }
 
                 IsPresented = false;
                 SelectedMenuItem = null;
@@ -48,7 +50,9 @@ namespace DRALETO.Mobile.ViewModels
             {
                 // The menu is built each time it opens, so it follows sign-in and developer options.
                 if (SetProperty(ref _isPresented, value) && value)
+                {
                     BuildMenu();
+                }
             }
         }
 
@@ -86,7 +90,9 @@ namespace DRALETO.Mobile.ViewModels
             };
 
             if (_settingsService.IsDevOptionsEnabled())
+            {
                 items.Add(Item("DevOptions", "open_external.png", "DevOptionsPage"));
+            }
 
             MenuItems = items;
         }
@@ -100,9 +106,13 @@ namespace DRALETO.Mobile.ViewModels
             return new SideMenuItem(_translationService.Translate(titleKey), icon, async () =>
             {
                 if (needsSignIn && !_authService.IsLoggedIn())
+                {
                     ShowAuthenticationDialog();
+                }
                 else
+                {
                     await _navigationService.NavigateAsync($"DraletoNavigationPage/{page}");
+                }
             }, showDivider);
         }
     }

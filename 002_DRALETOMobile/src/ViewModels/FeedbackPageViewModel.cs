@@ -43,15 +43,21 @@ namespace DRALETO.Mobile.ViewModels
         {
             var isValidEmail = IsLoggedIn || Email.Validate();
             if (!(Feedback.Validate() && isValidEmail))
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Loading;
             var result = await _publicApiCalls.SendFeedback(new FeedbackRequestDto { Email = IsLoggedIn ? null : Email.Value, Feedback = Feedback.Value });
             CurrentState = LayoutState.Success;
             if (result.WasSuccessful)
+            {
                 ShowMessage(_translationService.Translate("Success"), _translationService.Translate("FeedbackSent"), null, () => GoBackToLandingPage());
+            }
             else
+            {
                 ShowMessage(_translationService.Translate("OhNo"), _translationService.Translate("ErrorMessage"));
+            }
         }
     }
 }

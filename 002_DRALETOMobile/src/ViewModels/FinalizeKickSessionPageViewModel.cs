@@ -65,17 +65,23 @@ namespace DRALETO.Mobile.ViewModels
         public void OnNavigatedTo(INavigationParameters parameters)
         {
             if (_saved)
+            {
                 ShowResults();
+            }
         }
 
         private async void FinalizeKickSession()
         {
             if (!KickStrengths.Select(k => k.Strength.Validate()).ToList().All(valid => valid))
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Saving;
             foreach (var strength in KickStrengths)
+            {
                 _kickSession.BabyKicks.First(b => b.BabyIndex == strength.BabyIndex).Strength = strength.Strength.Value;
+            }
             _kickSession.Notes = Notes;
 
             _kickSession = (await _kickSessionService.SaveKickSession(_kickSession, true)).Data ?? _kickSession;
@@ -83,9 +89,13 @@ namespace DRALETO.Mobile.ViewModels
             _saved = true;
 
             if (_authService.IsLoggedIn() && _kickSession.PregnancyId == null)
+            {
                 await _navigationService.NavigateAsync("EditPregnancyPage", new EditPregnancyPageViewModel.Parameters { KickSession = _kickSession, IsAddingOrpahnedSessions = true, SuccessAction = ShowResults }.GetNavigationParameters());
+            }
             else
+            {
                 ShowResults();
+            }
         }
 
         /// <summary>

@@ -56,7 +56,13 @@ namespace DRALETO.Mobile.ViewModels
 
         public DelegateCommand NextCommand => new DelegateCommand(Next);
 
-        public DelegateCommand BackCommand => new DelegateCommand(() => { if (!IsFirstPage) HowToIndex--; });
+        public DelegateCommand BackCommand => new DelegateCommand(() =>
+        {
+            if (!IsFirstPage)
+            {
+                HowToIndex--;
+            }
+        });
 
         public DelegateCommand CloseCommand => new DelegateCommand(Close);
 

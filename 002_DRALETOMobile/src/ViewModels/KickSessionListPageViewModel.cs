@@ -68,7 +68,9 @@ namespace DRALETO.Mobile.ViewModels
             _pregnancyId = _pregnancyId == Guid.Empty ? params1.PregnancyId : _pregnancyId;
             // Back from deleting a session, the list is loaded again from the first page.
             if (NavParams.GetDeletedKickSession(navigationParameters))
+            {
                 KickSessions.Clear();
+            }
             // Without an id, fall back to the active pregnancies: a single one is used directly,
             // several open the selection dialog, and none leaves the id empty.
             if (_pregnancyId == Guid.Empty)

@@ -77,9 +77,13 @@ namespace DRALETO.Mobile.ViewModels
             CurrentState = LayoutState.None;
 
             if (supported == 2)
+            {
                 ShowDialog("UpdateAvailableDialogPage");
+            }
             else if (_versioningService.CheckFirstLoadOfVersion())
+            {
                 await _navigationService.NavigateAsync(_versioningService.GetUpdateDialog(), useModalNavigation: true);
+            }
 
             if (_versionTrackingService.NeedsToShowHowTo())
             {
@@ -131,13 +135,21 @@ namespace DRALETO.Mobile.ViewModels
             var pregnancies = await _pregnancyService.GetActivePregnancies();
 
             if (Settings.KickData.CurrentKickSession != null)
+            {
                 await _navigationService.NavigateAsync("PreviousKickSessionDialog");
+            }
             else if (pregnancies.Count == 1)
+            {
                 await _navigationService.NavigateAsync("CountPage", new CountPageViewModel.Parameters { PregnancyId = pregnancies[0].PregnancyId }.GetNavigationParameters());
+            }
             else if (pregnancies.Count > 1)
+            {
                 ShowDialog("SelectPregnancyPage", new SelectPregnancyPageViewModel.Parameters { PregnancyStats = pregnancies, IsKickHistory = false }.GetDialogParameters());
+            }
             else
+            {
                 await _navigationService.NavigateAsync("NumberOfBabiesPage");
+            }
         }
 
         /// <summary>
@@ -148,7 +160,9 @@ namespace DRALETO.Mobile.ViewModels
         {
             var pregnancy = await _pregnancyService.GetPregnancyThatNeedFinished(Settings.Authentication.CurrentUserId);
             if (pregnancy == null)
+            {
                 return;
+            }
 
             ShowPrompt(_translationService.Translate("FinishPregnancyQuestion"), _translationService.Translate("FinishPregnancyPrompt"), _translationService.Translate("CompletePregnancy"), _translationService.Translate("MaybeLater"),
                 async () => await _navigationService.NavigateAsync("PregnancyInfoPage", new PregnancyInfoPageViewModel.Parameters { PregnancyId = pregnancy.PregnancyId }.GetNavigationParameters()));

@@ -50,7 +50,9 @@ namespace DRALETO.Mobile.ViewModels
         private async void Continue()
         {
             if (SelectedLanguage == null)
+            {
                 return;
+            }
 
             _cultureInfoService.SetLanguage(SelectedLanguage);
 

@@ -32,7 +32,13 @@ namespace DRALETO.Mobile.ViewModels
         /// </summary>
         public bool CanIncrease => true;
 
-        public DelegateCommand DecreaseCommand => new DelegateCommand(() => { if (CanDecrease) NumberOfBabies--; });
+        public DelegateCommand DecreaseCommand => new DelegateCommand(() =>
+        {
+            if (CanDecrease)
+            {
+                NumberOfBabies--;
+            }
+        });
 
         public DelegateCommand IncreaseCommand => new DelegateCommand(Increase);
 

@@ -34,7 +34,9 @@ namespace DRALETO.Mobile.ViewModels
             set
             {
                 if (value != null && SetProperty(ref _language, value))
+                {
                     ChangeLanguage();
+                }
             }
         }
 
@@ -49,11 +51,17 @@ namespace DRALETO.Mobile.ViewModels
             set
             {
                 if (!SetProperty(ref _researchOptIn, value))
+                {
                     return;
+                }
                 if (value)
+                {
                     _telemetryService.EnableTrackiing();
+                }
                 else
+                {
                     _telemetryService.DisableTracking();
+                }
                 SaveUserSettings();
             }
         }
@@ -64,7 +72,9 @@ namespace DRALETO.Mobile.ViewModels
             set
             {
                 if (SetProperty(ref _emailOptIn, value))
+                {
                     SaveUserSettings();
+                }
             }
         }
 
@@ -120,12 +130,16 @@ namespace DRALETO.Mobile.ViewModels
         private async void SaveUserSettings()
         {
             if (_demographics == null)
+            {
                 return;
+            }
 
             _demographics.UserSettings = new UserSettingsDto { UserId = _demographics.UserId, Language = Settings.Language, EmailOptIn = EmailOptIn, ResearchOptIn = ResearchOptIn };
             var result = await _userService.SaveUserDemographics(_demographics);
             if (!result.WasSuccessful)
+            {
                 ShowMessage(_translationService.Translate("ErrorTitle"), result.Message);
+            }
         }
     }
 }

@@ -41,10 +41,14 @@ namespace DRALETO.Mobile.ViewModels
             var pregnancies = (parameters.PregnancyStats ?? new List<PregnancyStatsDto>())
                 .Select((p, i) => new SelectPregnancyViewCellViewModel(_translationService, p, i + 1)).ToList();
             if (!_isKickHistory)
+            {
                 pregnancies.Add(new SelectPregnancyViewCellViewModel(_translationService, null, 0));
+            }
 
             foreach (var cell in pregnancies)
+            {
                 cell.Selected += (s, e) => Select(cell.Pregnancy);
+            }
 
             pregnancies.SetFirstAndLastElements();
             Pregnancies = pregnancies;
@@ -59,13 +63,19 @@ namespace DRALETO.Mobile.ViewModels
             Close(new DialogParameters { { "PregnancyId", pregnancy?.PregnancyId } });
 
             if (_isKickHistory)
+            {
                 return;
+            }
 
             if (pregnancy == null)
+            {
                 await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/NumberOfBabiesPage");
+            }
             else
+            {
                 await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/CountPage",
                     new CountPageViewModel.Parameters { PregnancyId = pregnancy.PregnancyId }.GetNavigationParameters());
+            }
         }
 
         public class Parameters : DraletoDialogParameters<Parameters>

@@ -48,7 +48,9 @@ namespace DRALETO.Mobile.ViewModels
         {
             var isValidEmail = Email.Validate();
             if (!(Password.Validate() && isValidEmail))
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Loading;
             var result = await _authService.AuthenticateWithEmailAndPassword(Email.Value, Password.Value);
@@ -69,7 +71,9 @@ namespace DRALETO.Mobile.ViewModels
         private async void ForgotPassword()
         {
             if (!Email.Validate())
+            {
                 return;
+            }
 
             CurrentState = LayoutState.Loading;
             var result = await _authService.ForgotPassword(Email.Value);

@@ -32,9 +32,13 @@ namespace DRALETO.DataAccessLayer
             public static long? Save(DTO.AUTH_RECOVER_PASSWORD item)
             {
                 if (item.RECOVERPASS_ID == 0)
+                {
                     item.RECOVERPASS_ID = GetAll().Select(r => r.RECOVERPASS_ID).DefaultIfEmpty().Max() + 1;
+                }
                 else
+                {
                     DeleteAUTH_RECOVER_PASSWORD(item.RECOVERPASS_ID);
+                }
 
                 Connection.Insert(item);
                 return item.RECOVERPASS_ID;

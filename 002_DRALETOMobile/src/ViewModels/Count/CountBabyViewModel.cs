@@ -52,7 +52,9 @@ namespace DRALETO.Mobile.ViewModels.Count
             set
             {
                 while (KickTimes.Count < value)
+                {
                     KickTimes.Add(DateTime.Now);
+                }
 
                 if (SetProperty(ref _count, value))
                 {

@@ -184,7 +184,9 @@ namespace DRALETO.Mobile.Android.Services
         {
             var notificationId = CrossCurrentActivity.Current.Activity?.Intent.GetIntExtra("notification_id", -1) ?? -1;
             if (notificationId >= 0)
+            {
                 RespondToNotification(notificationId);
+            }
         }
 
         public override void RespondToNotification(int notificationId)

@@ -32,7 +32,9 @@ namespace DRALETO.Mobile.Droid.Services
         public void HandleResult(Result result, Intent intent)
         {
             if (result != Result.Ok)
+            {
                 Failed();
+            }
         }
 
         protected void SignIn(string clientId, string scope, string authorizeUrl, string redirectUrl)
