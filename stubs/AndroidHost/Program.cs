@@ -25,8 +25,8 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-// A dialog view shows on a plain page of its own, over a dimmed background.
-FormsAppCompatActivity.PageShown += page => Console.WriteLine(page.GetType() == typeof(ContentPage) && ((ContentPage)page).Content is Grid { Children: var views }
+// A dialog view shows on a dialog page of its own, over a dimmed background.
+FormsAppCompatActivity.PageShown += page => Console.WriteLine(page.GetType().Name == "DialogPage" && ((ContentPage)page).Content is Grid { Children: var views }
     ? $"[Dialog] {views.Last().GetType().Name}" : $"[Page] {page.GetType().Name}");
 
 var activity = new SplashActivity();

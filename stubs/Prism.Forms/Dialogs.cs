@@ -76,7 +76,7 @@ namespace Prism.Services.Dialogs
 
     /// <summary>
     /// Shows a dialog view on a modal page of its own over a dimmed background. The page is removed
-    /// when the view model raises RequestClose.
+    /// when the view model raises RequestClose, or by the back key, when the dialog can close.
     /// </summary>
     internal class DialogService : IDialogService
     {
@@ -122,18 +122,34 @@ namespace Prism.Services.Dialogs
             }
         }
 
-        private static ContentPage CreateDialogPage(View view, Action backgroundTapped)
+        private static ContentPage CreateDialogPage(View view, Action close)
         {
             var background = new BoxView { Color = Color.Black, Opacity = 0.75 };
             if (DialogLayout.GetCloseOnBackgroundTapped(view) == true)
-                background.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(backgroundTapped) });
+                background.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(close) });
 
             // The page carries the dialog's view model, so acting on the page shown reaches the dialog.
-            var page = new ContentPage { BackgroundColor = Color.Transparent, BindingContext = view.BindingContext, Content = new Grid { Children = { background, view } } };
+            var page = new DialogPage(close) { BackgroundColor = Color.Transparent, BindingContext = view.BindingContext, Content = new Grid { Children = { background, view } } };
             var relativeWidth = DialogLayout.GetRelativeWidthRequest(view);
             if (relativeWidth != null)
                 page.SizeChanged += (s, e) => view.WidthRequest = page.Width * relativeWidth.Value;
             return page;
+        }
+
+        internal class DialogPage : ContentPage
+        {
+            private readonly Action _close;
+
+            public DialogPage(Action close)
+            {
+                _close = close;
+            }
+
+            protected override bool OnBackButtonPressed()
+            {
+                _close();
+                return true;
+            }
         }
 
         private class DialogResult : IDialogResult

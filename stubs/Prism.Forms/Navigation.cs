@@ -82,6 +82,12 @@ namespace Prism.Navigation
     {
         private readonly IContainerProvider _container;
 
+        /// <summary>
+        /// Set while the service closes pages itself, so that only pages the back key closes go to
+        /// SystemGoBack.
+        /// </summary>
+        private static bool _popping;
+
         public PageNavigationService(IContainerProvider container)
         {
             _container = container;
@@ -138,13 +144,13 @@ namespace Prism.Navigation
                 {
                     if (Root.ModalStack.Count == 0)
                         throw new InvalidOperationException("There is no page to go back to.");
-                    await Root.PopModalAsync(animated);
+                    await Popping(() => Root.PopModalAsync(animated));
                 }
                 else
                 {
                     if (!canPop)
                         throw new InvalidOperationException("There is no page to go back to.");
-                    await navigationPage.PopAsync(animated);
+                    await Popping(() => navigationPage.PopAsync(animated));
                 }
 
                 var segmentParameters = NavigationParameters.For(parameters, null, NavigationMode.Back);
@@ -155,6 +161,32 @@ namespace Prism.Navigation
             catch (Exception e)
             {
                 return new NavigationResult { Exception = e };
+            }
+        }
+
+        /// <summary>
+        /// A page closed by the back key, not by the service: the page left and the page now shown get
+        /// the calls of going back.
+        /// </summary>
+        internal static void SystemGoBack(Page left)
+        {
+            if (_popping)
+                return;
+            var parameters = NavigationParameters.For(null, null, NavigationMode.Back);
+            Invoke<INavigatedAware>(Shown(left), p => p.OnNavigatedFrom(parameters));
+            Invoke<INavigatedAware>(CurrentPage(), p => p.OnNavigatedTo(parameters));
+        }
+
+        private static async Task Popping(Func<Task> pop)
+        {
+            _popping = true;
+            try
+            {
+                await pop();
+            }
+            finally
+            {
+                _popping = false;
             }
         }
 
@@ -172,6 +204,8 @@ namespace Prism.Navigation
             var name = Uri.UnescapeDataString(query < 0 ? segments[index] : segments[index].Substring(0, query));
             var segmentParameters = NavigationParameters.For(parameters, query < 0 ? null : segments[index].Substring(query), NavigationMode.New);
             var page = CreatePage(name);
+            if (page is NavigationPage pages)
+                pages.Popped += (s, e) => SystemGoBack(e.Page);
             Invoke<IInitialize>(page, p => p.Initialize(segmentParameters));
             if (page is IInitializeAsync pageInitialize)
                 await pageInitialize.InitializeAsync(segmentParameters);
@@ -194,7 +228,7 @@ namespace Prism.Navigation
             {
                 // The new main page replaces every page shown, the modal ones too.
                 while (Application.Current.MainPage != null && Root.ModalStack.Count > 0)
-                    await Root.PopModalAsync(false);
+                    await Popping(() => Root.PopModalAsync(false));
                 Application.Current.MainPage = page;
             }
             else if (from is FlyoutPage flyout && useModalNavigation != true)
@@ -227,9 +261,14 @@ namespace Prism.Navigation
         internal static Page CurrentPage()
         {
             var page = Application.Current?.MainPage;
-            if (page == null)
-                return null;
-            page = Root.ModalStack.LastOrDefault() ?? page;
+            return page == null ? null : Shown(Root.ModalStack.LastOrDefault() ?? page);
+        }
+
+        /// <summary>
+        /// The page shown by the page: itself, or the one in its Detail or on top of its stack.
+        /// </summary>
+        private static Page Shown(Page page)
+        {
             while (true)
             {
                 if (page is FlyoutPage flyout && flyout.Detail != null)

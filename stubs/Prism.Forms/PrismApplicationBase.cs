@@ -18,7 +18,8 @@ namespace Prism
 
     /// <summary>
     /// On construction: creates the container, registers the navigation and dialog services, then the
-    /// platform's and the application's types, and calls OnInitialized, which shows the first page.
+    /// platform's and the application's types, and calls OnInitialized, which shows the first page. A
+    /// modal page the back key closes gets the calls of going back.
     /// </summary>
     public abstract class PrismApplicationBase : Application
     {
@@ -38,6 +39,11 @@ namespace Prism
                 DependencyResolver.ResolveUsing(type => _containerExtension.IsRegistered(type) ? _containerExtension.Resolve(type) : null);
 
             NavigationService = _containerExtension.Resolve<INavigationService>();
+            ModalPopped += (s, e) =>
+            {
+                if (!(e.Modal is DialogService.DialogPage))
+                    PageNavigationService.SystemGoBack(e.Modal);
+            };
             OnInitialized();
         }
 

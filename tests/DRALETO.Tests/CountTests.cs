@@ -8,6 +8,7 @@ using DRALETO.Mobile.Views;
 using Android.OS;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
+using Plugin.CurrentActivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -178,6 +179,19 @@ namespace DRALETO.Tests
             Assert.Null(Settings.KickData.CurrentKickSession);
             _app.Act(() => _app.Shown<NumberOfBabiesPageViewModel>().StartCountingCommand.Execute());
             Assert.Equal(0, ((CountBabyViewModel)_app.Shown<CountPageViewModel>().Babies.Single()).Count);
+        }
+
+        [Fact]
+        public void SignedInCountWithoutAPregnancyShowsItsResultsWhenTheBackKeyLeavesAddingOne()
+        {
+            _app.SignUp();
+            var finalize = CountTen();
+            _app.Act(() => finalize.FinalizeKickSessionCommand.Execute());
+            _app.Shown<EditPregnancyPageViewModel>();
+
+            _app.Act(() => CrossCurrentActivity.Current.Activity.PerformBackPressed());
+            _app.Shown<CountResultsPageViewModel>();
+            Assert.Null(Settings.KickData.RecentKickSessions.Single().PregnancyId);
         }
 
         [Fact]
