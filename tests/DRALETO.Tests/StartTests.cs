@@ -1,7 +1,10 @@
+using Android.OS;
 using DRALETO.Mobile.Application;
+using DRALETO.Mobile.Database.Repositories;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.Views;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace DRALETO.Tests
@@ -23,6 +26,8 @@ namespace DRALETO.Tests
             Settings.ApplicationStatus.HowToShown = false;
             Settings.AppVersion.BuildHistory = null;
             Settings.Authentication.CurrentUserId = int.MinValue;
+            Settings.Language = "en";
+            Task.Run(() => _app.Resolve<DailyMessageRepository>().ClearData()).Wait();
             _app.Start();
             _app.WaitFor<LanguageSelectionPage>();
             var languages = _app.Shown<LanguageSelectionPageViewModel>();
@@ -46,6 +51,8 @@ namespace DRALETO.Tests
             _app.WaitFor<LandingPage>();
             Assert.Equal("es", Settings.Language);
             Assert.True(Settings.ApplicationStatus.EulaAccepted);
+            var home = _app.Shown<LandingPageViewModel>();
+            Assert.True(Looper.RunUntil(() => home.DailyMessage?.Language == "es", AppFixture.Timeout));
 
             _app.Start();
             _app.WaitFor<LandingPage>();

@@ -56,6 +56,7 @@ namespace DRALETO.Tests
 
             var finished = _app.Shown<SurveyFinishedPageViewModel>();
             Assert.Equal(template.SurveyTemplateSeverities.Single(x => x.Level == 2).Text, finished.Message);
+            Assert.Empty(_app.Output(() => finished.ResourceViewModels.First(r => r.Link == null).OpenResourceCommand.Execute()));
             _app.Act(() => finished.FinishCommand.Execute());
 
             _app.WaitFor<LandingPage>();

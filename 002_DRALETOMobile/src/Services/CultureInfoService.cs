@@ -16,6 +16,13 @@ namespace DRALETO.Mobile.Services
             new LanguageInfo("es", "Español")
         };
 
+        private readonly DataSyncService _dataSyncService;
+
+        public CultureInfoService(DataSyncService dataSyncService)
+        {
+            _dataSyncService = dataSyncService;
+        }
+
         /// <summary>
         /// Applies the stored language; an unknown one falls back to English.
         /// </summary>
@@ -43,7 +50,14 @@ namespace DRALETO.Mobile.Services
 
         public LanguageInfo GetLanguageByLanguageName(string nativeLanguage) => Find(nativeLanguage);
 
-        public void SetLanguage(LanguageInfo language) => Apply(language);
+        /// <summary>
+        /// Applies the language and, not awaited, fetches the daily messages in it.
+        /// </summary>
+        public void SetLanguage(LanguageInfo language)
+        {
+            Apply(language);
+            _ = _dataSyncService.SyncData();
+        }
     }
 
     /// <summary>

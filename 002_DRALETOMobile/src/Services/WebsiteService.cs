@@ -27,6 +27,11 @@ namespace DRALETO.Mobile.Services
 
         public void OpenLink(string learnMoreUrl)
         {
+            if (string.IsNullOrEmpty(learnMoreUrl))
+            {
+                return;
+            }
+
             // The launch is not awaited, so any failure to open goes unobserved by the caller.
             Xamarin.Essentials.Launcher.TryOpenAsync(this.CleanAndSanitizeUrl(learnMoreUrl));
         }
@@ -42,7 +47,7 @@ namespace DRALETO.Mobile.Services
 
         protected Uri CleanAndSanitizeUrl(string url)
         {
-            // A null url throws here, before the try block.
+            // A null url would throw here, before the try block; OpenLink passes none.
             if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
                 url = "https://" + url;
