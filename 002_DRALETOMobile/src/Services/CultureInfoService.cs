@@ -51,7 +51,8 @@ namespace DRALETO.Mobile.Services
         public LanguageInfo GetLanguageByLanguageName(string nativeLanguage) => Find(nativeLanguage);
 
         /// <summary>
-        /// Applies the language and, not awaited, fetches the daily messages in it.
+        /// Applies the language and syncs again, not awaited, so that the daily messages in it reach
+        /// the phone.
         /// </summary>
         public void SetLanguage(LanguageInfo language)
         {
