@@ -2,7 +2,7 @@ using Android.App;
 using Android.Content.PM;
 using Xamarin.Essentials;
 
-[Activity(NoHistory = true, LaunchMode = LaunchMode.SingleTop, Exported = false)]
+[Activity(NoHistory = true, LaunchMode = LaunchMode.SingleTop, Exported = true)]
 [IntentFilter(new[] { Android.Content.Intent.ActionView },
     Categories = new[] { Android.Content.Intent.CategoryDefault, Android.Content.Intent.CategoryBrowsable },
     DataScheme = CALLBACK_SCHEME)]
@@ -13,7 +13,7 @@ public class WebAuthenticationCallbackActivity : WebAuthenticatorCallbackActivit
     const string CALLBACK_SCHEME = "DraletoApp";
 }
 
-[Activity(NoHistory = true, LaunchMode = LaunchMode.SingleTop, Exported = false)]
+[Activity(NoHistory = true, LaunchMode = LaunchMode.SingleTop, Exported = true)]
 [IntentFilter(new[] { Android.Content.Intent.ActionView },
     Categories = new[] { Android.Content.Intent.CategoryDefault, Android.Content.Intent.CategoryBrowsable },
     DataScheme = CALLBACK_SCHEME)]

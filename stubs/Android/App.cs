@@ -61,13 +61,6 @@ namespace Android.App
         {
             IsFinishing = true;
         }
-
-        /// <summary>
-        /// Closes an activity this one started for a result; it starts none.
-        /// </summary>
-        public void FinishActivity(int requestCode)
-        {
-        }
     }
 
     public class Application : Context

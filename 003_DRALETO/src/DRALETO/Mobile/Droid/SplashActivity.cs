@@ -109,7 +109,7 @@ namespace DRALETO.Mobile.Droid
                 // The first exception is reported only if this fallback also throws.
                 try
                 {
-                    CrossCurrentActivity.Current.Activity.FinishActivity(0);
+                    CrossCurrentActivity.Current.Activity.Finish();
                 }
                 catch (Exception)
                 {

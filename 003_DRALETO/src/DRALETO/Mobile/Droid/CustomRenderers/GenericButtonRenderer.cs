@@ -7,8 +7,8 @@ using Xamarin.Forms.Platform.Android;
 namespace DRALETO.Mobile.Droid.CustomRenderers
 {
     /// <summary>
-    /// Shrinks the button to 95% while pressed and restores it on release; the command runs only on
-    /// release, never on press.
+    /// Shrinks the button to 95% while pressed and restores it on release or cancel; the command runs
+    /// only on release, never on press.
     /// </summary>
     public class GenericButtonRenderer : ButtonRenderer
     {
@@ -20,6 +20,7 @@ namespace DRALETO.Mobile.Droid.CustomRenderers
         {
             if (disposing)
                 Control.Touch -= CustomButtonOnTouch;
+            base.Dispose(disposing);
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
@@ -53,6 +54,10 @@ namespace DRALETO.Mobile.Droid.CustomRenderers
                     // Runs after the restore animation starts, without waiting for it; a cancelled
                     // touch reaches no Up case, so it never runs the command.
                     Element?.Command?.Execute(Element.CommandParameter);
+                    break;
+
+                case MotionEventActions.Cancel:
+                    Element.ScaleTo(1, 50, Easing.CubicIn);
                     break;
             }
         }

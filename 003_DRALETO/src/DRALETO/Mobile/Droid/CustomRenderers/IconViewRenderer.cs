@@ -64,8 +64,8 @@ namespace DRALETO.Mobile.Droid.CustomRenderers
 
         private void UpdateBitmap(IconView previous = null)
         {
-            // With no source there is nothing to draw, so the current image stays.
-            if (_isDisposed || string.IsNullOrWhiteSpace(Element.Source))
+            // With no element or source there is nothing to draw, so the current image stays.
+            if (_isDisposed || string.IsNullOrWhiteSpace(Element?.Source))
                 return;
 
             try
