@@ -6,12 +6,13 @@ namespace DRALETO.DTO.Core {
     {
         /// <summary>
         /// Channels are on a 0 to 1 scale; for example 0x24 is 36, and 36 / 255 is about 0.14.
+        /// RgbaValues takes blue before green.
         /// </summary>
-        public static readonly RgbaValues PrimaryRed = new RgbaValues(0.93f, 0.14f, 0.16f, 1.0f);
+        public static readonly RgbaValues PrimaryRed = new RgbaValues(0.93f, 0.16f, 0.14f, 1.0f);
         public const string PrimaryRedHex = "#EC242A";
 
         public const string PrimaryYellowHex = "#F4C915";
-        public static readonly RgbaValues PrimaryTeal = new RgbaValues(0.40f, 0.8f, 0.79f, 1.0f);
+        public static readonly RgbaValues PrimaryTeal = new RgbaValues(0.40f, 0.79f, 0.8f, 1.0f);
         public const string PrimaryTealHex = "#65CBC9";
 
         public const string FontDarkHex = "#090909";
