@@ -241,7 +241,15 @@ namespace DRALETO.Tests
             Assert.True(Task.Run(() => _app.Resolve<UserService>().SaveContactInfo(Settings.Authentication.CurrentUserId, "Ada", email, "12345", "Not Hispanic or Latino", 2, true, new[] { answer })).Result.WasSuccessful);
             _app.Menu("Account");
             var account = _app.Shown<AccountPageViewModel>();
-            _app.Act(() => account.MenuItems[0].OpenActionCommand.Execute());
+            _app.Offline(() =>
+            {
+                _app.Act(() => account.MenuItems[0].OpenActionCommand.Execute());
+                var unloaded = _app.Shown<ContactInfoPageViewModel>();
+                Looper.Pump(TimeSpan.FromSeconds(1));
+                Assert.Equal(LayoutState.Error, unloaded.CurrentState);
+            });
+            _app.Act(() => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.PerformBackPressed());
+            _app.Act(() => _app.Shown<AccountPageViewModel>().MenuItems[0].OpenActionCommand.Execute());
 
             var contact = _app.Shown<ContactInfoPageViewModel>();
             Assert.True(Looper.RunUntil(() => contact.OnboardingQuestions?.Count == questions.Count, AppFixture.Timeout));

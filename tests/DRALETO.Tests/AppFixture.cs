@@ -87,6 +87,27 @@ namespace DRALETO.Tests
             return email;
         }
 
+        /// <summary>
+        /// Runs the action with the web API out of the phone's reach, as when the network is lost.
+        /// </summary>
+        public void Offline(Action action)
+        {
+            var configuration = DRALETO.Mobile.Config.Configuration.CurrentConfiguration;
+            var url = configuration.BaseApiUrl;
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            configuration.BaseApiUrl = $"http://127.0.0.1:{((System.Net.IPEndPoint)closed.LocalEndpoint).Port}/";
+            closed.Stop();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                configuration.BaseApiUrl = url;
+            }
+        }
+
         public T Resolve<T>()
         {
             if (Xamarin.Forms.Application.Current == null)

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -80,6 +81,14 @@ namespace DRALETO.Tests
             Assert.Equal(_app.Translate("FieldIsRequired"), edit.Babies[0].Name.ErrorMessage);
             Assert.Equal("Ada", Server().Single().Babies.Single().Name);
 
+            _app.Offline(() =>
+            {
+                _app.Act(() => { edit.Babies[0].Name.Value = "Ida"; edit.SaveCommand.Execute(); });
+                Assert.Equal(_app.Translate("ErrorTitle"), _app.Shown<MessageDialogPageViewModel>().Title);
+            });
+            Assert.Equal(LayoutState.None, edit.CurrentState);
+            _app.Act(() => _app.Shown<MessageDialogPageViewModel>().CloseDialogCommand.Execute());
+
             _app.Act(() => { edit.DueDate.Value = DateTime.Today.AddDays(40); edit.Babies[0].Name.Value = "Ida"; });
             _app.Act(() => edit.SaveCommand.Execute());
             _app.Shown<PregnancyInfoPageViewModel>();
@@ -101,6 +110,15 @@ namespace DRALETO.Tests
             _app.Act(() => ask.PositiveCommand.Execute());
             var info = _app.Shown<PregnancyInfoPageViewModel>();
             Assert.True(Looper.RunUntil(() => info.MenuItems != null, AppFixture.Timeout));
+            _app.Act(() => Item(info, "CompletePregnancy").OpenActionCommand.Execute());
+            _app.Offline(() =>
+            {
+                _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
+                Assert.Equal(_app.Translate("ErrorTitle"), _app.Shown<MessageDialogPageViewModel>().Title);
+            });
+            Assert.Equal(LayoutState.None, info.CurrentState);
+            Assert.Equal(pregnancy.PregnancyId, Settings.KickData.ActivePregnancies.Single().PregnancyId);
+            _app.Act(() => _app.Shown<MessageDialogPageViewModel>().CloseDialogCommand.Execute());
             _app.Act(() => Item(info, "CompletePregnancy").OpenActionCommand.Execute());
             _app.Act(() => _app.Shown<PromptDialogPageViewModel>().PositiveCommand.Execute());
 
@@ -171,6 +189,7 @@ namespace DRALETO.Tests
             var newest = list.KickSessions[0].KickSession.Id;
             _app.Act(() => list.KickSessions[0].OpenKickSessionCommand.Execute());
             var breakdown = _app.Shown<KickSessionBreakdownPageViewModel>();
+            Assert.Equal(string.Format(_app.Translate("SessionNumber"), 25), breakdown.SessionNumber);
             Assert.Equal(2, breakdown.Babies.Count);
             Assert.Equal(10, ((BabyKicksBreakdownViewModel)breakdown.Babies[1]).Kicks.Count);
             Assert.Equal("after lunch", breakdown.Notes);
@@ -190,7 +209,7 @@ namespace DRALETO.Tests
             SignedInHome();
             var twins = AddPregnancy(DateTime.Today.AddDays(60), "Cy", "Di");
             for (var i = 0; i < 3; i++)
-                Seed(NewSession(twins, DateTime.UtcNow.AddDays(i - 3), "note " + i));
+                Seed(NewSession(twins, DateTime.UtcNow.AddDays(i - 3), $"note {i}, resting"));
             var info = OpenPregnancy(twins.PregnancyId);
             _app.Act(() => Item(info, "KickSessionHistory").OpenActionCommand.Execute());
 
@@ -206,7 +225,7 @@ namespace DRALETO.Tests
             Assert.Equal(new[] { "Cy_KickSessions.csv", "Di_KickSessions.csv" }, files.Select(Path.GetFileName));
             var rows = File.ReadAllLines(files[1]);
             Assert.Equal(4, rows.Length);
-            Assert.EndsWith(",6:00,3,note 2", rows[3]);
+            Assert.EndsWith(",6:00,3,\"note 2, resting\"", rows[3]);
 
             _app.Act(() => history.CountKicksCommand.Execute());
             var count = _app.Shown<CountPageViewModel>();

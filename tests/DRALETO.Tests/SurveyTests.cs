@@ -52,6 +52,13 @@ namespace DRALETO.Tests
             var second = _app.Shown<SurveyQuestionPageViewModel>();
             Assert.NotSame(first, second);
             _app.Act(() => second.Options.Last().IsSelected = true);
+            _app.Offline(() =>
+            {
+                _app.Act(() => second.NextCommand.Execute());
+                Assert.Equal(_app.Translate("ErrorMessage"), _app.Shown<MessageDialogPageViewModel>().Message);
+            });
+            _app.Act(() => _app.Shown<MessageDialogPageViewModel>().CloseDialogCommand.Execute());
+            _app.Act(() => ((Xamarin.Forms.NavigationPage)Xamarin.Forms.Application.Current.NavigationProxy.ModalStack.Last()).PopAsync());
             _app.Act(() => second.NextCommand.Execute());
 
             var finished = _app.Shown<SurveyFinishedPageViewModel>();
@@ -84,6 +91,7 @@ namespace DRALETO.Tests
         [Fact]
         public void AdviceIsForTheGravestAnswerOrElseTheNearestLevelAboveIt()
         {
+            _app.SignUp();
             var options = new[] { 3, 7 }.Select(severity => new SurveyTemplateQuestionOptionDto { Id = Guid.NewGuid(), Severity = severity }).ToList();
             var survey = new RequestedSurveyResponseDto { SurveyTemplate = new SurveyTemplateDto
             {
@@ -91,10 +99,10 @@ namespace DRALETO.Tests
                 SurveyTemplateSeverities = new[] { 1, 4, 6 }.Select(level => new SurveyTemplateSeverityDto { Level = level, Text = level.ToString() }).ToList()
             } };
 
-            foreach (var (option, advice) in new[] { (options[0], "4"), (options[1], "6") })
+            foreach (var (option, advice) in new[] { (options[0], "4"), (options[1], "6"), (null, "1") })
             {
                 var finished = _app.Resolve<SurveyFinishedPageViewModel>();
-                var answers = new List<SurveyResponseAnswerDto> { new SurveyResponseAnswerDto { SurveyTemplateQuestionOptionId = option.Id } };
+                var answers = option == null ? new List<SurveyResponseAnswerDto>() : new List<SurveyResponseAnswerDto> { new SurveyResponseAnswerDto { SurveyTemplateQuestionOptionId = option.Id } };
                 Task.Run(() => finished.InitializeAsync(new SurveyFinishedPageViewModel.Parameters { Survey = survey, SurveyResponseAnswers = answers }.GetNavigationParameters())).Wait();
                 Assert.Equal(advice, finished.Message);
             }

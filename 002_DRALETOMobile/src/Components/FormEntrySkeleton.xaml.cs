@@ -9,8 +9,7 @@ namespace DRALETO.Mobile.Components
     {
         /// <summary>
         /// Declaring type is ContentDisplaySkeleton, not this class. Default 1 equals the initial
-        /// value, so the changed callback does not run for it and SkeletonRows stays null until a
-        /// different count is set.
+        /// value, so the changed callback does not run for it; the constructor builds its rows.
         /// </summary>
         public static readonly BindableProperty NumberOrFieldsProperty =
         BindableProperty.Create(nameof(NumberOrFields), typeof(int), typeof(ContentDisplaySkeleton),
@@ -26,6 +25,7 @@ namespace DRALETO.Mobile.Components
             // The row list binds against this control, so a BindingContext set on the view by the
             // page does not reach it.
             StackLayoutControl.BindingContext = this;
+            NumberOrFieldsPropertyChanged(this, null, NumberOrFields);
         }
 
         public int NumberOrFields

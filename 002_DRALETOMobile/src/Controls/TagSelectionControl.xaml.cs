@@ -107,23 +107,31 @@ namespace DRALETO.Mobile.Controls
 
         private static void ItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
+            var tagSelectionControl = (TagSelectionControl)bindable;
+            // The items left no longer select tags here.
+            foreach (var item in (oldValue as IList<ITagItem>) ?? new List<ITagItem>())
+            {
+                item.SelectTagEvent -= tagSelectionControl.ItemSelectTag;
+            }
+
             if (newValue != null)
             {
-                var tagSelectionControl = (TagSelectionControl)bindable;
-
                 var items = (IList<ITagItem>)newValue;
                 foreach (var item in items)
                 {
-                    // Each handler captures its own item, so raising a tag's event selects that
-                    // tag.
-                    item.SelectTagEvent += delegate
-                    {
-                        SelectTag(tagSelectionControl, item);
-                    };
+                    // The sender is the tag raising its event, so that tag is selected.
+                    item.SelectTagEvent += tagSelectionControl.ItemSelectTag;
                 }
 
                 tagSelectionControl.ItemsSource = items;
+                // An index set before the items arrived selects its tag now.
+                SelectTag(tagSelectionControl, items.FirstOrDefault(i => i.Index == tagSelectionControl.SelectedIndex));
             }
+        }
+
+        private void ItemSelectTag(object sender, EventArgs e)
+        {
+            SelectTag(this, (ITagItem)sender);
         }
     }
 }

@@ -281,7 +281,7 @@ namespace DRALETO.Mobile.Services
 
         /// <summary>
         /// Only an authenticated result goes on to the server login; anything else is reported as
-        /// CouldNotAuthenticate.
+        /// a failure.
         /// </summary>
         private void OnAuthCompleted(AuthenticatorCompletedEventArgs e, ISocialAuthenticator authenticator, Action authenticated, Action<string> failed)
         {
@@ -291,7 +291,7 @@ namespace DRALETO.Mobile.Services
             }
             else
             {
-                failed?.Invoke(_translationService.Translate("CouldNotAuthenticate"));
+                OnAuthFailure(failed);
             }
         }
 
@@ -300,14 +300,18 @@ namespace DRALETO.Mobile.Services
             FinishAuth(null, authenticator, authenticated, failed);
         }
 
+        /// <summary>
+        /// The provider's page is closed, so the loading overlay raised for it goes too.
+        /// </summary>
         private void OnAuthFailure(Action<string> failed)
         {
+            TriggerLoading?.Invoke(this, new AuthServiceEventArgs(false));
             failed?.Invoke(_translationService.Translate("CouldNotAuthenticate"));
         }
 
         /// <summary>
         /// This is async void and is called from event handlers, so exceptions are caught here. An
-        /// exception is only logged, and neither callback runs.
+        /// exception is logged and reported through failed.
         /// </summary>
         private async void FinishAuth(AuthenticatorCompletedEventArgs args, ISocialAuthenticator authenticator, Action authenticated, Action<string> failed)
         {
@@ -343,6 +347,7 @@ namespace DRALETO.Mobile.Services
             catch (Exception exception)
             {
                 Console.WriteLine(exception.Message);
+                failed?.Invoke(_translationService.Translate("CouldNotAuthenticate"));
             }
         }
 

@@ -24,6 +24,12 @@ namespace DRALETO.Mobile.Services
         private const int FOURTEEN_DAY_NO_COUNT = 4;
         private const int FOURTEEN_DAY_AFTER_DUE_DATE = 5;
 
+        /// <summary>
+        /// One generator for every occurrence, so occurrences made in quick succession still get
+        /// varied messages.
+        /// </summary>
+        private static readonly Random _random = new Random();
+
         private readonly TranslationService _translationService;
         private readonly TelemetryService _telemetryService;
         private readonly SettingsService _settingsService;
@@ -217,8 +223,6 @@ namespace DRALETO.Mobile.Services
 
         private async Task<RegisteredLocalNotification> CreateOneTimeNotification(LocalNotification reminder, DateTime date)
         {
-            var random = new Random();
-
             // The time of day comes from the reminder and the calendar day from the date argument.
             // For example, 5 May combined with a NotificationTime of 19:30 gives 5 May at 19:30.
             var dateTime = date.Date.Add(reminder.NotificationTime.TimeOfDay);
@@ -226,7 +230,7 @@ namespace DRALETO.Mobile.Services
             var reminderMessage = new ReminderMessage()
             {
                 Title = _translationService.Translate("TimeToKick"),
-                Message = _translationService.Translate("KickReminder" + random.Next(1, 11).ToString())
+                Message = _translationService.Translate("KickReminder" + _random.Next(1, 11).ToString())
             };            
 
             return await _registeredLocalNotificationRepo.CreateRegisteredNotification(reminder, reminderMessage, dateTime);

@@ -98,16 +98,21 @@ namespace DRALETO.Mobile.Services
         }
 
         /// <summary>
-        /// Local cleanup runs whatever the API call returns; only an exception stops it.
+        /// Local cleanup runs only once the server has deleted the pregnancy.
         /// </summary>
-        public async Task DeletePregnancy(Guid pregnancyId)
+        public async Task<MobileAppResult> DeletePregnancy(Guid pregnancyId)
         {
-            await _pregnancyApiCalls.DeletePregnancy(pregnancyId);
+            var response = await _pregnancyApiCalls.DeletePregnancy(pregnancyId);
 
-            RemoveFromActivePregnancies(pregnancyId);
-            // RemoveFromRecentKickSessions is async void, so this method can complete before the
-            // sessions are deleted.
-            RemoveFromRecentKickSessions(pregnancyId);
+            if (response.WasSuccessful)
+            {
+                RemoveFromActivePregnancies(pregnancyId);
+                // RemoveFromRecentKickSessions is async void, so this method can complete before
+                // the sessions are deleted.
+                RemoveFromRecentKickSessions(pregnancyId);
+            }
+
+            return response;
         }
 
         /// <summary>
@@ -129,7 +134,10 @@ namespace DRALETO.Mobile.Services
                 if (pregnancy.FinishedDateUtc == null)
                 {
                     var pregnancyStatsDto = await GetPregnancyStats(pregnancy.Id);
-                    pregnancyStats.Add(pregnancyStatsDto.Data);
+                    if (pregnancyStatsDto.Data != null)
+                    {
+                        pregnancyStats.Add(pregnancyStatsDto.Data);
+                    }
                 }
             }
 
@@ -174,10 +182,13 @@ namespace DRALETO.Mobile.Services
 
         public async Task<MobileAppResult<RequestedSurveyResponseDto>> FinishPregnancy(Guid pregnancyId)
         {
-            // Removed from the cache whatever the response says.
+            // Removed from the cache only once the server has finished it.
             var response = await _pregnancyApiCalls.FinishPregnancy(pregnancyId);
 
-            RemoveFromActivePregnancies(pregnancyId);
+            if (response.WasSuccessful)
+            {
+                RemoveFromActivePregnancies(pregnancyId);
+            }
 
             return response;
         }
@@ -259,9 +270,10 @@ namespace DRALETO.Mobile.Services
 
         private static void AddToActivePregnancies(PregnancyStatsDto pregnancy)
         {
-            // A null stats result is ignored.
+            // A null stats result is ignored; a saved pregnancy replaces its earlier entry.
             if (pregnancy != null)
             {
+                RemoveFromActivePregnancies(pregnancy.PregnancyId);
                 var activePregnancies = Application.Settings.KickData.ActivePregnancies;
                 activePregnancies.Add(pregnancy);
                 Application.Settings.KickData.ActivePregnancies = activePregnancies;

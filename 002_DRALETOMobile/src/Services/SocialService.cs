@@ -109,7 +109,7 @@ namespace DRALETO.Mobile.Services
             // kickSession.BabyKicks must be non-null; its count is sent along with the language.
             var kickSessionResult = await _socialShareApiCalls.GetResultsShare(kickSession.BabyKicks.Count(), Application.Settings.Language);
             
-            if (kickSessionResult.WasSuccessful)
+            if (kickSessionResult.WasSuccessful && kickSessionResult.Data != null)
             {
                 title = kickSessionResult.Data.Title ?? title;
                 message = kickSessionResult.Data.Message ?? message;

@@ -23,13 +23,13 @@ namespace DRALETO.Mobile.Utilities
                 var path = Path.Combine(baseDir, fileName);
                 StringBuilder sb = new StringBuilder();
 
-                // Aggregate throws on an empty header list; values are joined with commas without
-                // quoting or escaping.
-                sb.AppendLine(item.SheetHeaders.Aggregate((p,n) => $"{p},{n}"));
+                // Aggregate throws on an empty header list; values are joined with commas, each
+                // quoted where it holds a comma, quote or line break.
+                sb.AppendLine(item.SheetHeaders.Select(Quote).Aggregate((p,n) => $"{p},{n}"));
 
                 foreach (var sheetRow in item.SheetRows)
                 {
-                    sb.AppendLine(sheetRow.Aggregate((p, n) => $"{p},{n}"));
+                    sb.AppendLine(sheetRow.Select(Quote).Aggregate((p, n) => $"{p},{n}"));
                 }
 
                 // Overwrites any existing file of the same name in the cache folder.
@@ -39,6 +39,20 @@ namespace DRALETO.Mobile.Utilities
             }
 
             return files;
+        }
+
+        /// <summary>
+        /// A value holding a comma, quote or line break is written in quotes, with each of its
+        /// quotes doubled.
+        /// </summary>
+        private static string Quote(string value)
+        {
+            if (value == null || value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+
+            return $"\"{value.Replace("\"", "\"\"")}\"";
         }
     }
 }

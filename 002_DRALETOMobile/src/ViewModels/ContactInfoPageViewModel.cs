@@ -227,7 +227,8 @@ namespace DRALETO.Mobile.ViewModels
         }
         /// <summary>
         /// Outside the sign-in flow this reloads the stored details on every arrival, so unsaved
-        /// field edits are replaced. It relies on _isSigningIn having been set by InitializeAsync.
+        /// field edits are replaced. It relies on _isSigningIn having been set by InitializeAsync,
+        /// whose state stands in the sign-in flow.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -236,9 +237,8 @@ namespace DRALETO.Mobile.ViewModels
                 if (!_isSigningIn)
                 {
                     await LoadUserInformation();
+                    CurrentState = LayoutState.None;
                 }
-
-                CurrentState = LayoutState.None;
             }
             catch
             {
@@ -278,8 +278,8 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// A null result leaves the form unchanged. Missing contact information falls back to the
-        /// blank question set. Errors set the error state here and are not rethrown.
+        /// Missing contact information falls back to the blank question set. A null result or an
+        /// error sets the error state and is passed on, so the callers keep that state.
         /// </summary>
         private async Task LoadUserInformation()
         {
@@ -307,9 +307,14 @@ namespace DRALETO.Mobile.ViewModels
                     EmailCommunication = demographics.UserSettings.EmailOptIn;
                     await LoadOnboardingQuestions(demographics.OnboardingQuestions, demographics.OnboardingQuestionResponses);
                 }
+                else
+                {
+                    throw new InvalidOperationException("The user's details could not be loaded.");
+                }
             }catch(Exception)
             {
                 CurrentState = LayoutState.Error;
+                throw;
             }
         }
 

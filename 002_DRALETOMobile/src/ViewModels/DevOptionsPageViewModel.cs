@@ -176,15 +176,20 @@ namespace DRALETO.Mobile.ViewModels
                 System.Console.WriteLine("** Debug memory logging has been enabled **");
             }
 
-            // This is not awaited, so InitializeAsync returns before the lists load, and
-            // Notifications is later set from the worker thread.
+            // This is not awaited, so InitializeAsync returns before the lists load. Notifications
+            // is then set on the main thread, and a list that failed to load shows the error entry.
             Task.Run(async () =>
             {
-                localNotifications = await _devOptionsService.GetLocalNotifications();
+                try
+                {
+                    localNotifications = await _devOptionsService.GetLocalNotifications();
 
-                registeredNotifications = await _devOptionsService.GetRegisteredNotifications();
-
-                RenderNotifications();
+                    registeredNotifications = await _devOptionsService.GetRegisteredNotifications();
+                }
+                finally
+                {
+                    Device.BeginInvokeOnMainThread(RenderNotifications);
+                }
             });
 
             // The timer repeats while OnTimerTick returns true.
@@ -248,6 +253,7 @@ namespace DRALETO.Mobile.ViewModels
                                      $"Virtual Memory: {currentProcess.VirtualMemorySize64 / 1024:N0} KB{Environment.NewLine}" +
                                      $"Paged Memory: {currentProcess.PagedMemorySize64 / 1024:N0} KB{Environment.NewLine}" +
                                      $"Non-Paged Memory: {currentProcess.NonpagedSystemMemorySize64 / 1024:N0} KB";
+                currentProcess.Dispose();
 
                 if (Debugger.IsAttached)
                 {
@@ -310,8 +316,8 @@ namespace DRALETO.Mobile.ViewModels
                                                                         $"  Friday: {currentNotifications.Count(y => y.DateAndTime.DayOfWeek == DayOfWeek.Friday)}" + Environment.NewLine +
                                                                         $"  Saturday: {currentNotifications.Count(y => y.DateAndTime.DayOfWeek == DayOfWeek.Saturday)}"
                                                                      : ""),
-                        OrderNumber = (int)(x.NotificationTime.Ticks % 100000) // This create a random number that will be in the same order for the same
-                                                                               // time, but unique per notification
+                        OrderNumber = (int)(x.NotificationTime.Ticks / TimeSpan.TicksPerMinute) // Minutes since year 1, so the list runs in
+                                                                                                // order of time
                     };
                 }).OrderBy(x => x.OrderNumber).ToList();
             }

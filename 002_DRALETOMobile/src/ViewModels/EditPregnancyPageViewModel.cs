@@ -447,6 +447,12 @@ namespace DRALETO.Mobile.ViewModels
                         _watchAppService.UpdateKickSession();
                     }
                 }
+                else
+                {
+                    // The form stays as entered, so the user can save again.
+                    CurrentState = LayoutState.None;
+                    ShowMessage(_translationService.Translate("ErrorTitle"), result.Message ?? _translationService.Translate("ErrorMessage"));
+                }
 
                 // Which path are we going down? New Session or Add orphaned sessions?
                 if (_kickSession != null && result.Data != null)

@@ -93,7 +93,7 @@ namespace DRALETO.Mobile.ViewModels
             _kickSession = args.KickSession;
             if (_kickSession != null)
             {
-                var sessionNumber = 0; SessionNumber = string.Format(_translationService.Translate("SessionNumber"), sessionNumber);
+                var sessionNumber = args.SessionNumber; SessionNumber = string.Format(_translationService.Translate("SessionNumber"), sessionNumber);
                 // SessionTime is converted to local time before it is formatted for display.
                 Time = _kickSession.SessionTime.ToLocalTime().ToShortTimeString();
                 Date = _kickSession.SessionTime.ToLocalTime().ToShortDateString();
@@ -165,6 +165,7 @@ namespace DRALETO.Mobile.ViewModels
             public Parameters(INavigationParameters parameters) : base(parameters) { }
 
             public KickSessionDto KickSession { get; set; }
+            public int SessionNumber { get; set; }
         }
     }
 }

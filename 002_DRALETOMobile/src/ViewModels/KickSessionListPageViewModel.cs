@@ -162,6 +162,7 @@ namespace DRALETO.Mobile.ViewModels
             var parameters = new KickSessionBreakdownPageViewModel.Parameters
             {
                 KickSession = kickSession.KickSession,
+                SessionNumber = kickSession.Index,
             };
 
             await _navigationService.NavigateAsync(nameof(Views.KickSessionBreakdownPage), parameters.GetNavigationParameters());

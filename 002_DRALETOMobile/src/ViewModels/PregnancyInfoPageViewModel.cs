@@ -147,7 +147,7 @@ namespace DRALETO.Mobile.ViewModels
 
         /// <summary>
         /// A non-null Data after finishing leads to the survey flow. A null Data just returns to
-        /// the previous page.
+        /// the previous page. A failure is shown and the page stays.
         /// </summary>
         async void ConfirmFinishPregnancy()
         {
@@ -173,6 +173,11 @@ namespace DRALETO.Mobile.ViewModels
                 // Reached after navigation, including when no survey was found and nothing was
                 // shown; the menu now shows the pregnancy as finished.
                 LoadPregnancy();
+            }
+            else
+            {
+                CurrentState = LayoutState.None;
+                ShowMessage(_translationService.Translate("ErrorTitle"), result.Message);
             }
         }
 
@@ -210,12 +215,19 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Navigates back after the delete call whatever its outcome.
+        /// Navigates back once the pregnancy is deleted; a failure is shown and the page stays.
         /// </summary>
         async void ConfirmDelete()
         {
-            await _pregnancyService.DeletePregnancy(_pregnancyId);
-            await _navigationService.GoBackAsync();
+            var result = await _pregnancyService.DeletePregnancy(_pregnancyId);
+            if (result.WasSuccessful)
+            {
+                await _navigationService.GoBackAsync();
+            }
+            else
+            {
+                ShowMessage(_translationService.Translate("ErrorTitle"), result.Message);
+            }
         }
 
         void Edit()

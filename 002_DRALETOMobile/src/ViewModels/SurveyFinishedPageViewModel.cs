@@ -86,8 +86,8 @@ namespace DRALETO.Mobile.ViewModels
                 .Where(x => _surveyResponseAnswers.Select(y => y.SurveyTemplateQuestionOptionId).Contains(x.Id))
                 ;
             // The highest Severity among the chosen options picks the advice. Example: chosen
-            // severities 1, 3 and 2 give 3.
-            var maxSeverity = triggeredOptions.OrderByDescending(x => x.Severity).FirstOrDefault().Severity;
+            // severities 1, 3 and 2 give 3; no chosen option gives 0.
+            var maxSeverity = triggeredOptions.OrderByDescending(x => x.Severity).FirstOrDefault()?.Severity ?? 0;
             // Sorted highest level first, so the fallback below yields the greatest level when no
             // level is at or above maxSeverity.
             var severities = _survey.SurveyTemplate.SurveyTemplateSeverities.OrderByDescending(x => x.Level);
@@ -128,7 +128,7 @@ namespace DRALETO.Mobile.ViewModels
             NoResources = viewModels.Count == 0;
             
             // Started without await, so the page leaves the loading state while the save may still
-            // be running.
+            // be running; a failed save is shown in a message.
             SubmitResults();
             CurrentState = LayoutState.None;
         }
@@ -140,7 +140,7 @@ namespace DRALETO.Mobile.ViewModels
 
         private async Task SubmitResults()
         {
-            await _surveyTemplateService.SaveSurveyResponses(new SyncSurveyResponseDto
+            var result = await _surveyTemplateService.SaveSurveyResponses(new SyncSurveyResponseDto
             {
                 SurveyResponses = new List<SurveyResponseDto>
                 {
@@ -151,12 +151,17 @@ namespace DRALETO.Mobile.ViewModels
                         PregnancyId = _pregnancyId,
                         CultureCode = _survey.SurveyTemplate.CultureCode,
                         SurveyTemplateTriggerId = _survey.SurveyTemplateTriggerId,
-                        DateCompleted = DateTime.Now,
+                        DateCompleted = DateTime.UtcNow,
                         SurveyResponseAnswers = _surveyResponseAnswers
                     }
                 }, 
                 UserId = Settings.Authentication.CurrentUserId 
             });
+
+            if (!result.WasSuccessful)
+            {
+                ShowMessage(_translationService.Translate("OhNo"), _translationService.Translate("ErrorMessage"));
+            }
         }
 
         /// <summary>

@@ -32,12 +32,11 @@ namespace DRALETO.Mobile.Database.Repositories
         }
 
         /// <summary>
-        /// async void: the table creation is not awaited by the constructor, so the first queries
-        /// may start before it finishes, and errors are not passed to callers.
+        /// Waits for the table, so the first queries find it, and creation errors reach the caller.
         /// </summary>
-        protected async void CreateTable()
+        protected void CreateTable()
         {
-            await GetConnection().CreateTableAsync<T>();
+            GetConnection().CreateTableAsync<T>().GetAwaiter().GetResult();
         }
 
         public void SetDataDirty()
