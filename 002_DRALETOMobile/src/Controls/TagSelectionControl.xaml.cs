@@ -109,9 +109,12 @@ namespace DRALETO.Mobile.Controls
         {
             var tagSelectionControl = (TagSelectionControl)bindable;
             // The items left no longer select tags here.
-            foreach (var item in (oldValue as IList<ITagItem>) ?? new List<ITagItem>())
+            if (oldValue is IList<ITagItem> oldItems)
             {
-                item.SelectTagEvent -= tagSelectionControl.ItemSelectTag;
+                foreach (var item in oldItems)
+                {
+                    item.SelectTagEvent -= tagSelectionControl.ItemSelectTag;
+                }
             }
 
             if (newValue != null)
