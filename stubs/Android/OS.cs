@@ -173,6 +173,8 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
+        M = 23,
         O = 26,
         Tiramisu = 33
     }

@@ -55,14 +55,14 @@ namespace DRALETO.Mobile.Droid
                     var bitmap = BitmapFactory.DecodeResource(global::Android.App.Application.Context.Resources, Resource.Drawable.splashsmall, new BitmapFactory.Options { OutHeight = 512, OutWidth= 512 });
                     notificationBuilder.SetLargeIcon(bitmap);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     try
                     {
                         var bitmap = BitmapFactory.DecodeResource(global::Android.App.Application.Context.Resources, Resource.Drawable.splashsmall, new BitmapFactory.Options { OutHeight = 128, OutWidth = 128 });
                         notificationBuilder.SetLargeIcon(bitmap);
                     }
-                    catch (Exception ee)
+                    catch (Exception)
                     {
                     }
 

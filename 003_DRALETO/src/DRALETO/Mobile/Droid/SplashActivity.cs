@@ -82,9 +82,9 @@ namespace DRALETO.Mobile.Droid
                 
                 LoadApplication(new DraletoApp(new AndroidInitializer()));
             }
-            catch (Exception s)
+            catch (Exception e)
             {
-                System.Console.WriteLine(s.Message);
+                System.Console.WriteLine(e.Message);
                 throw;
             }
 

@@ -109,13 +109,13 @@ namespace DRALETO.Mobile.Android.Services
             AlarmManager alarmManager = (AlarmManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.AlarmService);
             // Below API 19 Set is already exact; from 19 it may be batched, so SetExact is used;
             // from 23 SetExactAndAllowWhileIdle also fires during Doze.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < 19)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Kitkat)
             {
                 alarmManager.Set(AlarmType.RtcWakeup,
                     showAt,
                     pendingIntent);
             }
-            else if (19 <= (int)global::Android.OS.Build.VERSION.SdkInt && (int)global::Android.OS.Build.VERSION.SdkInt < 23)
+            else if (BuildVersionCodes.Kitkat <= Build.VERSION.SdkInt && Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 alarmManager.SetExact(
                     AlarmType.RtcWakeup,
