@@ -5,6 +5,7 @@ using DRALETO.Mobile.Services;
 using DRALETO.Mobile.Utilities;
 using DRALETO.Mobile.Validation;
 using DRALETO.Mobile.Validation.Rules;
+using DRALETO.Mobile.ViewModels.Count;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
@@ -80,7 +81,7 @@ namespace DRALETO.Mobile.ViewModels
             MovementStrength = babyKicks.Strength;
             var kicksList = kicks.Select(kt => kt.ToLongTimeString() ?? string.Empty).ToList();
             // Pads to ten rows so the list always shows ten slots. Longer lists are kept in full.
-            while (kicksList.Count() < 10)
+            while (kicksList.Count() < CountBabyViewModel.KicksToCount)
             {
                 kicksList.Add(string.Empty);
             }

@@ -6,6 +6,7 @@ using DRALETO.Mobile.Controls;
 using DRALETO.Mobile.Models;
 using DRALETO.Mobile.Services;
 using DRALETO.Mobile.Utilities;
+using DRALETO.Mobile.ViewModels.Count;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
@@ -76,7 +77,7 @@ namespace DRALETO.Mobile.ViewModels
             Date = session.SessionTime.ToLocalTime().ToShortDateString() + ", " + session.SessionTime.ToLocalTime().ToShortTimeString();
             // A session is complete only when every baby has at least 10 kicks. A session with no
             // baby entries also counts as complete.
-            IsComplete = session.BabyKicks.All(x => JsonConvert.DeserializeObject<List<DateTime>>(x.KickTimesJson).Count >= 10);
+            IsComplete = session.BabyKicks.All(x => JsonConvert.DeserializeObject<List<DateTime>>(x.KickTimesJson).Count >= CountBabyViewModel.KicksToCount);
             HasNotes = !string.IsNullOrEmpty(session.Notes);
         }
 

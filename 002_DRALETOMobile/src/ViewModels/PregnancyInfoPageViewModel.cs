@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DRALETO.DTO;
+using DRALETO.DTO.Constants;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
@@ -254,7 +255,7 @@ namespace DRALETO.Mobile.ViewModels
         async Task ShowFinishPregnancySurvey(Action completeAction)
         {
             // When no survey comes back, nothing is shown and completeAction never runs.
-            var result = await _surveyTemplateService.GetAvailableSurveys(new List<int> { 3 }, _pregnancyId);
+            var result = await _surveyTemplateService.GetAvailableSurveys(new List<int> { SurveyTriggerTypes.PregnancyFinished }, _pregnancyId);
 
             if (result != null)
             {
@@ -272,10 +273,9 @@ namespace DRALETO.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Hides the base Parameters type with new, so only PregnancyId is read from navigation
-        /// here.
+        /// Only PregnancyId is read from navigation here.
         /// </summary>
-        public new class Parameters : DraletoNavigationParameters<Parameters>
+        public class Parameters : DraletoNavigationParameters<Parameters>
         {
             public Parameters()
             { }

@@ -7,6 +7,7 @@ using Prism.Navigation;
 using Prism.Services.Dialogs;
 using Xamarin.CommunityToolkit.UI.Views;
 using DRALETO.DTO;
+using DRALETO.DTO.Constants;
 using DRALETO.DTO.DatabaseDtos;
 using DRALETO.Mobile.Application;
 using DRALETO.Mobile.Services;
@@ -175,7 +176,7 @@ namespace DRALETO.Mobile.ViewModels
             
             // complete the Pregnancy if this is the END PREGNANCY trigger
             var endTriggerId = _survey.SurveyTemplate.SurveyTemplateTriggers
-                .FirstOrDefault(t => t.SurveyTriggerTypeId == 3)?.Id;
+                .FirstOrDefault(t => t.SurveyTriggerTypeId == SurveyTriggerTypes.PregnancyFinished)?.Id;
             if (endTriggerId == _survey.SurveyTemplateTriggerId)
             {
                 await _pregnancyService.FinishPregnancy(_pregnancyId);
