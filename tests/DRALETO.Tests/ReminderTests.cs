@@ -116,7 +116,7 @@ namespace DRALETO.Tests
                 edit.Sunday = edit.Monday = edit.Tuesday = edit.Wednesday = edit.Thursday = edit.Friday = edit.Saturday = false;
             });
             _app.Act(() => edit.SaveCommand.Execute());
-            Assert.False(edit.WeekdayError);
+            Assert.False(edit.IsWeekdayValid);
 
             _app.WaitFor<EditReminderPage>();
             Assert.Equal(before, Reminders().Count);

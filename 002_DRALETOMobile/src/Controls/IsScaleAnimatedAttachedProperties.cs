@@ -22,17 +22,17 @@ namespace DRALETO.Mobile.Controls
                 return;
             }
 
-            var newValues = (bool)newValue;
+            var enabled = (bool)newValue;
             // Returns at most one instance, so adding is guarded and never gives a duplicate.
             // SingleOrDefault throws if two are already attached.
             var toRemove = view.Behaviors.SingleOrDefault(x => x is ScaleAnimationTabBehavior);
 
-            if (toRemove != null && !newValues)
+            if (toRemove != null && !enabled)
             {
                 view.Behaviors.Remove(toRemove);
             }
 
-            if (toRemove == null && newValues)
+            if (toRemove == null && enabled)
             {
                 var behavior = new ScaleAnimationTabBehavior();
                 view.Behaviors.Add(behavior);

@@ -17,18 +17,17 @@ namespace DRALETO.Mobile.Utilities
         /// </summary>
         public static string ToFormatedTime(this System.TimeSpan span)
         {
-            string hours;
+            string minutes;
             if (span.Hours > 0)
             {
-                int min = span.Hours * 60 + span.Minutes;
-                hours = min.ToString();
+                minutes = (span.Hours * 60 + span.Minutes).ToString();
             }
             else
             {
-                hours = span.Minutes.ToString();
+                minutes = span.Minutes.ToString();
             }
             string sec = span.ToString("ss");
-            return $"{hours}:{sec}";
+            return $"{minutes}:{sec}";
         }
 
         /// <summary>

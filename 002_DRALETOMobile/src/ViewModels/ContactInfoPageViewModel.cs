@@ -260,21 +260,21 @@ namespace DRALETO.Mobile.ViewModels
         /// </summary>
         private async Task LoadOnboardingQuestions(IList<OnboardingQuestionDto> onboardingQuestionsDtos, IList<OnboardingQuestionResponseDto> onboardingQuestionResponses)
         {
-            var temp = new ObservableCollection<BaseOnboardingQuestionViewModel>();
+            var questions = new ObservableCollection<BaseOnboardingQuestionViewModel>();
             foreach (var question in onboardingQuestionsDtos)
             {
                 var response = onboardingQuestionResponses?.FirstOrDefault(r => r.OnboardingQuestionId == question.Id);
                 switch (question.OnboardingQuestionTypeId)
                 {
                     case (int)OnboardingQuestionType.FreeText:
-                        temp.Add(new FreeTextOnboardingQuestionViewModel(question, response, _translationService));
+                        questions.Add(new FreeTextOnboardingQuestionViewModel(question, response, _translationService));
                         break;
                     case (int)OnboardingQuestionType.MultipleChoice:
-                        temp.Add(new MultipleChoiceOnboardingQuestionViewModel(question, response, _translationService));
+                        questions.Add(new MultipleChoiceOnboardingQuestionViewModel(question, response, _translationService));
                         break;
                 }
             }
-            OnboardingQuestions = temp;
+            OnboardingQuestions = questions;
         }
 
         /// <summary>

@@ -154,9 +154,9 @@ namespace DRALETO.Mobile.ViewModels
 
             var properties = CrossDeviceInfo.Current.GetType().GetProperties().ToList();
 
-            IEnumerable<string> stringBuilder = properties.Select(key => $"{key.Name}: {key.GetValue(CrossDeviceInfo.Current)}");
+            IEnumerable<string> deviceInfoLines = properties.Select(property => $"{property.Name}: {property.GetValue(CrossDeviceInfo.Current)}");
 
-            DeviceInfo = string.Join(Environment.NewLine, stringBuilder);
+            DeviceInfo = string.Join(Environment.NewLine, deviceInfoLines);
 
             // Get user info
 

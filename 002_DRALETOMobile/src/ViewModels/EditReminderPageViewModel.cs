@@ -106,11 +106,11 @@ namespace DRALETO.Mobile.ViewModels
         }
 
 
-        private bool _weekdayError;
-        public bool WeekdayError
+        private bool _isWeekdayValid;
+        public bool IsWeekdayValid
         {
-            get { return _weekdayError; }
-            set { SetProperty(ref _weekdayError, value); }
+            get { return _isWeekdayValid; }
+            set { SetProperty(ref _isWeekdayValid, value); }
         }
 
         private string _title; 
@@ -230,9 +230,9 @@ namespace DRALETO.Mobile.ViewModels
             DueDate = new ValidatableObject<DateTime>(nameof(DueDate));
             DueDate.AddValidation(new IsUpcomingDateValidation(_translationService));
 
-            // ValidateForm sets WeekdayError to true when at least one day is selected; true here
+            // ValidateForm sets IsWeekdayValid to true when at least one day is selected; true here
             // matches the all-days default.
-            WeekdayError = true;
+            IsWeekdayValid = true;
         }
 
         private bool ValidateForm()
@@ -256,8 +256,8 @@ namespace DRALETO.Mobile.ViewModels
                           Friday ||
                           Saturday;
 
-            // Only the weekly path updates WeekdayError; the one-time path leaves it as it was.
-            WeekdayError = weekday;
+            // Only the weekly path updates IsWeekdayValid; the one-time path leaves it as it was.
+            IsWeekdayValid = weekday;
 
             return weekday;
         }
@@ -316,10 +316,9 @@ namespace DRALETO.Mobile.ViewModels
                     reminder.Saturday = false;
                 }
 
-                var updatedReminder = await _notificationService.SaveReminder(reminder, reminder.IsReoccuring ? DueDate.Value : reminder.NotificationTime.Date);
                 // Keeping the returned reminder lets a later save on this page update it rather
                 // than create another.
-                _existingReminder = updatedReminder;
+                _existingReminder = await _notificationService.SaveReminder(reminder, reminder.IsReoccuring ? DueDate.Value : reminder.NotificationTime.Date);
 
                 await _navigationService.NavigateAsync("DraletoApp:///DraletoMasterDetailPage/DraletoNavigationPage/ReminderListPage");
                 // Loading is cleared only after navigation. An invalid form never enters Loading.

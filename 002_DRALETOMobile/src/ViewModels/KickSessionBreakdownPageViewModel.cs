@@ -25,7 +25,7 @@ namespace DRALETO.Mobile.ViewModels
         private string _time;
         private bool _isMultiples;
         public IList<ITagItem> _babies;
-        public ITagItem _selectedBabies;
+        public ITagItem _selectedBaby;
         private int _selectedBabyIndex;
         private string _notes;
         private KickSessionDto _kickSession;
@@ -57,8 +57,8 @@ namespace DRALETO.Mobile.ViewModels
         }
         public ITagItem SelectedBaby
         {
-            get { return _selectedBabies; }
-            set { SetProperty(ref _selectedBabies, value); }
+            get { return _selectedBaby; }
+            set { SetProperty(ref _selectedBaby, value); }
         }
         public int SelectedBabyIndex
         {
@@ -93,12 +93,12 @@ namespace DRALETO.Mobile.ViewModels
             _kickSession = args.KickSession;
             if (_kickSession != null)
             {
-                var sessionNumber = args.SessionNumber; SessionNumber = string.Format(_translationService.Translate("SessionNumber"), sessionNumber);
+                SessionNumber = string.Format(_translationService.Translate("SessionNumber"), args.SessionNumber);
                 // SessionTime is converted to local time before it is formatted for display.
                 Time = _kickSession.SessionTime.ToLocalTime().ToShortTimeString();
                 Date = _kickSession.SessionTime.ToLocalTime().ToShortDateString();
 
-                var bkElementList = new List<ITagItem>();
+                var babies = new List<ITagItem>();
                 foreach (var babyKicks in _kickSession.BabyKicks)
                 {
                     var babyKicksBreakdownVM = new BabyKicksBreakdownViewModel(_translationService, babyKicks, _kickSession.PregnancyId);
@@ -108,9 +108,9 @@ namespace DRALETO.Mobile.ViewModels
                     {
                         BabySelected(babyKicksBreakdownVM);
                     };
-                    bkElementList.Add(babyKicksBreakdownVM);
+                    babies.Add(babyKicksBreakdownVM);
                 }
-                Babies = bkElementList;
+                Babies = babies;
                 // The first baby is shown when the page opens.
                 SelectedBaby = Babies.FirstOrDefault();
                 SelectedBabyIndex = 0;

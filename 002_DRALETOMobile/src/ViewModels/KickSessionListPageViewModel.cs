@@ -62,10 +62,10 @@ namespace DRALETO.Mobile.ViewModels
 
         public async void OnNavigatedTo(INavigationParameters navigationParameters)
         {
-            var params1 = new Parameters(navigationParameters);
+            var args = new Parameters(navigationParameters);
             // An id already held is kept, so returning to this page does not replace it with
             // whatever the incoming parameters carry.
-            _pregnancyId = _pregnancyId == Guid.Empty ? params1.PregnancyId : _pregnancyId;
+            _pregnancyId = _pregnancyId == Guid.Empty ? args.PregnancyId : _pregnancyId;
             // Back from deleting a session, the list is loaded again from the first page.
             if (NavParams.GetDeletedKickSession(navigationParameters))
             {

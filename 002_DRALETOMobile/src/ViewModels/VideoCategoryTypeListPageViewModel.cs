@@ -54,13 +54,13 @@ namespace DRALETO.Mobile.ViewModels
 		{
 			try
 			{
-				IList<VideoCategoryTypeDto> videos = await _videoService.GetVideos();
+				IList<VideoCategoryTypeDto> categories = await _videoService.GetVideos();
 
 				var videoCategoryTypesTmp = new List<VideoCategoryTypeViewModel>();
 
-				if (videos.Any())
+				if (categories.Any())
 				{
-					foreach (VideoCategoryTypeDto v in videos)
+					foreach (VideoCategoryTypeDto v in categories)
 					{
 						// The lambda captures this iteration's category, so each row opens its own
 						// category's videos.

@@ -37,12 +37,12 @@ namespace DRALETO.Mobile.ViewModels
 			get { return new DelegateCommand(OpenCategory); }
 		}
 
-		public VideoCategoryTypeViewModel(string videoCategoryTypeTitle, int videoCount, Action openCategoryAction, TranslationService _translationService)
+		public VideoCategoryTypeViewModel(string videoCategoryTypeTitle, int videoCount, Action openCategoryAction, TranslationService translationService)
         {
 			VideoCategoryTypeTitle = videoCategoryTypeTitle;
 			// The translated "NumberVideos" text is a format string whose first placeholder takes
 			// the count, e.g. 4.
-			NumberVideos = string.Format(_translationService.Translate("NumberVideos"), videoCount);
+			NumberVideos = string.Format(translationService.Translate("NumberVideos"), videoCount);
 			_openCategoryAction = openCategoryAction;
 		}
 

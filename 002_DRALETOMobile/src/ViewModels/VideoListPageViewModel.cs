@@ -82,11 +82,11 @@ namespace DRALETO.Mobile.ViewModels
 				{
 					foreach (VideoDto v in videosList)
 					{
-						var bodyTextViewModel = new VideoViewModel(v.Name, v.Text, v.Url, v.ThumbnailUrl);
+						var videoViewModel = new VideoViewModel(v.Name, v.Text, v.Url, v.ThumbnailUrl);
 						// Each row's tap opens that row's own video URL through the website
 						// service.
-						bodyTextViewModel.OpenVideoEvent += (s, e) => OpenLink(v.Url);
-						videosTmp.Add(bodyTextViewModel);
+						videoViewModel.OpenVideoEvent += (s, e) => OpenLink(v.Url);
+						videosTmp.Add(videoViewModel);
 					}
 
 					videosTmp.SetFirstAndLastElements();

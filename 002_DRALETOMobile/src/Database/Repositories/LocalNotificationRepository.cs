@@ -28,8 +28,7 @@ namespace DRALETO.Mobile.Database.Repositories
             var localReminder = await Query(false).FirstOrDefaultAsync(x => x.Id == id);
             if (localReminder != null)
             {
-                var registeedReminders = await _registeredLocalNotificationRepo.Query(false).Where(x => x.LocalNotificationId == id).ToListAsync();
-                localReminder.RegisteredLocalNotifications = registeedReminders;
+                localReminder.RegisteredLocalNotifications = await _registeredLocalNotificationRepo.Query(false).Where(x => x.LocalNotificationId == id).ToListAsync();
             }
 
             return localReminder;
@@ -55,11 +54,11 @@ namespace DRALETO.Mobile.Database.Repositories
         /// <returns>The local reminders and registered reminders</returns>
         public async Task<IList<LocalNotification>> GetLocalNotifications(int? userId)
         {
-            var localNotifications = await _registeredLocalNotificationRepo.Query(false).ToListAsync();
+            var registeredNotifications = await _registeredLocalNotificationRepo.Query(false).ToListAsync();
             var reminders = await Query(false).Where(r => r.UserId == userId).ToListAsync();
             foreach (var reminder in reminders)
             {
-                reminder.RegisteredLocalNotifications = localNotifications.Where(x => x.LocalNotificationId == reminder.Id).ToList();
+                reminder.RegisteredLocalNotifications = registeredNotifications.Where(x => x.LocalNotificationId == reminder.Id).ToList();
             }
 
             return reminders;
