@@ -114,7 +114,6 @@ namespace DRALETO.Mobile
             }
             catch (Exception e)
             {
-                e.ToString();
                 System.Console.WriteLine(e.Message);
                 // This method is async void, so the rethrown exception reaches the synchronization
                 // context rather than any caller.

@@ -10,7 +10,7 @@ namespace DRALETO.Mobile.Components
     public partial class SessionResultsView : ContentView
     {
         public static readonly BindableProperty TotalTimeProperty =
-            BindableProperty.Create(nameof(TotalTime), typeof(string), typeof(SessionResultsView), String.Empty, BindingMode.TwoWay, null, TotalTimePropertyChanged, null, null);
+            BindableProperty.Create(nameof(TotalTime), typeof(string), typeof(SessionResultsView), String.Empty, BindingMode.TwoWay, null, TotalTimePropertyChanged);
 
         private static void TotalTimePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -27,7 +27,7 @@ namespace DRALETO.Mobile.Components
         }
 
         public static readonly BindableProperty MovementStrengthProperty =
-           BindableProperty.Create(nameof(MovementStrength), typeof(double), typeof(SessionResultsView), 0.00, BindingMode.TwoWay, null, MovementStrengthPropertyChanged, null, null);
+           BindableProperty.Create(nameof(MovementStrength), typeof(double), typeof(SessionResultsView), 0.00, BindingMode.TwoWay, null, MovementStrengthPropertyChanged);
 
         private static void MovementStrengthPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {

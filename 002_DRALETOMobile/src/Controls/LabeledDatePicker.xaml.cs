@@ -31,11 +31,9 @@ namespace DRALETO.Mobile.Controls
         private static void LabelPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var control = (LabeledDatePicker)bindable;
-            var val = newValue?.ToString();
-            val ??= string.Empty;
             // Turns null into an empty string. Setting an equal value raises no further change, so
             // this does not loop.
-            control.Label = val;
+            control.Label = newValue?.ToString() ?? string.Empty;
         }
 
         public static readonly BindableProperty RequiredProperty = BindableProperty.Create(nameof(Required), typeof(bool), typeof(LabeledDatePicker), false, BindingMode.TwoWay, propertyChanged: RequiredPropertyChanged);
@@ -117,10 +115,8 @@ namespace DRALETO.Mobile.Controls
         private static void ErrorMessagePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var control = (LabeledDatePicker)bindable;
-            var val = newValue?.ToString();
-            val ??= string.Empty;
             // Turns null into an empty string, as for Label.
-            control.ErrorMessage = val;
+            control.ErrorMessage = newValue?.ToString() ?? string.Empty;
         }
     }
 }

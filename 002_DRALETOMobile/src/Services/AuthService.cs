@@ -205,7 +205,6 @@ namespace DRALETO.Mobile.Services
             }
             else if (provider == "Facebook")
             {
-                var facebookAuthenticator = (FacebookAuthenticator)authenticator;
                 _facebookAuthentication.SetOnLogin((s, e) =>
                 {
                     // Facebook completion also passes null args to FinishAuth.

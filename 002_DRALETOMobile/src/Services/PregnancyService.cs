@@ -159,9 +159,7 @@ namespace DRALETO.Mobile.Services
         /// </summary>
         public async Task<MobileAppResult<PregnancyStatsDto>> GetPregnancyStats(Guid pregnancyId)
         {
-            var response = await _pregnancyApiCalls.GetPregnancyStats(pregnancyId);
-
-            return response;
+            return await _pregnancyApiCalls.GetPregnancyStats(pregnancyId);
         }
 
         /// <summary>

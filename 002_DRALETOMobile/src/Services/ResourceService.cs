@@ -19,13 +19,11 @@ namespace DRALETO.Mobile.Services
         
         public async Task<MobileAppResult<IList<ResourceDto>>> GetResources()
         {
-            var result = await _resourceApiCalls.GetResources(new ResourceRequestDto()
+            return await _resourceApiCalls.GetResources(new ResourceRequestDto()
             {
                 Language = Application.Settings.Language,
                 UserId = Application.Settings.Authentication.CurrentUserId
             });
-
-            return result;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace DRALETO.Mobile.Utilities
             if (names is null || !names.Any())
             {
                 // Null and empty lists both get the translated fallback name.
-                return $"{translationService.Translate("UnknownPregnancy")}";
+                return translationService.Translate("UnknownPregnancy");
             }
 
             StringBuilder stringBuilder = new StringBuilder();

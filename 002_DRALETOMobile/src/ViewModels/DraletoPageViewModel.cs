@@ -109,14 +109,14 @@ namespace DRALETO.Mobile.ViewModels
             // finished on success, or LoginFailed with its message.
             Action<string> socialAction = async (provider) =>
             {
-                await SocialLogin(provider, (Action)finished);
+                await SocialLogin(provider, finished);
             };
 
             // Load the page
             var parameters = new AuthenticationLandingPageViewModel.Parameters()
             {
                 KickSession = kickSession,
-                SuccessAction = (Action)finished,
+                SuccessAction = finished,
                 SocialAction = socialAction
             };
 
@@ -184,7 +184,7 @@ namespace DRALETO.Mobile.ViewModels
         protected async void ShowContactInfoPrompt(bool modal, Action finishedAction = null, string email = null)
         {
             var parameters = new NavigationParameters();
-            NavParams.AddSuccessAction(parameters, new Action(() => { LoginComplete(finishedAction); }));
+            NavParams.AddSuccessAction(parameters, () => LoginComplete(finishedAction));
             parameters.Add("IsSigningIn", true);
             parameters.Add("Email", email);
 

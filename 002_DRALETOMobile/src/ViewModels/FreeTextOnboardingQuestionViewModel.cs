@@ -45,13 +45,12 @@ namespace DRALETO.Mobile.ViewModels
     /// </summary>
     public override OnboardingQuestionResponseDto GetResponseDto()
     {
-      var response = new OnboardingQuestionResponseDto()
+      return new OnboardingQuestionResponseDto()
       {
         OnboardingQuestionId = _onboardingQuestionDto.Id,
         UserText = UserText.Value,
         UserId = Settings.Authentication.CurrentUserId
       };
-      return response;
     }
 
     public override bool Validate()

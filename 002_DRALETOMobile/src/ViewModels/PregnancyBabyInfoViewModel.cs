@@ -115,7 +115,7 @@ namespace DRALETO.Mobile.ViewModels
                 var totalTime = session.TotalTime();
                 // Points are plotted in ticks, but the label rounds up to whole minutes. For
                 // example, a 90-second session shows 2.
-                entries.Add(new ChartEntry((float)totalTime.Ticks)
+                entries.Add(new ChartEntry(totalTime.Ticks)
                 {
                     Label = session.StartTime.Date.ToString("M/d"),
                     Color = SKColor.Parse("#EC242A"),

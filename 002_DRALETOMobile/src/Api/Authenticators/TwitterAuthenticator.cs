@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Auth;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using DRALETO.Mobile.Services;
 namespace DRALETO.Mobile.Api.Authenticators
 {
@@ -32,15 +31,9 @@ namespace DRALETO.Mobile.Api.Authenticators
         }
         public async Task<string> GetUserId(AuthenticatorCompletedEventArgs e, string accessToken)
         {
-            var user = e.Account.Properties;
-
-            var strr = JsonConvert.SerializeObject(user);
-            
             // The indexer throws KeyNotFoundException when "user_id" is absent; it does not return
             // null.
-            var id = e.Account.Properties["user_id"];
-
-            return id;
+            return e.Account.Properties["user_id"];
         }
         public string GetAccessToken(AuthenticatorCompletedEventArgs e)
         {
@@ -52,7 +45,7 @@ namespace DRALETO.Mobile.Api.Authenticators
         /// </summary>
         public string GetAccessTokenSecret(AuthenticatorCompletedEventArgs e)
         {
-            return e.Account.Properties["oauth_token_secret"]; ;
+            return e.Account.Properties["oauth_token_secret"];
         }
     }
 }

@@ -18,7 +18,6 @@ namespace DRALETO.Mobile.Database.Objects
             Title = obj.Title;
             ShortMessage = obj.ShortMessage;
             Message = obj.Message;
-            ShortMessage = obj.ShortMessage;
             ActionText = obj.ActionText;
             ImageUrl = obj.ImageUrl;
             ShowOnDate = obj.ShowOnDate;

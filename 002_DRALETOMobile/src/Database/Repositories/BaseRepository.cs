@@ -109,8 +109,7 @@ namespace DRALETO.Mobile.Database.Repositories
                 var inputObj = objs.FirstOrDefault(x => x.Id == obj.Id);
                 // Keeps the stored insert stamp and refreshes the update stamp, device and user on
                 // the caller's object, which is what gets written.
-                var dataDto = UpdateInternal(inputObj, obj);
-                dataToUpdate.Add(dataDto);
+                dataToUpdate.Add(UpdateInternal(inputObj, obj));
             }
 
             foreach (var obj in newData)

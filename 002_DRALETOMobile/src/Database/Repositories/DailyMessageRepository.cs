@@ -30,7 +30,7 @@ namespace DRALETO.Mobile.Database.Repositories
             var dailyMessages = await Retreive(false);
             // Whole days only: a due date 2.9 days ahead gives 2; a past due date gives a negative
             // count.
-            var daysUntilDue = (int)(dueDate - date).Days;
+            var daysUntilDue = (dueDate - date).Days;
             // A message with no day count reads as 0, so on the due date itself it can match
             // messages meant for other rules.
             return dailyMessages.FirstOrDefault(m => m.ShowOnDaysUntilDueDate.GetValueOrDefault() == daysUntilDue && m.Language == language);
