@@ -1,6 +1,7 @@
 using Android.OS;
 using DRALETO.Mobile.Application;
 using DRALETO.Mobile.Database.Repositories;
+using DRALETO.Mobile.Services;
 using DRALETO.Mobile.ViewModels;
 using DRALETO.Mobile.Views;
 using System.Linq;
@@ -56,6 +57,28 @@ namespace DRALETO.Tests
 
             _app.Start();
             _app.WaitFor<LandingPage>();
+        }
+
+        [Fact]
+        public void ALanguageChosenWhileTheStartUpSyncRunsKeepsItsTipsAndNothingIsReported()
+        {
+            Settings.Language = "en";
+            Task.Run(() => _app.Resolve<DailyMessageRepository>().ClearData()).Wait();
+            var sync = _app.Resolve<DataSyncService>();
+            var culture = _app.Resolve<CultureInfoService>();
+            var output = _app.Output(() =>
+            {
+                var startUp = sync.SyncData();
+                culture.SetLanguage(culture.GetLanguageByLanguageName("es"));
+                // Each run sets its end after its start, so both have ended once the last end
+                // follows the last start.
+                Assert.True(Looper.RunUntil(() => startUp.IsCompleted && DevOptionsService.Sync_SyncEndTimeUtc >= DevOptionsService.Sync_SyncStartTimeUtc, AppFixture.Timeout));
+            });
+
+            var messages = Task.Run(() => _app.Resolve<DailyMessageRepository>().GetAllDailyMessages()).Result;
+            Assert.NotEmpty(messages);
+            Assert.All(messages, m => Assert.Equal("es", m.Language));
+            Assert.DoesNotContain("[Crashes]", output);
         }
     }
 }

@@ -3,6 +3,7 @@ using DRALETO.Mobile.Database.Extensions;
 using DRALETO.Mobile.Database.Repositories;
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace DRALETO.Mobile.Services
@@ -10,7 +11,7 @@ namespace DRALETO.Mobile.Services
     /// <summary>
     /// Brings the local database up to date with the server: daily and reminder messages, and for
     /// a signed-in user the daily message history and profile. Each run is shown on the
-    /// DevOptionsService sync board.
+    /// DevOptionsService sync board. A run that starts while another runs waits for it, then runs.
     /// </summary>
     public class DataSyncService
     {
@@ -20,6 +21,7 @@ namespace DRALETO.Mobile.Services
         private readonly ReminderMessageRepository _reminderMessageRepo;
         private readonly UserDailyMessageHistoryRepository _userDailyMessageHistoryRepo;
         private readonly UserProfileRepository _userProfileRepo;
+        private readonly SemaphoreSlim _syncLock = new SemaphoreSlim(1, 1);
 
         public DataSyncService(SyncApiCalls syncApiCalls, TelemetryService telemetryService,
             DailyMessageRepository dailyMessageRepo, ReminderMessageRepository reminderMessageRepo,
@@ -38,6 +40,7 @@ namespace DRALETO.Mobile.Services
         /// </summary>
         public async Task SyncData()
         {
+            await _syncLock.WaitAsync();
             DevOptionsService.Sync_SyncStartTimeUtc = DateTime.UtcNow;
             DevOptionsService.Sync_Status = "Messages";
             try
@@ -81,6 +84,7 @@ namespace DRALETO.Mobile.Services
                 DevOptionsService.Sync_LastSyncMessage = e.Message;
             }
             DevOptionsService.Sync_SyncEndTimeUtc = DateTime.UtcNow;
+            _syncLock.Release();
         }
     }
 }
